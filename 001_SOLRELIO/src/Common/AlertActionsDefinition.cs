@@ -1,0 +1,25 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+using System.Diagnostics.CodeAnalysis;
+using System.Dynamic;
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class AlertActionsDefinition : ElementDefinition
+    {
+        #region Constructor
+
+        public AlertActionsDefinition()
+            : base()
+        {
+
+        }
+
+        #endregion
+
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+using System.Diagnostics.CodeAnalysis;
+using System.Dynamic;
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class AlertConditionDefinition : AlertDefinition 
+    {
+        #region Constructor
+        public AlertConditionDefinition()
+            : base()
+        {
+
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+using System.Diagnostics.CodeAnalysis;
+using System.Dynamic;
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class AlertConditionsDefinition : ElementDefinition
+    {
+        #region Constructor
+
+        public AlertConditionsDefinition()
+            : base()
+        {
+
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class AlertLinkDefinition : ElementDefinition
+    {
+        /// <summary>
+        /// Provides the WidgetLink for ActiveAlerts Frame
+        /// </summary>
+       [ConfigXMLField("link")]
+        public string WidgetLink
+        {
+            get;
+            set;
+        }
+    }
+}

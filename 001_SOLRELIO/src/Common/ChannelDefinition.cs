@@ -1,0 +1,66 @@
+using SOLRELIO;
+using DPI.Collections;
+using SOLRELIO.Common.Data;
+using SOLRELIO.Configuration;
+using DPI.DeviceRegistry;
+using DPI.Exceptions;
+using DPI.Graphics;
+using DPI.Services;
+using DPI.Services.Constant;
+using DPI.Services.Logging;
+using DPI.Services.ObjectRegistry;
+using DPI.Services.Platform;
+using SOLRELIO.UI;
+using SOLRELIO.UI.UIServer;
+using DPI.Util;
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Dynamic;
+using System.Runtime;
+using System.Windows;
+
+namespace SOLRELIO.Common
+{
+    /// <summary>
+    ///     Definition class which serves channel related information
+    /// </summary>
+    [Serializable]
+    public class ChannelDefinition : ElementDefinition
+    {
+        #region Public
+        /// <summary>
+        ///     gets or sets connector (and serializer) typeName.
+        /// </summary>
+        [ConfigXMLField("providerType")]
+        public string ProviderType
+        {
+            get;
+            set;
+        }
+        [ConfigXMLField("deviceFinderType")]
+        public string DeviceFinderType
+        {
+            get;
+            set;
+        }
+        [ConfigXMLField("deviceFinderDataSourceConfigurationPath")]
+        public string DeviceFinderDataSourceConfigurationPath
+        {
+            get;
+            set;
+        }
+        [ConfigXMLField("deviceFinderDataSourceType")]
+        public string DeviceFinderDataSourceType
+        {
+            get;
+            set;
+        }
+        [ConfigXMLField("deviceConnectorType")]
+        public string DeviceConnectorType
+        {
+            get;
+            set;
+        }
+        #endregion
+    }
+}

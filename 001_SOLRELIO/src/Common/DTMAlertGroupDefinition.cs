@@ -1,0 +1,26 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+using System.Diagnostics.CodeAnalysis;
+using System.Dynamic;
+
+
+namespace SOLRELIO.Common
+{
+   /// <summary>
+    /// Definition class for DtmAlert Control Definition
+   /// </summary>
+    [Serializable]
+    public class DTMAlertGroupDefinition : WidgetDefinition
+    {
+       /// <summary>
+       /// Constructor
+       /// </summary>
+       public DTMAlertGroupDefinition()
+            : base()
+        {       
+        }             
+    }
+}

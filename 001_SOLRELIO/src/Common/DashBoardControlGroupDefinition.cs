@@ -1,0 +1,26 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+
+
+namespace SOLRELIO.Common
+{
+    /// <summary>
+    /// Definition class for MenuGroup Control Definition
+    /// </summary>
+    [Serializable]
+    public class DashBoardControlGroupDefinition : MenuGroupDefinition
+    {
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public DashBoardControlGroupDefinition()
+            : base()
+        {
+            
+        }        
+
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public  class DataPointDefinition : ControlDefinition
+    {
+        public DataPointDefinition()
+            : base()
+        {
+        }
+    }
+}

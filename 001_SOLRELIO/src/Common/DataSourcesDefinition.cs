@@ -1,0 +1,13 @@
+using System;
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class DataSourcesDefinition : SOLRELIO.Configuration.ElementDefinition
+    {
+        public DataSourcesDefinition()
+        {
+
+        }
+    }
+}

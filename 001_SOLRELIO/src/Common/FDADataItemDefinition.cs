@@ -1,0 +1,17 @@
+using SOLRELIO.Configuration;
+using System;
+
+namespace SOLRELIO.Common
+{
+    [Serializable()]
+    public class FDADataItemDefinition : VariableDefinition, IConfigurationElement
+    {
+        private AccessType accessType;
+        public AccessType AccessType
+        {
+            get { return accessType; }
+            set { accessType = value; }
+        }
+
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class ImageTextDefinition : ControlDefinition
+    {
+        #region Constructor
+
+        public ImageTextDefinition() : base() { }
+
+        #endregion
+
+    }
+}

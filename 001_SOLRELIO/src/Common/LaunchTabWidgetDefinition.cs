@@ -1,0 +1,23 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+using System.Windows;
+
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class LaunchTabWidgetDefinition : ElementDefinition
+    {
+        public LaunchTabWidgetDefinition()
+        {
+           Target = "Tab";
+
+        }
+
+        [ConfigXMLField("target")]
+        public String Target { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+using System.Diagnostics.CodeAnalysis;
+using System.Dynamic;
+
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class OperationalDefinition : ElementDefinition
+    {
+        public OperationalDefinition() { }
+
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class StatusDeviceModeDefinition : ControlDefinition
+    {
+        #region Constructor
+ 
+        public StatusDeviceModeDefinition() : base() { }
+
+        #endregion
+
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using SOLRELIO.Configuration;
+using DPI.Util;
+using DPI.Exceptions;
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class SubscribeItemDefination : ElementDefinition
+    {
+        public SubscribeItemDefination()
+        {
+
+        }
+    }
+}

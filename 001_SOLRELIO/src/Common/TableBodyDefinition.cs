@@ -1,0 +1,23 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class TableBodyDefinition : ControlDefinition
+    {
+        #region Constructor
+
+        public TableBodyDefinition()
+            : base()
+        {
+            Name = "Body";
+        }
+
+        #endregion
+    }
+}

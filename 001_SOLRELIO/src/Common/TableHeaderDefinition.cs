@@ -1,0 +1,23 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class TableHeaderDefinition : ControlDefinition
+    {
+        #region Constructor
+
+        public TableHeaderDefinition()
+            : base()
+        {
+            Name = "Header";
+        }
+
+        #endregion
+    }
+}

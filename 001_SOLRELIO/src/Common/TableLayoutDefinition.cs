@@ -1,0 +1,29 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class TableLayoutDefinition : ControlDefinition
+    {
+        #region Constructor
+
+        public TableLayoutDefinition()
+            : base()
+        {
+            CanUserReorderColumns = false;
+        }
+
+        [ConfigXMLField("canUserReorderColumns")]
+        public bool CanUserReorderColumns
+        {
+            get;
+            set;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class TableRowDefinition : ControlDefinition
+    {
+        #region Constructor
+
+        public TableRowDefinition()
+            : base()
+        {
+
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+using System.Diagnostics.CodeAnalysis;
+using System.Dynamic;
+
+namespace SOLRELIO.Common
+{
+    /// <summary>
+    /// Definition class for Menu Control Definition
+    /// </summary>
+    [Serializable]
+    public class ToolBarItemDefinition : MenuDefinition
+    {
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public ToolBarItemDefinition()
+            : base()
+        {
+        }
+    }
+}

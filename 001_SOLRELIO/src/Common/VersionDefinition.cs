@@ -1,0 +1,10 @@
+using System;
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class VersionDefinition : SOLRELIO.Configuration.ElementDefinition
+    {
+
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Runtime;
+using DPI.Util;
+using SOLRELIO.Configuration;
+using DPI.Exceptions;
+
+
+namespace SOLRELIO.Common
+{
+    [Serializable]
+    public class WizardMediatorsDefinition : VariableDefinition
+    {
+        #region Constructor
+        public WizardMediatorsDefinition()
+        {
+            
+        }
+        #endregion
+
+    }
+}

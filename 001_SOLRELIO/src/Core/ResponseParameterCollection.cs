@@ -1,0 +1,10 @@
+namespace SOLRELIO.Core
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// 
+    /// </summary>
+    public class ResponseParameterCollection : List<IParameter>
+    { }
+}

@@ -1,0 +1,10 @@
+namespace SOLRELIO.Localization
+{
+    /// <summary>
+    /// The localizable interface.
+    /// </summary>
+    public interface ILocalizable
+    {
+        void OnCultureChanged(string culture);
+    }
+}

@@ -1,0 +1,15 @@
+using System.Data;
+using SOLRELIO.Localization;
+using SOLRELIO.Network;
+
+namespace SOLRELIO.Search
+{
+    public interface ISearchService
+    {
+        void AddDevice(IDevice device);
+        void RemoveDevice(IDevice device);
+        DataTable Search(string inputString, int maxCount);
+        DataTable Search(string inputString, int maxCount, IDevice device);
+        IResourceProvider GetResourceProvider();
+    }
+}

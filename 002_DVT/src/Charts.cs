@@ -1,0 +1,12 @@
+using System.Collections.ObjectModel;
+
+namespace DVT
+{
+    public class Charts : ObservableCollection<Chart>
+    {
+        public Charts()
+        {
+        }
+    }
+
+}

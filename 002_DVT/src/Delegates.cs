@@ -1,0 +1,6 @@
+namespace DVT
+
+{
+    public delegate void WorkCompletedCallBack(string result);
+
+}

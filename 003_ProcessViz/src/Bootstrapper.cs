@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Resources;
+using System.Windows;
+
+using SOLRELIO.Core;
+using SOLRELIO.Localization;
+using DPI.Util;
+
+using DVT;
+
+using Microsoft.Practices.Prism.Modularity;
+using Microsoft.Practices.Prism.UnityExtensions;
+using Microsoft.Practices.Unity;
+
+using ProcessViz.Desktop;
+using ProcessViz.Desktop.RecentFileList;
+using ProcessViz.Infrastructure;
+using ProcessViz.DataModel;
+using ProcessViz.Desktop.ViewModels;
+
+namespace ProcessViz
+{
+    /// <summary>
+    /// Main Bootstrapper
+    /// Contains all initialization for the entire system
+    /// This takes the place of app.config
+    /// </summary>
+    public class Bootstrapper : UnityBootstrapper
+    {
+        public ResourceProvider ResourceProvider;
+
+        public string CommandLineArg { get; set; }
+
+        protected override DependencyObject CreateShell()
+        {
+            DPIPackage package = new DPIPackage(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase));
+            ResourceProvider = this.Container.Resolve<ResourceProvider>();
+            ResourceProvider.Package = package;
+            ResourceProvider.SetCurrentUICulture(DVTSettings.Language);
+
+            if (!PackUtil.InstanceRestriction("Bootstrapper"))
+            {
+                ForegroundSetting.BringApplicationFront("ProcessViz", Convert.ToInt32(DVTSettings.RestrictionId));
+                return null;
+            }
+
+            Splasher.Splash = new SplashControl();
+            Splasher.ShowSplash();
+            this.Container.RegisterInstance("CommandLineArg", CommandLineArg);
+            var shell = this.Container.Resolve<Shell>();
+            shell.ResourceProviderInitialization(ResourceProvider);
+            this.Container.RegisterInstance<Shell>(shell, new ContainerControlledLifetimeManager());
+            this.Container.RegisterType<RegistryPersister>("RecentFileList", new ContainerControlledLifetimeManager());
+            this.Container.RegisterInstance<ResourceProvider>(ResourceProvider, new ContainerControlledLifetimeManager());
+            AverageGapInFile averageGap = new AverageGapInFile();
+            this.Container.RegisterInstance<AverageGapInFile>("AverageGapInFile", averageGap, new ContainerControlledLifetimeManager());
+            new DVTMessageBox(this.Container, ResourceProvider);
+            shell.Show();
+            Splasher.Splash.Close();
+            shell.Activate();
+            DVTSettings.ProcessVizLicensed = "True";
+            return shell;
+        }
+
+        protected override void InitializeShell()
+        {
+            base.InitializeShell();
+            Application.Current.MainWindow = (Window)this.Shell;
+        }
+
+        protected override void ConfigureModuleCatalog()
+        {
+            base.ConfigureModuleCatalog();
+            ModuleCatalog catalog = (ModuleCatalog)this.ModuleCatalog;
+            catalog.AddModule(typeof(LaunchScreenModule));
+        }
+    }
+}

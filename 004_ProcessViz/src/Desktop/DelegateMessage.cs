@@ -1,0 +1,4 @@
+namespace ProcessViz.Desktop
+{
+    public delegate void DelegateMessage(string Reply);
+}

@@ -1,0 +1,8 @@
+namespace DBConverter
+{
+  public enum ChartMode : int
+  {
+    Overview,
+    Compare
+  }
+}

@@ -1,0 +1,6 @@
+namespace DBConverter.ConvertDocument
+{
+    public class ScatterSeries : Chart
+    {
+    }
+}

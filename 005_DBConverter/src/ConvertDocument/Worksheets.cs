@@ -1,0 +1,8 @@
+using System.Collections.ObjectModel;
+
+namespace DBConverter.ConvertDocument
+{
+    public class Worksheets : ObservableCollection<Worksheet>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace DBConverter
+{
+  public enum ProjectMode : int
+  {
+    Open,
+    New
+  }
+}

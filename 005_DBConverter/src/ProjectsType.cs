@@ -1,0 +1,9 @@
+namespace DBConverter
+{
+  public enum ProjectsType : int
+  {
+    Gen5,
+    ProLinkIIorIII,
+    CloudServer
+  }
+}

@@ -1,0 +1,14 @@
+/*
+ * ScatterSeries is a Chart subclass with no extra members, built by ScatterSeriesConverter.
+ */
+namespace DBConverter
+{
+    public class ScatterSeries : Chart
+    {
+
+        public ScatterSeries()
+        {
+
+        }
+    }
+}
