@@ -199,7 +199,8 @@ namespace DVT
                     }
                 }
             }
-            InsertIntoAlaramLogTable();
+            lock (DBConnection) InsertIntoAlaramLogTable();
+            AlaramDataParserValues.Clear();
         }
 
         private void InsertIntoAlaramLogTable()

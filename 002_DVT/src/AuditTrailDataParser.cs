@@ -203,7 +203,8 @@ namespace DVT
                     }
                 }
             }
-            InsertIntoAuditTrailTable();
+            lock (DBConnection) InsertIntoAuditTrailTable();
+            AuditDataParserValues.Clear();
         }
 
         private bool IsValidDateTime(string dateTime, out DateTime parsedDateTime)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using ProcessViz.Infrastructure;
-using System.Windows.Media.Media3D;
 using Newtonsoft.Json;
 
 namespace DVT

@@ -1,13 +1,10 @@
 using SOLRELIO.Common;
 using SOLRELIO.Configuration;
 using ProcessViz.Infrastructure;
-using DPI.Container;
 using System.Data.SQLite;
 using DVT.Parser;
 using Microsoft.VisualBasic.FileIO;
 using NLog;
-using PlotManager.Datalog;
-using PlotManager.Utilities;
 namespace DVT
 {
     public static class DataLogVariableConstants

@@ -798,7 +798,7 @@ namespace DVT
             // Must run before any query method here, since they all use dbConnection.
             // TemporaryFolderPath must already name an existing folder; SQLite opens
             // ProcessViz.dvp there, or creates it when absent.
-            DBConnectionOpen(string.Format(@"{0}\ProcessViz.dvp", _TemporaryFolderPath));
+            DBConnectionOpen(Path.Combine(_TemporaryFolderPath, "ProcessViz.dvp"));
             // Each data table starts with only a DateTime column, and variable columns are added
             // later with ALTER TABLE, as GetTotalizerHistoryRowCount does for TotalizerData. IF
             // NOT EXISTS keeps existing tables and their rows when the file is opened again.

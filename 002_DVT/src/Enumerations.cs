@@ -10,6 +10,7 @@ namespace DVT
     public enum UnitConversionType
     {
         Standard,
-        User
+        User,
+        ToCommon
     }
 }

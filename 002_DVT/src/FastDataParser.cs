@@ -584,7 +584,7 @@ namespace DVT
                     }
                 }
 
-                BulkInsert.Insert(_ColumnIndex, _ValuesList);
+                BulkInsert.Insert(_ColumnIndex, _ValuesList, Path.GetFileName(filePath));
                 _ValuesList = null;
                 _ColumnIndex = null;
                 logDataBuilder.Clear();

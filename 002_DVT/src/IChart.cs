@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using PlotManager.Datalog;
 using ProcessViz.Infrastructure;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Data.SQLite;
 using DVT.Parser;
-using PlotManager.Datalog;
 
 namespace DVT
 {

@@ -135,6 +135,9 @@ namespace DVT
 
             FileStream fileStream = null;
             _ColumnHeadders = new List<string>();
+            _ColumnIndex = new Dictionary<int, string>();
+            _ValuesList = new List<Dictionary<string, string>>();
+            _UserNoteList.Clear();
 
             try
             {
@@ -249,7 +252,7 @@ namespace DVT
                     }
                 }
 
-                BulkInsert.Insert(_ColumnIndex, _ValuesList);
+                BulkInsert.Insert(_ColumnIndex, _ValuesList, Path.GetFileName(filePath));
                 if (_UserNoteList.Count > 0)
                 {
                     InsertIntoUserNoteList();
@@ -290,7 +293,7 @@ namespace DVT
                         continue;
                     }
 
-                    string _Srk = String.Empty;
+                    string _Srk = column[j];
                     string columnVal = String.Empty;
 
                     if (ProlinkVariableMapping.MappingDictonary.ContainsKey(_Srk))

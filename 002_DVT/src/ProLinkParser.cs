@@ -284,6 +284,9 @@ namespace DVT {
             String fileType = string.Empty;
             FileStream fStream;
             this._ColumnHeadders = new List<String>();
+            this._ColumnIndex = new Dictionary<Int32, String>();
+            this._ValuesList = new List<Dictionary<String, String>>();
+            this._UserNoteList.Clear();
 
             try {
                 fStream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
@@ -401,7 +404,7 @@ namespace DVT {
                             file_out.WriteLine(this.logDataBuilder);
                         }
                     }
-                    this.BulkInsert.Insert(this._ColumnIndex, this._ValuesList);
+                    this.BulkInsert.Insert(this._ColumnIndex, this._ValuesList, Path.GetFileName(filePath));
 
                     int cs = this._StatusCollection.Count;
 
@@ -592,7 +595,7 @@ namespace DVT {
                     parts.RemoveRange(0, 1);
                 }
                 Dictionary<String, String> UnitsValues = new Dictionary<String, String>();
-                for (int i = 0; i < this._ColumnIndex.Count; ++i) {
+                foreach (int i in this._ColumnIndex.Keys) {
                     if (this._ColumnIndex[i] == "DateTime") {
                         long dateTimeValue = 0;
                         long.TryParse(Convert.ToString(_DateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out dateTimeValue);

@@ -360,8 +360,8 @@ namespace DVT
             // bulk inserting is done
             var dict = new Dictionary<string, string>();
             // Values are taken by position: value i goes under the column name stored for position
-            // i, so the row must have at least as many cells as the map has entries.
-            for (var i = 0; i < _ColumnIndex.Count; i++)
+            // i, so the row must reach the last position in the map.
+            foreach (var i in _ColumnIndex.Keys)
             {
                 // The timestamp cell is stored as Unix seconds text, and its parsed DateTime is
                 // also kept in dateTimeList so the section's min and max can be computed later.
@@ -717,7 +717,7 @@ namespace DVT
                 }
                 // All rows of the file go in one bulk call, and only when reading finished without
                 // an exception; a failure anywhere above skips the insert for the whole file.
-                BulkInsert.Insert(_ColumnIndex, _ValuesList);
+                BulkInsert.Insert(_ColumnIndex, _ValuesList, Path.GetFileName(filePath));
                 // Both buffers are nulled to release the rows; the next ProcessFile call recreates
                 // them before reading.
                 _ValuesList = null;

@@ -221,7 +221,7 @@ namespace DVT
             // Values are taken by position from the split line; the DateTime column is stored as
             // Unix seconds in text form, the others as the raw field text.
             var row = new Dictionary<string, string>();
-            for (int i = 0; i < _ColumnIndex.Count; i++)
+            foreach (int i in _ColumnIndex.Keys)
             {
                 if (_ColumnIndex[i] == "DateTime")
                 {
@@ -378,7 +378,7 @@ namespace DVT
             {
                 // All rows of the file go in one call using the column map of the last header
                 // read.
-                BulkInsert.Insert(_ColumnIndex, _ValuesList);
+                BulkInsert.Insert(_ColumnIndex, _ValuesList, Path.GetFileName(filePath));
             }
             catch (Exception error)
             {

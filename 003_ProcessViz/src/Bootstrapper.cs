@@ -15,10 +15,8 @@ using Microsoft.Practices.Prism.UnityExtensions;
 using Microsoft.Practices.Unity;
 
 using ProcessViz.Desktop;
-using ProcessViz.Desktop.RecentFileList;
+using RecentFileList;
 using ProcessViz.Infrastructure;
-using ProcessViz.DataModel;
-using ProcessViz.Desktop.ViewModels;
 
 namespace ProcessViz
 {
@@ -35,7 +33,7 @@ namespace ProcessViz
 
         protected override DependencyObject CreateShell()
         {
-            DPIPackage package = new DPIPackage(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase));
+            SOLRELIOPackage package = new SOLRELIOPackage(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase));
             ResourceProvider = this.Container.Resolve<ResourceProvider>();
             ResourceProvider.Package = package;
             ResourceProvider.SetCurrentUICulture(DVTSettings.Language);

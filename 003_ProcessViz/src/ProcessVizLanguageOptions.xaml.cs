@@ -5,7 +5,6 @@
  * only if the user confirms does it store the new code and pass it to the resource provider.
  * Cancel, or OK on the unchanged language, just closes.
  */
-using DPI.Extensions;
 using SOLRELIO.Localization;
 using NLog;
 using ProcessViz.Infrastructure;
@@ -129,7 +128,7 @@ namespace ProcessViz
             if (lang != null && SelectedLanguage != lang.Name)
             {
                 // Any answer other than OK returns below and leaves the dialog open.
-                if (Desktop.DVTMessageBox.Show(lang.WarningMessage, ResourceProvider.GetString("Title"), Desktop.DVTMessageBoxButtons.OKCancel, MessageBoxImage.Asterisk, Desktop.DVTMessageBoxResults.Cancel) == Desktop.DVTMessageBoxResults.OK)
+                if (Desktop.DVTMessageBox.Show(lang.WarningMessage, ResourceProvider.GetString("Title"), DVTMessageBoxButtons.OKCancel, MessageBoxImage.Asterisk, DVTMessageBoxResults.Cancel) == DVTMessageBoxResults.OK)
                 {
                     // The setting is written first, so if the provider fails to switch language,
                     // the failure is logged and the stored code is kept.

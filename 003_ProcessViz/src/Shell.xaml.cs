@@ -10,7 +10,6 @@ using System.Windows;
 using SOLRELIO.Localization;
 
 using ProcessViz.Desktop;
-using ProcessViz.DataModel;
 using ProcessViz.Infrastructure;
 using ProcessViz.Properties;
 

@@ -36,13 +36,13 @@ namespace DBConverter
         }
         /// <summary>
         /// The output is named after the source file, so decompressing data.gz into folder out
-        /// writes out\data.gz and keeps the .gz extension.
+        /// writes out/data.gz and keeps the .gz extension.
         /// </summary>
         public static void Decompress(FileInfo fi, string outputPath)
         {
             using (FileStream originalFileStream = fi.OpenRead())
             {
-                using (FileStream decompressedFileStream = File.Create(outputPath + "\\" + fi.Name))
+                using (FileStream decompressedFileStream = File.Create(Path.Combine(outputPath, fi.Name)))
                 {
                     using (GZipStream decompressionStream = new GZipStream(originalFileStream, CompressionMode.Decompress))
                     {

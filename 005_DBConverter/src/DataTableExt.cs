@@ -4,6 +4,7 @@
  */
 using System.Collections.Generic;
 using System.Data;
+using Newtonsoft.Json;
 
 namespace DBConverter
 {

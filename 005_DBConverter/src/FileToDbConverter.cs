@@ -71,7 +71,7 @@ namespace DBConverter
                 }
                 catch (Exception e)
                 {
-                    log.Error(string.Format("Error occurred while loading {0} project", Path.GetFileName(filePath)), e.Message);
+                    log.Error(string.Format("Error occurred while loading {0} project: {1}", Path.GetFileName(filePath), e.Message));
                 }
             });
 

@@ -45,9 +45,9 @@ namespace DBConverter
         private const string _ParamDelim = ":";
         /// <summary>
         /// For table FastData with parameters DateTime and Flow, returns INSERT INTO [FastData]
-        /// ([DateTime], [Flow]) VALUES (:DateTime, :Flow). Column names are bracket-quoted with ']'
-        /// doubled; parameter names go in unchanged. With no parameters it logs an error and
-        /// returns null.
+        /// ([DateTime], [Flow]) VALUES (:p0, :p1). Column names are bracket-quoted with ']'
+        /// doubled; parameters are named by position, so a column such as Drive.Gain binds too.
+        /// With no parameters it logs an error and returns null.
         /// </summary>
         public string CommandText
         {
@@ -73,8 +73,7 @@ namespace DBConverter
 
                     foreach (string paramName in _Parameters.Keys)
                     {
-                        sbQuery.Append(_ParamDelim);
-                        sbQuery.Append(paramName);
+                        sbQuery.Append(_Parameters[paramName].ParameterName);
                         sbQuery.Append(", ");
                     }
 
@@ -223,33 +222,17 @@ namespace DBConverter
         /// Every name except the exact string DateTime is added as an NVarChar column after each
         /// run of characters other than letters, digits, '_' and '.' is removed: 'Flow Rate (kg/s)'
         /// becomes 'FlowRatekgs'. ADD COLUMN fails on a name the table already has. Names must
-        /// therefore stay distinct after stripping, and this should run only once per table.
+        /// therefore stay distinct after stripping, and this should run only once per table. A
+        /// table the project lacks (null names) gets no columns.
         /// </summary>
         public void CreateColumn(string[] columnNames,string tableName)
         {
-
+            if (columnNames == null) return;
             for (int i=0;i<columnNames.Count();i++)
             {
                 if (columnNames[i] != "DateTime")
                 {
-                    columnNames[i] = System.Text.RegularExpressions.Regex.Replace(columnNames[i], "[^a-zA-Z0-9_.]+", "", System.Text.RegularExpressions.RegexOptions.Compiled);
-
-
-                    // These three stripped names begin with a digit and are replaced by fixed
-                    // names without the leading prefix.
-                    if (columnNames[i]== "700HartDevID700")
-                    {
-                        columnNames[i] = "HartDevID700";
-                    }
-                    if (columnNames[i] == "4APIPressureOutOfRange")
-                    {
-                        columnNames[i] = "APIPressureOutOfRange";
-                    }
-                    if (columnNames[i] == "9_ZeroValTooLow")
-                    {
-                        columnNames[i] = "ZeroValTooLow";
-                    }
-                    
+                    columnNames[i] = CleanColumnName(columnNames[i]);
                     DbCommand createCmdColumn = new SQLiteCommand(dbConnection);
                     string textCommand = $"ALTER TABLE [{tableName?.Replace("]", "]]")}] ADD COLUMN [{columnNames[i]}] NVarChar;";
                     createCmdColumn.CommandText = textCommand;
@@ -260,8 +243,33 @@ namespace DBConverter
         }
 
         /// <summary>
-        /// The SQLite parameter carries the ':' prefix and the dictionary key does not; a name that
-        /// is already present keeps its first parameter. _Lock is static and shared by all
+        /// The column name that CreateColumn gives a source column; RecreateWorkSheet names the
+        /// chart variables the same way, so the converted charts find their columns.
+        /// </summary>
+        public static string CleanColumnName(string columnName)
+        {
+            columnName = System.Text.RegularExpressions.Regex.Replace(columnName, "[^a-zA-Z0-9_.]+", "", System.Text.RegularExpressions.RegexOptions.Compiled);
+
+            // These three stripped names begin with a digit and are replaced by fixed
+            // names without the leading prefix.
+            if (columnName == "700HartDevID700")
+            {
+                columnName = "HartDevID700";
+            }
+            if (columnName == "4APIPressureOutOfRange")
+            {
+                columnName = "APIPressureOutOfRange";
+            }
+            if (columnName == "9_ZeroValTooLow")
+            {
+                columnName = "ZeroValTooLow";
+            }
+            return columnName;
+        }
+
+        /// <summary>
+        /// The dictionary key is the column name and the SQLite parameter is ':p' with its position;
+        /// a name that is already present keeps its first parameter. _Lock is static and shared by all
         /// instances. Taking it again inside BulkInsert works because C# locks are reentrant on the
         /// same thread.
         /// </summary>
@@ -269,7 +277,7 @@ namespace DBConverter
         {
             lock (_Lock)
             {
-                SQLiteParameter pQuery = new SQLiteParameter(_ParamDelim + name, dbType);
+                SQLiteParameter pQuery = new SQLiteParameter(_ParamDelim + "p" + _Parameters.Count, dbType);
 
                 if (!_Parameters.ContainsKey(name))
                 {

@@ -306,13 +306,13 @@ namespace SOLRELIO.Client
             return _FeatureManager.IsFeatureSetMatch(expressionString);
         }
 
-        public virtual SOLRELIO.Common.SOLRELIOMessageBoxResults ShowUserDialog(string msgContent, string title, SOLRELIO.Common.SOLRELIOMessageBoxButtons msgBoxBtn, System.Windows.MessageBoxImage msgImage, SOLRELIOMessageBoxDefaultButton defaultBtn,bool localizedString = false)
+        public virtual SOLRELIO.Common.DPIMessageBoxResults ShowUserDialog(string msgContent, string title, SOLRELIO.Common.DPIMessageBoxButtons msgBoxBtn, System.Windows.MessageBoxImage msgImage, DPIMessageBoxDefaultButton defaultBtn,bool localizedString = false)
         {
-            SOLRELIOMessageBoxResults dialogResult;
+            DPIMessageBoxResults dialogResult;
             if (localizedString)
-                dialogResult = SOLRELIOMessageBox.Show(msgContent, ResourceProvider.GetString(title), msgBoxBtn, msgImage);
+                dialogResult = DPIMessageBox.Show(msgContent, ResourceProvider.GetString(title), msgBoxBtn, msgImage);
             else
-                dialogResult = SOLRELIOMessageBox.Show(ResourceProvider.GetString(msgContent), ResourceProvider.GetString(title), msgBoxBtn, msgImage);
+                dialogResult = DPIMessageBox.Show(ResourceProvider.GetString(msgContent), ResourceProvider.GetString(title), msgBoxBtn, msgImage);
 
             return dialogResult;
         }
@@ -587,7 +587,7 @@ namespace SOLRELIO.Client
                     }
                     catch (Exception ex)
                     {
-                        SOLRELIO.Util.Log.Error("Error while creating BindableDataItem: " + dataItemName, ex);
+                        Log.Error("Error while creating BindableDataItem: " + dataItemName, ex);
                         
                     }
 
@@ -959,6 +959,16 @@ namespace SOLRELIO.Client
             diagnosticInfo.AddRange(tempDiagnosticInfo.Cast<DiagnosticInfo>().Select(di => di as DiagnosticInfo));
 
             return status;
+        }
+
+        /// <summary>
+        /// Reads the items at once, as Read does, and returns their values.
+        /// </summary>
+        public ItemValueResultCollection ReadSync(OperationContext context, ItemCollection itemsToRead, out DiagnosticInfoCollection diagnosticInfoCollection)
+        {
+            ItemValueResultCollection values;
+            Read(context, itemsToRead, out values, out diagnosticInfoCollection);
+            return values;
         }
 
         /// <summary>
@@ -1585,7 +1595,7 @@ namespace SOLRELIO.Client
 
                 if (_Formatters != null)
                 {
-                    var enum1 = _Formatters.GetEnumerator();
+                    IEnumerator<IValueFormatter> enum1 = _Formatters.Values.GetEnumerator();
                     if (enum1 != null)
                     {
                         while (enum1.MoveNext())
@@ -1615,7 +1625,7 @@ namespace SOLRELIO.Client
 
                 if (_PublishChangeNotificationQueue != null)
                 {
-                    var enum1 = _PublishChangeNotificationQueue.GetEnumerator();
+                    IEnumerator<IVariable> enum1 = _PublishChangeNotificationQueue.GetEnumerator();
                     if (enum1 != null)
                     {
                         while (enum1.MoveNext())

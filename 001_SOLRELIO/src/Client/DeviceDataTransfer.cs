@@ -14,7 +14,6 @@ using System.IO;
 using System.Threading;
 using SOLRELIO.Common;
 using SOLRELIO.Data;
-using SOLRELIO.Application;
 using SOLRELIO.Localization;
 
 namespace SOLRELIO.Client

@@ -1,6 +1,6 @@
 /*
  * One named choice in an enumeration, holding a value, display text, visibility and a flag marking
- * the current choice, with change notifications from DPIBase. Identity rests on Name alone:
+ * the current choice, with change notifications from SOLRELIOBase. Identity rests on Name alone:
  * Equals, GetHashCode and CompareTo all compare names and ignore value and text. Two items with
  * the same name therefore count as one in hashed collections.
  */
@@ -10,7 +10,7 @@ using SOLRELIO.Core;
 
 namespace SOLRELIO.Client
 {
-	public class EnumItem : DPIBase, IComparable
+	public class EnumItem : SOLRELIOBase, IComparable
 	{
 		private string name;
 

@@ -375,7 +375,7 @@ namespace SOLRELIO.Common
     /// <summary>
     /// Represents a message box to user in SOLRELIO application.
     /// </summary>
-    public enum SOLRELIOMessageBoxButtons {
+    public enum DPIMessageBoxButtons {
         /// <summary>
         /// The message box contains an OK button.
         /// </summary>
@@ -405,7 +405,7 @@ namespace SOLRELIO.Common
     /// <summary>
     /// Represents a message box to user in SOLRELIO application.
     /// </summary>
-    public enum SOLRELIOMessageBoxDefaultButton {
+    public enum DPIMessageBoxDefaultButton {
         /// <summary>
         /// Abort.
         /// </summary>
@@ -439,7 +439,7 @@ namespace SOLRELIO.Common
     /// <summary>
     /// Represents a message box result to user in SOLRELIO application.
     /// </summary>
-    public enum SOLRELIOMessageBoxResults {
+    public enum DPIMessageBoxResults {
         /// <summary>
         /// No result.
         /// </summary>
@@ -473,7 +473,7 @@ namespace SOLRELIO.Common
     /// <summary>
     /// SOLRELIO Message Box Return Values
     /// </summary>
-    public enum SOLRELIOMessageBoxReturnValue
+    public enum DPIMessageBoxReturnValue
     {
         /// <summary>
         /// Cancel.

@@ -4,6 +4,15 @@ using SOLRELIO.Util;
 
 namespace SOLRELIO.Common
 {
+    /// <summary>
+    /// Enumeration whose items are grouped in EnumGroupDefinitions; the items of the first group
+    /// whose condition is valid are used.
+    /// </summary>
+    [Serializable()]
+    public class ConditionalEnumerationDefinition : EnumerationDefinition
+    {
+    }
+
     [Serializable()]
     public class ConditionDefinition : ElementDefinition
     {

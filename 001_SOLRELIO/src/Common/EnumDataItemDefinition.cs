@@ -4,7 +4,7 @@ using SOLRELIO.Configuration;
 namespace SOLRELIO.Common
 {
     [Serializable()]
-    public class EnumDataItemDefinition : FDADataItemDefinition, IConfigurationElement
+    public class EnumDataItemDefinition : EnumVariableDefinition, IConfigurationElement
     {
     }
 

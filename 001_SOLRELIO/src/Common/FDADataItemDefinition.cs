@@ -4,7 +4,7 @@ using System;
 namespace SOLRELIO.Common
 {
     [Serializable()]
-    public class FDADataItemDefinition : VariableDefinition, IConfigurationElement
+    public class FDADataItemDefinition : FDAVariableDefinition, IConfigurationElement
     {
         private AccessType accessType;
         public AccessType AccessType

@@ -4,7 +4,6 @@ using DPI.Util;
 using SOLRELIO.Configuration;
 using System.Diagnostics.CodeAnalysis;
 using System.Dynamic;
-using DPI.Exceptions;
 
 namespace SOLRELIO.Common
 {

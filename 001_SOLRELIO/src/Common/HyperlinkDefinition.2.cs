@@ -6,7 +6,6 @@ namespace SOLRELIO.Common
     using System;
     using SOLRELIO.Configuration;
     using DPI.Util;
-    using DPI.Exceptions;
 
     /// <summary>
     /// Definition For Hyperlink Control

@@ -1,7 +1,6 @@
 using System;
 using SOLRELIO.Configuration;
 using DPI.Util;
-using DPI.Exceptions;
 
 namespace SOLRELIO.Common
 {

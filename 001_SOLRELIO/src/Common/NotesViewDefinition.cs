@@ -2,7 +2,6 @@ using System;
 using System.Runtime;
 using DPI.Util;
 using SOLRELIO.Configuration;
-using DPI.Exceptions;
 
 
 namespace SOLRELIO.Common

@@ -2,7 +2,6 @@ using System;
 using System.Runtime;
 using DPI.Util;
 using SOLRELIO.Configuration;
-using DPI.Exceptions;
 using System.Diagnostics.CodeAnalysis;
 using System.Dynamic;
 

@@ -2,13 +2,12 @@ using System;
 using System.Runtime;
 using DPI.Util;
 using SOLRELIO.Configuration;
-using DPI.Exceptions;
 
 
 namespace SOLRELIO.Common
 {
     [Serializable]
-    public class WizardMediatorDefinition : VariableDefinition
+    public class WizardMediatorDefinition : WidgetMediatorDefinition
     {
         #region Constructor
         public WizardMediatorDefinition()

@@ -471,7 +471,7 @@ namespace SOLRELIO.Configuration
 
             if (this._Configuration.HasSection(this.Name) == false)
             {
-                ISection section = this;
+                Section section = this;
                 this._Configuration.AddSection(section);
             }
             try

@@ -43,7 +43,7 @@ namespace SOLRELIO.Core
         /// <param name="languageID"></param>
         protected SOLRELIOApplication(string absolutePath, int languageID = 1033) //Default English
         {
-            this.Container = new SOLRELIOContainer();
+            this.Container = new DPIContainer();
             // The package must exist before the resource provider and the registry are created,
             // since both are handed it.
             this._Package = new SOLRELIOPackage(absolutePath);

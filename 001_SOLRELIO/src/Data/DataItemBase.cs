@@ -317,7 +317,7 @@ namespace SOLRELIO.Data
 
         public virtual ItemCollection GetRelatedDataItems()
         {
-            SOLRELIO.Client.ItemCollection itemCollection = new SOLRELIO.Client.ItemCollection();
+            SOLRELIO.Data.ItemCollection itemCollection = new SOLRELIO.Data.ItemCollection();
             if (Definition.ContainsElement("RelatedItems"))
             {
                 SOLRELIO.Common.GroupDefinition groupDefinition = Definition.GetElement("RelatedItems") as SOLRELIO.Common.GroupDefinition;
@@ -328,7 +328,7 @@ namespace SOLRELIO.Data
                         var reletedItemDefinitions = groupDefinition.Children.OfType<SOLRELIO.Common.GroupItemDefinition>();
                         foreach (SOLRELIO.Common.GroupItemDefinition def in reletedItemDefinitions)
                         {
-                            SOLRELIO.Client.Item item = new Item();
+                            SOLRELIO.Data.Item item = new Item();
                             item.Name = def.Name;
                             itemCollection.Add(item);
                         }

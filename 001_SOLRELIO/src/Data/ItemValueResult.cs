@@ -17,7 +17,7 @@ namespace SOLRELIO.Data
         /// The field starts at Good, so results built from an identifier or a value report success
         /// until a status is assigned.
         /// </summary>
-        private StatusCode m_StatusCode = new StatusCode(StatusCode.Good);
+        private StatusCode m_StatusCode = StatusCode.Good;
 
         
         /// <summary>

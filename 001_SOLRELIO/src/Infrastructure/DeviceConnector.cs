@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
+using SOLRELIO.Common;
 using SOLRELIO.Connection;
 using SOLRELIO.Localization;
 using SOLRELIO.Network;

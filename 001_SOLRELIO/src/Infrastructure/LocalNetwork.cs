@@ -1,6 +1,7 @@
 using SOLRELIO.Common;
 using SOLRELIO.Core;
 using SOLRELIO.Network;
+using SOLRELIO.Connection;
 using NLog;
 using System;
 using System.Threading;

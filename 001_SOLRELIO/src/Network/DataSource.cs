@@ -14,6 +14,7 @@ using SOLRELIO.UI;
 using NLog;
 using SOLRELIO.Util;
 using Thread = System.Threading.Thread;
+using Request = SOLRELIO.Client.Request;
 
 namespace SOLRELIO.Network
 {
@@ -517,6 +518,18 @@ namespace SOLRELIO.Network
             ItemCollection nameList = new ItemCollection();
             nameList.Add(itemToRead);
             return ReadAsync(context, nameList, deviceReadcallback);
+        }
+
+        /// <summary>
+        /// Writes the items to the device; like the array Read, the base has no device to write to
+        /// and answers Bad, and the data source of each device overrides it.
+        /// </summary>
+        public virtual StatusCode Write(OperationContext context,
+                                        ItemValueCollection itemsToWrite,
+                                        ref ItemResult[] results,
+                                        ref DiagnosticInfo[] diagnosticInfos)
+        {
+            return StatusCode.Bad;
         }
 
         public virtual StatusCode Write(OperationContext context, ItemValue itemToWrite, out ItemResult result, out DiagnosticInfo diagnosticInfo)

@@ -7,7 +7,7 @@ namespace SOLRELIO.Network
     /// <summary>
     /// Base class for any instance which can connect to fieldbus device(s).
     /// </summary>
-    public class DataSourceConnectorBase
+    public abstract class DataSourceConnectorBase : IDataSourceConnector
     {
         #region members
 
@@ -93,6 +93,22 @@ namespace SOLRELIO.Network
         public IDPIApplication DPIApplication { get; set; }
        
 
+
+        /// <summary>
+        /// Keeps the connection properties for the connection to come.
+        /// </summary>
+        public virtual StatusCode Initialize(NamedProperties connectionProperties)
+        {
+            ConnectionProperties = connectionProperties;
+            CancelOperation = false;
+            return StatusCode.Good;
+        }
+
+        /// <summary>
+        /// Connects to the device named by the connection properties; every connector plug-in
+        /// does this in its own way.
+        /// </summary>
+        public abstract DiagnosticInfo Connect();
 
         /// <summary>
         /// Method to query the connection is in progress or not.

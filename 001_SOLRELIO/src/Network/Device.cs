@@ -12,7 +12,7 @@ namespace SOLRELIO.Network
     /// <summary>
     /// The device class represents a fieldbus device.
     /// </summary>
-    public class Device : DPIBase
+    public class Device : SOLRELIOBase
     {
         protected IDataSource _DataSource;
         protected string _FDADeviceConfigurationPath;

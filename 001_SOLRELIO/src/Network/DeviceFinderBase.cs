@@ -9,13 +9,15 @@ using DPI.Util;
 
 namespace SOLRELIO.Network
 {
-    public class DeviceFinderBase
+    public abstract class DeviceFinderBase : IDeviceFinder
     {
         #region members
 
         protected bool IsStop { get; set; }
 
         protected string _CurrentPollDevice;
+
+        protected int _CurrentPollAddress;
 
         public NamedProperties ConnectionProperties { get; set; }
 
@@ -27,6 +29,8 @@ namespace SOLRELIO.Network
         
 
         public IDPIApplication DPIApplication { get; set; }
+
+        public IDataSource DataSource { get; protected set; }
         #endregion
 
 
@@ -38,6 +42,22 @@ namespace SOLRELIO.Network
             _IsInProgress = false;
             _DeviceList = new DeviceIdentifierList();
             ErrorCollection = new DiagnosticInfoCollection();
+        }
+
+        /// <summary>
+        /// Searches the connection for devices, adding each one found with AddDeviceList; every
+        /// finder plug-in does this in its own way.
+        /// </summary>
+        public abstract void Find();
+
+        public virtual int GetTimeRemaining()
+        {
+            return TimeRemaining;
+        }
+
+        public virtual int GetCurrentPollAddress()
+        {
+            return _CurrentPollAddress;
         }
 
         public virtual string GetCurrentPollDevice()

@@ -582,7 +582,7 @@ namespace SOLRELIO.Network {
         /// <param name="msgImage">The message image.</param>
         /// <param name="defaultBtn">The default button.</param>
         /// <param name="localizedString">Whether the strings are already localized.</param>
-        SOLRELIOMessageBoxResults ShowUserDialog(string msgContent, string title, SOLRELIOMessageBoxButtons msgBoxBtn, MessageBoxImage msgImage, SOLRELIOMessageBoxDefaultButton defaultBtn, bool localizedString = false);
+        DPIMessageBoxResults ShowUserDialog(string msgContent, string title, DPIMessageBoxButtons msgBoxBtn, MessageBoxImage msgImage, DPIMessageBoxDefaultButton defaultBtn, bool localizedString = false);
 
         /// <summary>
         /// Gets the label for the item.

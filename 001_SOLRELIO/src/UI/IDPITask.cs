@@ -9,7 +9,7 @@ namespace SOLRELIO.UI
 
         string ID { get; }
 
-        DPITaskStatus Status { get; }
+        SOLRELIOTaskStatus Status { get; }
 
         int Priority { get; }
 

@@ -146,6 +146,25 @@ namespace SOLRELIO.UI
         }
 
         /// <summary>
+        /// The first subscription of the widget, or null when it has none.
+        /// </summary>
+        public IDeviceDataSubscription WidgetSubscription
+        {
+            get { return _Subscriptions.FirstOrDefault(); }
+        }
+
+        /// <summary>
+        /// Sets the publishing interval of every subscription of the widget.
+        /// </summary>
+        public void SetSubscribeInterval(int milliSeconds)
+        {
+            foreach (IDeviceDataSubscription subscription in _Subscriptions)
+            {
+                subscription.PublishingInterval = milliSeconds;
+            }
+        }
+
+        /// <summary>
         /// Name of the widget, 
         /// </summary>
         public string Name
@@ -172,6 +191,7 @@ namespace SOLRELIO.UI
         public IResourceProvider ResourceProvider
         {
             get { return Device.ResourceProvider; }
+            set { Device.ResourceProvider = value; }
         }
         /// <summary>
         /// Gets the definition for the corresponding widget
@@ -1079,6 +1099,11 @@ namespace SOLRELIO.UI
         }
 
         public void UpdateItemValueIfNotChanged(ItemValueResult valueResult)
+        {
+            UpdateItemValueIfNotChangedInternal(valueResult);
+        }
+
+        public void UpdateItemValueIfNotChanged(ItemValueResult valueResult, DiagnosticInfo diagnosticInfo)
         {
             UpdateItemValueIfNotChangedInternal(valueResult);
         }

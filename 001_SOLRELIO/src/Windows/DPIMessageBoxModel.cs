@@ -102,7 +102,7 @@ namespace SOLRELIO.Windows
         public MessageBoxOptions Option { get; set; }
         [DefaultValue(DPIMessageBoxResults.None)]
         public DPIMessageBoxResults Result { get; set; }
-        [DefaultValue(DPIMessageBoxDefaultButton.Button1)]
+        [DefaultValue(DPIMessageBoxDefaultButton.Abort)]
         public DPIMessageBoxDefaultButton DefaultButton { get; set; } 
     }
 }

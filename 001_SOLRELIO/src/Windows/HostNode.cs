@@ -1,7 +1,7 @@
 using SOLRELIO.Core;
 namespace SOLRELIO.Windows
 {
-    public class HostNode:DPIBase
+    public class HostNode:SOLRELIOBase
     {
         string _Name;
         string _IconName;

@@ -203,6 +203,8 @@ namespace DVT.Parser
                                     parts.RemoveRange(splitIdxStart + 1, splitIdxEnd);
                                 }
                                 CollectMetaDataInformation(parts[0]);
+                                rowCount++;
+                                continue;
                             }
 
                             if (parts.Contains("Flow Range Value") || parts.Contains("Multiphase flow Value"))
@@ -291,7 +293,7 @@ namespace DVT.Parser
                         }
                     }
                     
-                    BulkInsert.Insert(_ColumnIndex, _ValuesList);
+                    BulkInsert.Insert(_ColumnIndex, _ValuesList, Path.GetFileName(filePath));
 #region Clean Collections
                     _ValuesList = new List<Dictionary<string, string>>();
                     _ColumnIndex = new Dictionary<int, string>();

@@ -10,7 +10,6 @@ using System.Text.RegularExpressions;
 using SOLRELIO.Configuration;
 using System.Threading;
 using System.Globalization;
-using PlotManager.Datalog;
 using System.Configuration;
 
 
@@ -302,7 +301,7 @@ namespace DVT.Parser
                     }
                 }
 
-                BulkInsert.Insert(_ColumnIndex, _ValuesList);
+                BulkInsert.Insert(_ColumnIndex, _ValuesList, Path.GetFileName(filePath));
                 _ValuesList = null;
                 _ColumnIndex = null;
             logDataBuilder.Clear();
@@ -412,7 +411,7 @@ namespace DVT.Parser
         private void AddRowTable(string[] values)
         {
             Dictionary<string, string> _RowDictonary = new Dictionary<string, string>();
-            for (int column = 0; column < _ColumnIndex.Count; column++)
+            foreach (int column in _ColumnIndex.Keys)
             {
                 if (_ColumnIndex[column] == "DateTime")
                 {

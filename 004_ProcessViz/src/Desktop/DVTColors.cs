@@ -3,7 +3,6 @@
  * colours for measured and averaged series. Fields are public and mutable, and the constructor
  * copies each argument unchanged.
  */
-using DPI.ScalarMeasurement;
 using DVT;
 using NLog;
 using ProcessViz.Infrastructure;

@@ -26,7 +26,6 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using Microsoft.Practices.Prism.Events;
 using SOLRELIO.Localization;
-using ProcessViz.Desktop.Model;
 using DVT;
 using System.Windows.Controls;
 using SOLRELIO.Configuration;
@@ -3208,7 +3207,7 @@ namespace ProcessViz.Desktop
         /// <param name="serializePath"></param>
         public void Readfiles(string Title, string serializePath)
         {
-            var fileList = Directory.GetFiles(@string.Format("{0}", serializePath)).Select(filename => new { filename, newfileName = Path.GetFileName(filename) }).Select(a => new { a.filename, a.newfileName });
+            var fileList = Directory.GetFiles(string.Format("{0}", serializePath)).Select(filename => new { filename, newfileName = Path.GetFileName(filename) }).Select(a => new { a.filename, a.newfileName });
             foreach (var file in fileList)
             {
                 string newProjectName = file.newfileName;
@@ -3394,16 +3393,16 @@ namespace ProcessViz.Desktop
             }
             if (_IsFileFromOutLook)
             {
-                File.Copy(@string.Format("{0}", ProjectPath), _DocumentModel.DocumentPhysicalPath);
+                File.Copy(string.Format("{0}", ProjectPath), _DocumentModel.DocumentPhysicalPath);
             }
             else if (_DocumentModel.SectionNameAndDateTimeTuple.Count > 1 && FilePresent && _DocumentModel.DocumentPhysicalPath.Contains("_Section_"))
             {
-                File.Copy(@string.Format("{0}\\{1}.dvp", serializePath, windowTitle), _DocumentModel.DocumentPhysicalPath);
+                File.Copy(string.Format("{0}\\{1}.dvp", serializePath, windowTitle), _DocumentModel.DocumentPhysicalPath);
 
             }
             else
             {
-                File.Copy(@string.Format("{0}\\ProcessViz.dvp", serializePath), _DocumentModel.DocumentPhysicalPath);
+                File.Copy(string.Format("{0}\\ProcessViz.dvp", serializePath), _DocumentModel.DocumentPhysicalPath);
             }
             _IsFileFromOutLook = false;
         }

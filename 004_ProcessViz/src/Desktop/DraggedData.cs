@@ -13,6 +13,7 @@ using ProcessViz.Infrastructure;
 using System.Windows.Media;
 using DVT;
 using SOLRELIO.Localization;
+using ChartMode = DBConverter.ChartMode;
 
 namespace ProcessViz.Desktop
 {

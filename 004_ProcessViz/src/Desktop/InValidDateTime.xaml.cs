@@ -7,8 +7,6 @@ using Microsoft.Practices.Unity;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Events;
-using System.Data.OleDb;
-using System.Data.SqlClient;
 
 namespace ProcessViz.Desktop
 {

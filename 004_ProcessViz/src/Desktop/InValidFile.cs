@@ -4,7 +4,6 @@
  * keeps only the name of a badly formatted file, and LastModifiedRecord pairs a file name with a
  * DateTime. None of them checks or parses its values.
  */
-using MCMD;
 using System;
 using System.Media;
 using System.Windows;

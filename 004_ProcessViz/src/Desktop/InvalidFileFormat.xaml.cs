@@ -11,8 +11,6 @@ using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Events;
 using System.Collections;
 using System.Data;
-using System.Data.OleDb;
-using System.Data.SqlClient;
 
 namespace ProcessViz.Desktop
 {

@@ -497,7 +497,7 @@ namespace ProcessViz.Desktop
 
                                 CheckValueISStringOrNan(value, variable);
 
-                                if (_AverageGapInFile.AverageGapInTotData != 0 && !_AverageGapInFile.CheckValueContainsGapInSeries(currentDate, "totalizerdata", _PreviousTotalizerDateTime, _AverageGapInFile.AverageGapInTotData))
+                                if (_AverageGapInFile.AverageGapInTotalizerData != 0 && !_AverageGapInFile.CheckValueContainsGapInSeries(currentDate, "totalizerdata", _PreviousTotalizerDateTime, _AverageGapInFile.AverageGapInTotalizerData))
                                 {
                                     if (!_Document.MissingData.Contains(variable))
                                     {

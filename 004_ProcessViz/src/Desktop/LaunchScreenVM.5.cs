@@ -3,7 +3,6 @@ namespace ProcessViz.Desktop
     using System;
     using System.Data;
     using System.Data.SQLite;
-    using System.Data.SqlClient;
     using System.IO;
     using System.Linq;
     using System.Windows;
@@ -18,7 +17,6 @@ namespace ProcessViz.Desktop
     using Microsoft.VisualBasic.FileIO;
 
     using Microsoft.Practices.Prism.Events;
-    using Microsoft.Practices.Prism.ViewModel;
     using Microsoft.Practices.Unity;
     using SOLRELIO.Localization;
     using Microsoft.Practices.Prism.Commands;

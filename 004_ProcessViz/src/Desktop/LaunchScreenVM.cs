@@ -15,7 +15,6 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Media;
-using DataVizConversion;
 using SOLRELIO.Configuration;
 using SOLRELIO.Localization;
 using DVT;
@@ -574,10 +573,8 @@ namespace ProcessViz.Desktop
         bool UserCancelled = false;
         List<string> missedFiles = new List<string>();
         public bool IsCorruptedData = false;
-        private ObservableCollection<InvalidDate> _InvalidDateDetails = new ObservableCollection<InvalidDate>();
         public List<InvalidDate> _MultiSelectionInvalidDates = new List<InvalidDate>();
        
-        private ObservableCollection<InValidFormatFile> _InvalidFormatFiles = new ObservableCollection<InValidFormatFile>();
         public List<InValidFormatFile> _MultiSelectionInvalidFiles = new List<InValidFormatFile>();
         private bool _IsShowInvalidFile = true;
         private List<DateTime> _FileStrings = new List<DateTime>();
@@ -685,7 +682,7 @@ namespace ProcessViz.Desktop
             {
                 this.IsPasteFileLoadingComplete = true;
                 log.Info("LaunchScreenVM: PasteFileOrFolder : Error occurred pasting the file");
-                this.DVTMessageBox.Show(_ResourceProvider.GetString("NotPasted"), _ResourceProvider.GetString("Title"), DVTMessageBoxButtons.OK, MessageBoxImage.Error);
+                DVTMessageBox.Show(_ResourceProvider.GetString("NotPasted"), _ResourceProvider.GetString("Title"), DVTMessageBoxButtons.OK, MessageBoxImage.Error);
                 return;
             }
             if (filePaths.Count() == 1 && !IsTitleSet)
@@ -802,7 +799,7 @@ namespace ProcessViz.Desktop
         /// <summary>Saved-Recent Files to delete</summary>
         private void OnDeleteSavedFile(object value)
         {
-            if ((this.DVTMessageBox.Show((string.Format(this._ResourceProvider.GetString("DeleteFile"), ((Tuple<string, string>)value).Item1)), this._ResourceProvider.GetString("Title"), DVTMessageBoxButtons.YesNo, MessageBoxImage.Question) == DVTMessageBoxResults.Yes))
+            if ((DVTMessageBox.Show((string.Format(this._ResourceProvider.GetString("DeleteFile"), ((Tuple<string, string>)value).Item1)), this._ResourceProvider.GetString("Title"), DVTMessageBoxButtons.YesNo, MessageBoxImage.Question) == DVTMessageBoxResults.Yes))
                 if (value != null)
                 {
                     try
@@ -817,7 +814,7 @@ namespace ProcessViz.Desktop
                     catch (IOException ex)
                     {
                         log.Error("LaunchScreenVM : OnDeleteSavedFile " + ex.GetBaseException());
-                        this.DVTMessageBox.Show(ex.Message, this._ResourceProvider.GetString("Title"), DVTMessageBoxButtons.OK, MessageBoxImage.Warning);
+                        DVTMessageBox.Show(ex.Message, this._ResourceProvider.GetString("Title"), DVTMessageBoxButtons.OK, MessageBoxImage.Warning);
                     }
                 }
         }
@@ -890,7 +887,7 @@ namespace ProcessViz.Desktop
                         }
                         else
                         {
-                            if (DVTMessageBoxResults.Yes == this.DVTMessageBox.Show(this._ResourceProvider.GetString("NotValidFolder"), this._ResourceProvider.GetString("Title"), DVTMessageBoxButtons.OK, MessageBoxImage.Error))
+                            if (DVTMessageBoxResults.Yes == DVTMessageBox.Show(this._ResourceProvider.GetString("NotValidFolder"), this._ResourceProvider.GetString("Title"), DVTMessageBoxButtons.OK, MessageBoxImage.Error))
                             {
                                 this.BrowseFilesorFolder();
                             }
@@ -900,7 +897,7 @@ namespace ProcessViz.Desktop
                     {
                         log.Error("LaunchScreenVM : BrowseFilesorFolder " + ex.Message);
                         _EventAggregator.GetEvent<UpdateIsprocessing>().Publish(false);
-                        this.DVTMessageBox.Show(ex.Message, this._ResourceProvider.GetString("LocationNotAvailable"), DVTMessageBoxButtons.OK, MessageBoxImage.Error);
+                        DVTMessageBox.Show(ex.Message, this._ResourceProvider.GetString("LocationNotAvailable"), DVTMessageBoxButtons.OK, MessageBoxImage.Error);
                     }
 
                 }

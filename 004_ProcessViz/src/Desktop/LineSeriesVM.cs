@@ -4,7 +4,6 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Unity;
 using NLog;
 using ProcessViz.Infrastructure;
-using ProcessViz.Infrastructure.Model;
 using SciChart.Charting.Model.DataSeries;
 using SciChart.Charting.Visuals.Annotations;
 using SciChart.Charting.Visuals.Axes;

@@ -3,7 +3,6 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Unity;
 using NLog;
 using ProcessViz.Infrastructure;
-using ProcessViz.Infrastructure.Modules.DocumentViewer;
 using SciChart.Charting;
 using SciChart.Charting.Model;
 using SciChart.Charting.Model.ChartSeries;
@@ -690,7 +689,7 @@ namespace ProcessViz.Desktop
                                         if (variable.ToLower().EndsWith("tothist") || variable.ToLower().EndsWith("value"))
                                         {
                                             tableName = variable.ToLower().EndsWith("tothist") ? "totalizerdata" : "prolinkdata";
-                                            gapValue = tableName == "totalizerdata" ? _AverageGapInFile.AverageGapInTotData : _AverageGapInFile.AverageGapInProLinkData;
+                                            gapValue = tableName == "totalizerdata" ? _AverageGapInFile.AverageGapInTotalizerData : _AverageGapInFile.AverageGapInProLinkData;
                                         }
                                         else
                                         {

@@ -10,7 +10,6 @@ using Microsoft.Practices.Unity;
 using ProcessViz.Infrastructure;
 using Microsoft.Win32;
 using SciChart.Charting.Visuals.Annotations;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.Practices.Prism.Events;
 using System.Windows.Controls;
 

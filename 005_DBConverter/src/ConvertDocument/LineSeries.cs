@@ -4,7 +4,6 @@
  */
 using DVT;
 using Newtonsoft.Json.Converters;
-using Visualization;
 using System;
 
 namespace DBConverter.ConvertDocument

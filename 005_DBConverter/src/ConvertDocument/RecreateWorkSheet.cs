@@ -28,7 +28,7 @@ namespace DBConverter.ConvertDocument
                     {
                         var plottableData=new PlottableData();
                         plottableData.TableName = variableTableMap.TableName;
-                        plottableData.VariableName = variableTableMap.Name;
+                        plottableData.VariableName = SqliLiteBulkInsert.CleanColumnName(variableTableMap.Name);
                         plottableData.VariableLabel = variableTableMap.Label;
                         plottableData.DeviceID = variableTableMap.DeviceID;
                         lineSeries.TrendVariables.Add(plottableData);
@@ -71,7 +71,7 @@ namespace DBConverter.ConvertDocument
                 _DocumentModel.TemporaryFolderPath = _Document.TemporaryFolderPath;
                 _DocumentModel.VisibleRangeMax = _Document.VisibleRangeMax;
                 _DocumentModel.VisibleRangeMin = _Document.VisibleRangeMin;
-                if (_DocumentModel.VerticalLineCursorAxisRange == new System.DateTime())
+                if (_Document.VerticalLineCursorAxisRange == new System.DateTime())
                     _DocumentModel.VerticalLineCursorAxisRange =new System.DateTime((_DocumentModel.VisibleRangeMax.Ticks+_DocumentModel.VisibleRangeMin.Ticks)/2);
                 else
                     _DocumentModel.VerticalLineCursorAxisRange = _Document.VerticalLineCursorAxisRange;

@@ -9,9 +9,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
-namespace ProcessViz
+namespace ProcessViz.Infrastructure
 {
-    public static class DataVizPath
+    public static class DVTAppPath
     {
         #region Instance Variables
 

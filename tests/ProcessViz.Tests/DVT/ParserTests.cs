@@ -1,0 +1,226 @@
+using System;
+using System.Linq;
+using DVT;
+using DVT.Parser;
+using Xunit;
+using static ProcessViz.Tests.DVTParts.ParserRun;
+
+namespace ProcessViz.Tests.DVTParts
+{
+    /// <summary>
+    /// Each parser as the launch screen drives it, over two hand-made files of its layout; one of
+    /// them holds a harmless mistake (a bad date row or a cut line) that is left out.
+    /// </summary>
+    public class ParserTests
+    {
+        [Fact]
+        public void FastDataParserWritesGen5FastDataAndRecordsSections()
+        {
+            using (var run = new ParserRun())
+            {
+                var insert = run.Insert("FastData");
+                run.Run(new FastDataParser { BulkInsert = insert, Gen5VariableMapping = Mapping("5700LabelMapping.xml"), DocumentModel = run.Document }, "fast1.csv", "fast2.csv");
+
+                var rows = run.Rows("SELECT CAST(DateTime AS INTEGER), MassFlowRate, Temperature, DriveGain FROM FastData ORDER BY DateTime");
+                Assert.Equal(7, rows.Count);
+                Assert.Equal(new[] { Seconds(2023, 3, 1, 10, 0, 0), "1.50", "21.4", null }, rows[0]);
+                Assert.Equal(new[] { Seconds(2023, 3, 1, 11, 0, 1), "2.20", null, "3.2" }, rows[4]);
+                Assert.Equal(new[] { "fast1_Section_1" }, run.Document.SectionNameAndDateTimeTuple.Keys);
+                Assert.Equal(new DateTime(2023, 3, 1, 10, 0, 2), run.Document.SectionNameAndDateTimeTuple["fast1_Section_1"].Item2);
+                Assert.Equal("0A1B2C", insert.DeviceID);
+                Assert.Equal(new[] { "FT-101" }, insert.DeviceTags);
+                Assert.Equal(new[] { "UTC+01:00" }, insert.TimeZones);
+                Assert.Equal("CMF100", insert.SensorModel);
+                Assert.Equal("14123456", insert.SensorSerialNumber);
+                Assert.Equal("%", insert.UnitLabelMapping["DriveGain"]);
+                Assert.Equal(new[] { "fast2.csv" }, insert.InvalidDatesInFiles.Keys);
+                Assert.Single(insert.InvalidDateTime);
+            }
+        }
+
+        [Fact]
+        public void SlowDataParserWritesLabelAndStatisticColumns()
+        {
+            using (var run = new ParserRun())
+            {
+                var insert = run.Insert("SlowData");
+                run.Run(new SlowDataParser { BulkInsert = insert, Gen5VariableMapping = Mapping("5700LabelMapping.xml"), DocumentModel = run.Document }, "slow1.csv", "slow2.csv");
+
+                // Status has a one-token unit and is no column; its rows stay.
+                var rows = run.Rows("SELECT CAST(DateTime AS INTEGER), MassFlowRateAvg, MassFlowRateMax, DensityAvg FROM SlowData ORDER BY DateTime");
+                Assert.Equal(3, rows.Count);
+                Assert.Equal(new[] { Seconds(2023, 3, 1, 10, 1, 0), "1.60", "1.80", "0.997" }, rows[1]);
+                Assert.Equal("kg/s", insert.UnitLabelMapping["MassFlowRateMax"]);
+                Assert.Equal(new[] { "slow2.csv" }, insert.FileNames);
+            }
+        }
+
+        [Fact]
+        public void TotalizerHistoryParserWritesTotalizerData()
+        {
+            using (var run = new ParserRun())
+            {
+                var insert = run.Insert("TotalizerData");
+                run.Run(new TotalizerHistoryParser { BulkInsert = insert, IsVaildTotalizerData = true, Gen5VariableMapping = Mapping("5700LabelMapping.xml"), DocumentModel = run.Document }, "meter1TotHist.csv", "meter2TotHist.csv");
+
+                // The s/Status column is left out; its rows stay.
+                var rows = run.Rows("SELECT CAST(DateTime AS INTEGER), MassFwdTotalTotHist, VolFwdTotalTotHist FROM TotalizerData ORDER BY DateTime");
+                Assert.Equal(3, rows.Count);
+                Assert.Equal(new[] { Seconds(2023, 3, 2, 0, 0, 0), "1200.5", "1202.1" }, rows[2]);
+                Assert.Equal("l", insert.UnitLabelMapping["VolFwdTotalTotHist"]);
+                Assert.Equal(new[] { "meter2TotHist.csv" }, insert.InvalidDatesInFiles.Keys);
+            }
+        }
+
+        [Fact]
+        public void ProLinkParserReadsNewAndOldLayoutsAndNotes()
+        {
+            using (var run = new ParserRun())
+            {
+                var insert = run.Insert("FastData");
+                run.Run(new ProLinkParser { BulkInsert = insert, ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, "prolink_new.csv", "prolink_old.csv");
+
+                // The new layout's Temp column cannot be named and is left out; its rows stay.
+                var rows = run.Rows("SELECT CAST(DateTime AS INTEGER), MassFlowRate, Density FROM FastData ORDER BY DateTime");
+                Assert.Equal(new[]
+                {
+                    new[] { Seconds(2023, 3, 3, 10, 0, 0), "1.5", "0.998" },
+                    new[] { Seconds(2023, 3, 3, 10, 0, 1), "1.6", "0.997" },
+                    new[] { Seconds(2023, 3, 3, 11, 0, 0), "2.1", "0.995" },
+                    new[] { Seconds(2023, 3, 3, 11, 0, 1), "2.2", "0.994" },
+                }, rows);
+                Assert.Equal(new[]
+                {
+                    new[] { Seconds(2023, 3, 3, 10, 0, 1), "Valve opened" },
+                    new[] { Seconds(2023, 3, 3, 11, 0, 1), "Zero started" },
+                }, run.Rows("SELECT CAST(DateTime AS INTEGER), NoteDescription FROM UserNoteTable ORDER BY DateTime"));
+                Assert.Equal("kg/s", insert.UnitLabelMapping["MassFlowRate"]);
+                Assert.Equal("00AB13", insert.DeviceID);
+                Assert.Equal(new[] { "prolink_new.csv" }, insert.InvalidDatesInFiles.Keys);
+            }
+        }
+
+        [Fact]
+        public void ModComDataParserWritesMappedColumnsAndNotes()
+        {
+            using (var run = new ParserRun())
+            {
+                var insert = run.Insert("FastData");
+                run.Run(new ModComDataParser { BulkInsert = insert, ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, "modcom1.csv", "modcom2.csv");
+
+                var rows = run.Rows("SELECT CAST(DateTime AS INTEGER), mS, MassFlowRate, Density FROM FastData ORDER BY DateTime");
+                Assert.Equal(new[]
+                {
+                    new[] { Seconds(2023, 3, 1, 10, 0, 0), "0", "1.5", "0.998" },
+                    new[] { Seconds(2023, 3, 1, 10, 0, 1), "500", "1.6", "0.997" },
+                    new[] { Seconds(2023, 3, 2, 10, 0, 0), "0", "1.8", "0.993" },
+                }, rows);
+                Assert.Equal(new[] { new[] { Seconds(2023, 3, 1, 10, 0, 1), "Valve opened" } },
+                    run.Rows("SELECT CAST(DateTime AS INTEGER), NoteDescription FROM UserNoteTable"));
+                Assert.Equal(new[] { "modcom2.csv" }, insert.InvalidDatesInFiles.Keys);
+            }
+        }
+
+        [Fact]
+        public void HistLogFileParserWritesFlowRangeAndMultiphaseValues()
+        {
+            using (var run = new ParserRun())
+            {
+                var insert = run.Insert("ProLinkData");
+                run.Run(new HistLogFileParser { BulkInsert = insert, ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, "hist1.csv", "hist2.csv");
+
+                // The TAG line is no row, and the ProLink III layout keeps its two value columns.
+                var rows = run.Rows("SELECT CAST(DateTime AS INTEGER), FlowRangeValue, MultiphaseflowValue FROM ProLinkData ORDER BY DateTime");
+                Assert.Equal(new[]
+                {
+                    new[] { Seconds(2023, 3, 3, 10, 0, 0), "2", "0" },
+                    new[] { Seconds(2023, 3, 3, 11, 0, 0), "3", "1" },
+                    new[] { Seconds(2023, 4, 4, 10, 0, 0), "4", "1" },
+                }, rows);
+                Assert.Equal("00CD34", insert.DeviceID);
+                Assert.Equal(new[] { "hist2.csv" }, insert.InvalidDatesInFiles.Keys);
+            }
+        }
+
+        [Fact]
+        public void TrendParserWritesTrendExportToFastData()
+        {
+            using (var run = new ParserRun())
+            {
+                var insert = run.Insert("FastData");
+                run.Run(new ProLinkDataLogTrendParser { BulkInsert = insert, ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, "trend1.csv", "trend2.csv");
+
+                // The s/Status column is left out; its rows stay.
+                var rows = run.Rows("SELECT CAST(DateTime AS INTEGER), MassFlowRate, Density FROM FastData ORDER BY DateTime");
+                Assert.Equal(new[]
+                {
+                    new[] { Seconds(2023, 3, 3, 10, 0, 0), "1.5", "0.998" },
+                    new[] { Seconds(2023, 3, 3, 10, 0, 5), "1.6", "0.997" },
+                    new[] { Seconds(2023, 4, 4, 10, 0, 0), "1.8", "0.993" },
+                }, rows);
+                Assert.Equal("g/cm3", insert.UnitLabelMapping["Density"]);
+                Assert.Equal("00EF56", insert.DeviceID);
+                Assert.Equal(new[] { "trend2.csv" }, insert.InvalidDatesInFiles.Keys);
+            }
+        }
+
+        [Fact]
+        public void AuditTrailParserWritesEachFixedWidthEntryOnce()
+        {
+            using (var run = new ParserRun())
+            {
+                run.Run(new AuditTrailDataParser { BulkInsert = run.Insert("AuditTrail") }, "audit1.txt", "audit2.txt");
+
+                // The status block of the first file is a row; the cut line of the second is not.
+                var rows = run.Rows("SELECT DateTime, Address, Name, OldValue, NewValue, Host, Tag, Status FROM AuditTrail ORDER BY CAST(DateTime AS INTEGER)");
+                Assert.Equal(4, rows.Count);
+                Assert.Equal("Power Up", rows[0][7]);
+                Assert.Equal(new[] { Seconds(2023, 3, 1, 10, 0, 0), "39", "Mass Flow Unit", "70", "73", "PC01", "FT-101", null }, rows[1]);
+                Assert.Equal(new[] { "40", "41" }, rows.Skip(2).Select(row => row[1]));
+            }
+        }
+
+        [Fact]
+        public void AlarmLogParserWritesEachFixedWidthEntryOnce()
+        {
+            using (var run = new ParserRun())
+            {
+                run.Run(new AlaramLogDataParser { BulkInsert = run.Insert("AlarmLog") }, "alarm1.txt", "alarm2.txt");
+
+                // Header lines and the cut line of the second file are no rows.
+                Assert.Equal(new[]
+                {
+                    new[] { Seconds(2023, 3, 1, 10, 0, 0), "Sensor Failure", "F", "Active", "FT-101" },
+                    new[] { Seconds(2023, 3, 1, 10, 2, 0), "Sensor Failure", "F", "Inactive", "FT-101" },
+                    new[] { Seconds(2023, 3, 2, 10, 0, 0), "Drive Over-Range", "M", "Active", "FT-101" },
+                }, run.Rows("SELECT DateTime, Name, Category, Action, Tag FROM AlarmLog ORDER BY CAST(DateTime AS INTEGER)"));
+            }
+        }
+
+        [Fact]
+        public void Gen5ParsersShareTheConnectionAtTheSameTime()
+        {
+            using (var run = new ParserRun())
+            {
+                var mapping = Mapping("5700LabelMapping.xml");
+                IParser[] parsers =
+                {
+                    new AuditTrailDataParser { BulkInsert = run.Insert("AuditTrail") },
+                    new FastDataParser { BulkInsert = run.Insert("FastData"), Gen5VariableMapping = mapping, DocumentModel = run.Document },
+                    new SlowDataParser { BulkInsert = run.Insert("SlowData"), Gen5VariableMapping = mapping, DocumentModel = run.Document },
+                    new TotalizerHistoryParser { BulkInsert = run.Insert("TotalizerData"), IsVaildTotalizerData = true, Gen5VariableMapping = mapping, DocumentModel = run.Document },
+                    new AlaramLogDataParser { BulkInsert = run.Insert("AlarmLog") },
+                };
+                run.Start(parsers[0], "audit1.txt", "audit2.txt");
+                run.Start(parsers[1], "fast1.csv", "fast2.csv");
+                run.Start(parsers[2], "slow1.csv", "slow2.csv");
+                run.Start(parsers[3], "meter1TotHist.csv", "meter2TotHist.csv");
+                run.Start(parsers[4], "alarm1.txt", "alarm2.txt");
+                Wait(parsers);
+
+                Assert.Equal(new[] { "4", "7", "3", "3", "3" }, new[] { "AuditTrail", "FastData", "SlowData", "TotalizerData", "AlarmLog" }
+                    .Select(table => run.Rows("SELECT COUNT(*) FROM " + table)[0][0]));
+            }
+        }
+    }
+}
