@@ -927,7 +927,7 @@ namespace DVT
             set
             {
                 _IsValidTrendFile = value;
-                OnPropertyChanged("IsVaildTrendFile");
+                OnPropertyChanged("IsValidTrendFile");
             }
         }
 

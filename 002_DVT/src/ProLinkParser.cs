@@ -286,7 +286,7 @@ namespace DVT {
             this._ColumnHeadders = new List<String>();
             this._ColumnIndex = new Dictionary<Int32, String>();
             this._ValuesList = new List<Dictionary<String, String>>();
-
+            this._UserNoteList.Clear();
 
             try {
                 fStream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);

@@ -3,8 +3,8 @@
  * and gathers what the parsers learn about the device on the way (tags, ID, models, time zones,
  * unit labels) for the launch screen to copy into the Document. A parser calls
  * CreateColumnsIfNotExits when it meets a header and Insert once a file is read; each row is keyed
- * by column name and its DateTime already holds Unix seconds. A row whose DateTime is missing or
- * not after 1970 is not written but reported in InvalidDateTime and InvalidDatesInFiles. Several
+ * by column name and its DateTime already holds Unix seconds. A row whose DateTime is not a number
+ * of seconds after 1970 is not written but reported in InvalidDateTime and InvalidDatesInFiles. Several
  * parsers share one connection and run at the same time, so every write holds the connection's
  * lock, which the audit trail and alarm log parsers take for their own inserts too.
  */

@@ -33,14 +33,16 @@ namespace ProcessViz
 
         protected override DependencyObject CreateShell()
         {
-            SOLRELIOPackage package = new SOLRELIOPackage(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase));
+            SOLRELIOPackage package = new SOLRELIOPackage(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
             ResourceProvider = this.Container.Resolve<ResourceProvider>();
             ResourceProvider.Package = package;
             ResourceProvider.SetCurrentUICulture(DVTSettings.Language);
+            this.Container.RegisterInstance<ResourceProvider>(ResourceProvider, new ContainerControlledLifetimeManager());
 
             if (!PackUtil.InstanceRestriction("Bootstrapper"))
             {
                 ForegroundSetting.BringApplicationFront("ProcessViz", Convert.ToInt32(DVTSettings.RestrictionId));
+                Application.Current.Shutdown();
                 return null;
             }
 
@@ -51,12 +53,11 @@ namespace ProcessViz
             shell.ResourceProviderInitialization(ResourceProvider);
             this.Container.RegisterInstance<Shell>(shell, new ContainerControlledLifetimeManager());
             this.Container.RegisterType<RegistryPersister>("RecentFileList", new ContainerControlledLifetimeManager());
-            this.Container.RegisterInstance<ResourceProvider>(ResourceProvider, new ContainerControlledLifetimeManager());
             AverageGapInFile averageGap = new AverageGapInFile();
             this.Container.RegisterInstance<AverageGapInFile>("AverageGapInFile", averageGap, new ContainerControlledLifetimeManager());
             new DVTMessageBox(this.Container, ResourceProvider);
             shell.Show();
-            Splasher.Splash.Close();
+            Splasher.CloseSplash();
             shell.Activate();
             DVTSettings.ProcessVizLicensed = "True";
             return shell;

@@ -225,6 +225,10 @@ namespace ProcessViz
                     e.Cancel = true;
                 }
             }
+            else
+            {
+                _ViewModel.NotDirty();
+            }
 
             foreach (var procs in _ProcessList.Where(procs => procs.MainWindowTitle.StartsWith("ProcessViz")))
             {

@@ -252,6 +252,10 @@ namespace ProcessViz
             {
                 (newWindow as ExtraFileErrorMessage).Owner = _Container.Resolve<Shell>();
             }
+            else if (newWindow is SectionsList)
+            {
+                (newWindow as SectionsList).Owner = _Container.Resolve<Shell>();
+            }
         }
 
         /// <summary>
@@ -326,8 +330,9 @@ namespace ProcessViz
             {
                 dataVizMappingConfig.Load(DVTAppPath.GetAbsoultePath(@"Repositories\DataVizDataItemMapping.xml"));
                 // ContainerControlledLifetimeManager makes the container hold this single loaded
-                // instance for its lifetime.
-                _Container.RegisterInstance<SOLRELIO.Configuration.IConfiguration>(dataVizMappingConfig, new ContainerControlledLifetimeManager());
+                // instance for its lifetime. Named, so that the one unnamed IConfiguration is the unit
+                // configuration below, whose variableSection UnitBasedValueConversion reads.
+                _Container.RegisterInstance<SOLRELIO.Configuration.IConfiguration>("DataVizDataItemMapping", dataVizMappingConfig, new ContainerControlledLifetimeManager());
 
                 DVT.Mapping mapData = new DVT.Mapping(DVTAppPath.GetAbsoultePath(@"Repositories\ProLinkVariableMapping.xml"));
                 // Mappings are registered by name, and Unity names are case-sensitive, so

@@ -11,6 +11,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using SciChart.Charting.ChartModifiers;
@@ -288,6 +289,7 @@ namespace SciChart.Charting.Visuals
             foreach (ISurfaceChild child in children.OfType<ISurfaceChild>())
             {
                 if (parent != null || child.ParentSurface == this) child.ParentSurface = parent;
+                if (parent != null) ShareDataContext(child);
             }
         }
 
@@ -300,6 +302,19 @@ namespace SciChart.Charting.Visuals
             foreach (ISurfaceChild child in (e.NewItems ?? new object[0]).OfType<ISurfaceChild>())
             {
                 child.ParentSurface = this;
+                ShareDataContext(child);
+            }
+        }
+
+        /// <summary>
+        /// Gives an axis or annotation without a DataContext of its own the surface's, as the chart
+        /// that draws them inside itself does, so that their bindings in XAML find the view-model.
+        /// </summary>
+        private void ShareDataContext(ISurfaceChild child)
+        {
+            if (child is FrameworkElement element && element.ReadLocalValue(DataContextProperty) == DependencyProperty.UnsetValue)
+            {
+                element.SetBinding(DataContextProperty, new Binding(nameof(DataContext)) { Source = this });
             }
         }
     }

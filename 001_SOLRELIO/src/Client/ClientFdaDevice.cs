@@ -1560,6 +1560,7 @@ namespace SOLRELIO.Client
         {
             if (disposing)
             {
+                this._Isstopped = true;
                 if (_SubscriptionCollection != null)
                 {
                     _SubscriptionCollection.Dispose();

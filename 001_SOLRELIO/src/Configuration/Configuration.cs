@@ -62,7 +62,7 @@ namespace SOLRELIO.Configuration
 				uriList.Add(path);
 
 			foreach(string dir in _IncludeDirectoryCollection)
-				uriList.Add(dir + "\\" + path);
+				uriList.Add(Path.Combine(dir, path));
 		
             var uriCast = uriList.Cast<string>();
 
@@ -116,10 +116,14 @@ namespace SOLRELIO.Configuration
 
 		    try
 		    {
-		        while (configXmlReader.Read())
+		        // After a section is read whole the reader already stands on the next node, so it is not read past.
+		        var sectionRead = false;
+		        while (sectionRead || configXmlReader.Read())
 		        {
+		            sectionRead = false;
 		            if (configXmlReader.IsStartElement() && HasSection(configXmlReader.Name))
 		            {
+		                sectionRead = true;
 		                var targetSection = GetSection(configXmlReader.Name);
 		                using (var innerXmlConfigReader = configXmlReader.GetInnerXmlConfigReader())
 		                {

@@ -86,10 +86,13 @@ namespace SOLRELIO.Core
 
         protected virtual void Dispose(bool disposable)
         {
-            if(disposable)
+            // The container holds itself as IDPIContainer and disposes it again while it is being
+            // disposed; it is let go of first, so that the second call finds nothing to dispose.
+            if(disposable && _UnityContainer != null)
             {
-                _UnityContainer.Dispose();
+                IUnityContainer unityContainer = _UnityContainer;
                 _UnityContainer = null;
+                unityContainer.Dispose();
             }
         }
 

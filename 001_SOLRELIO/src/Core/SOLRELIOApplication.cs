@@ -1,9 +1,10 @@
 /*
  * Base for an application built on one package folder. The constructor creates a dependency
  * container, a package rooted at the given path, a resource provider reading from that package and
- * a device registry. It then registers each of these in the container so later components can be
- * injected with them. Subclasses build their device through BuildDevice, properties raise
- * PropertyChanged when set, and Dispose tears down the container and drops the device references.
+ * a device registry. It then registers each of these in the container, with the connection service
+ * that finds and connects devices, so later components can be injected with them. Subclasses build
+ * their device through BuildDevice, properties raise PropertyChanged when set, and Dispose tears
+ * down the container and drops the device references.
  */
 namespace SOLRELIO.Core
 {
@@ -62,6 +63,7 @@ namespace SOLRELIO.Core
             this.Container.RegisterInstanceWithLifetimeManager<IDPIContainer>(this.Container);
             this.Container.RegisterInstanceWithLifetimeManager<IDPIPackage>(this._Package);
             this.Container.RegisterInstanceWithLifetimeManager<IResourceProvider>(this._ResourceProvider);
+            this.Container.RegisterTypeWithLifetimeManager(typeof(Connection.IConnectionService), typeof(Infrastructure.ConnectionService));
         }
 
     public event PropertyChangedEventHandler PropertyChanged;

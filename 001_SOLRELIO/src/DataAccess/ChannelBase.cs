@@ -241,7 +241,7 @@ namespace SOLRELIO.DataAccess
                 {
                     if (this._TrafficCollection.Count > 100)
                     {
-                        this._TrafficCollection.Remove(0);
+                        this._TrafficCollection.RemoveAt(0);
                     }
 
                     this._TrafficCollection.Add(this._CurrTrafficData);

@@ -1,5 +1,6 @@
 /*
- * Keyed list of traffic entries in which each entry's key is also written into its ID.
+ * Keyed list of traffic entries in which each entry's key is also written into its ID. Keys count
+ * up from 1 and are not reused when the oldest entries are removed.
  */
 namespace SOLRELIO.DataAccess
 {
@@ -10,6 +11,8 @@ namespace SOLRELIO.DataAccess
     /// </summary>
     public class IOBufferCollection : KeyedCollection<long, IOBuffer>
     {
+        private long _LastID;
+
         /// <summary>
         /// When implemented in a derived class, extracts the key from the specified element.
         /// </summary>
@@ -19,9 +22,9 @@ namespace SOLRELIO.DataAccess
         /// </returns>
         protected override long GetKeyForItem(IOBuffer item)
         {
-            // KeyedCollection asks for the key while inserting, before the item is counted, so
-            // adding to a collection of 2 gives key and ID 3.
-            return item.ID = this.Count + 1;
+            // KeyedCollection also asks for the key of an entry it removes, so an entry keeps the
+            // ID it was given when it was added.
+            return item.ID != 0 ? item.ID : item.ID = ++this._LastID;
         }
     }
 }

@@ -106,9 +106,10 @@ namespace SOLRELIO.Feature
                         stackItem.Push(inputString);
                         break;
 
-                    //Step 3(c): Else If there is a Not function, then push the operator on to the stack.
+                    //Step 3(c): Else If there is a Not function, then add it to the prefix expression: read from
+                    //           right to left, its operand is already there.
                     case "Not":
-                        stackItem.Push(inputString);
+                        prefixString.Add(inputString);
                         break;
 
                     //Step 3(d): Else if there is a And function and the operator found in the 

@@ -313,7 +313,7 @@ namespace SOLRELIO.Infrastructure
                     // ====== Register the device with container so that the object can ================
                     // ==============================  be reused, when the device ID is equal  =========
                     SOLRELIOApplication.Container.RegisterInstance<IDevice>(device.DeviceID, device);
-             
+                    AddConnectedDevice(device);
                 }
            
                 // === === === === === === == === === == === === === === === === === ===
@@ -554,7 +554,7 @@ namespace SOLRELIO.Infrastructure
                 // Open the connection
                 localConnection.Open(serverUrl);
                 // Poll for the devices
-                localConnection.Poll(deviceConnectionString, SOLRELIOApplication, out finder);
+                statusCode = localConnection.Poll(deviceConnectionString, SOLRELIOApplication, out finder);
             }
 
             return statusCode;

@@ -52,11 +52,11 @@ namespace SOLRELIO.Infrastructure
         {
 
             deviceFinder = ChannelFactory.GetDeviceFinder(NamedProperties.Split(connectionString), solrelioApplication);
-            deviceFinder.Initialize(NamedProperties.Split(connectionString));
 
 
             if (deviceFinder != null)
             {
+                deviceFinder.Initialize(NamedProperties.Split(connectionString));
                 // Start Device Found in Background
                 Thread findThreadStart = new Thread(RunPoll);
                 findThreadStart.Start(deviceFinder);
@@ -72,7 +72,8 @@ namespace SOLRELIO.Infrastructure
 
 
              deviceConnector = ChannelFactory.GetDeviceConnector(NamedProperties.Split(connectionString), solrelioApplication);
-             deviceConnector.Initialize(NamedProperties.Split(connectionString));
+             if (deviceConnector != null)
+                 deviceConnector.Initialize(NamedProperties.Split(connectionString));
             
             
 

@@ -32,7 +32,7 @@ namespace SOLRELIO.Localization
         {
             try
             {
-                if (value != null && !String.IsNullOrEmpty(formatString.ToString()))
+                if (value != null && !String.IsNullOrEmpty(formatString))
                 {
                     string formatedResult = string.Empty;
                     float testValue;

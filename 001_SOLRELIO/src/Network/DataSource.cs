@@ -700,6 +700,7 @@ namespace SOLRELIO.Network
             // Free other state (managed objects).
             if (disposing)
             {
+                _Isstopped = true;
                 DisposeRequestQueue();
 
                 if (FDAConfiguration != null)

@@ -74,6 +74,9 @@ namespace SOLRELIO.Network
         {
             ConnectionProperties = connectionProperties;
             IsStop = false;
+            // In progress from here on, so that a poll that starts the find on its own thread
+            // doesn't see the find as over before that thread has begun it.
+            _IsInProgress = true;
         }
 
         public virtual DeviceIdentifierList GetDeviceList()

@@ -375,13 +375,17 @@ namespace SOLRELIO.UI
         {
             IDeviceDataSubscription subscription = Device.CreateSubscription(Guid.NewGuid().ToString(),_SessionID);
             SubscribeItem(item, ref subscription);            
+            _Subscriptions.Add(subscription);
         }
 
         public void UnsubscribeItem(string itemName)
         {
             if (_Subscriptions != null)
             {
-                _Subscriptions.Remove(itemName);
+                foreach (IDeviceDataSubscription subscription in _Subscriptions)
+                {
+                    subscription.RemoveItem(itemName);
+                }
             }
         }
 
@@ -1542,7 +1546,7 @@ namespace SOLRELIO.UI
         /// <returns></returns>
         public StatusCode WriteAsync(ItemValueCollection dataItemCollection)
         {
-            StatusCode statusCode = WriteItems(_BindableItemCollection);
+            StatusCode statusCode = WriteItems(dataItemCollection);
             return statusCode;
         }
 

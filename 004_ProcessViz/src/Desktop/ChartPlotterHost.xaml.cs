@@ -265,6 +265,7 @@ namespace ProcessViz.Desktop
 
             var ishandled = GraphPlotter.Annotations.Any(arg => arg.IsSelected);
             FocusChanged?.Invoke(this, !ishandled);
+            ViewModel.CheckIsHitOnSurface(GraphPlotter.XAxes[0].IsPointWithinBounds(e.GetPosition(GraphPlotter)));
             if (e.ClickCount == 1)
             {
                 ClickCount++;

@@ -833,7 +833,7 @@ namespace ProcessViz.Desktop
             set
             {
                 _EmbaddedAnnotations = value;
-                OnPropertyChanged("Annotations");
+                OnPropertyChanged("EmbaddedAnnotations");
             }
         }
 
@@ -1375,11 +1375,11 @@ namespace ProcessViz.Desktop
                 EnableSlowDataGraph(DocumentModel.IsSlowDataChecked);
                 EnableFastDataGraph(DocumentModel.IsFastDataChecked);
                 EnableTotHistDataGraph(DocumentModel.IsTotHistDataChecked);
-                if (DocumentModel.SaveChartZoomMax == default(DateTime))
+                if (DocumentModel.SaveChartZoomMax != default(DateTime))
                 {
                     XVisibleRange.Max = DocumentModel.SaveChartZoomMax;
                 }
-                if (DocumentModel.SaveChartZoomMin == default(DateTime))
+                if (DocumentModel.SaveChartZoomMin != default(DateTime))
                 {
                     XVisibleRange.Min = DocumentModel.SaveChartZoomMin;
                 }
@@ -2352,7 +2352,8 @@ namespace ProcessViz.Desktop
             }
             else
             {
-                PngBitmapEncoder pngBitmapEncoder = new PngBitmapEncoder();
+                string extension = fileInfo.Extension.ToLowerInvariant();
+                BitmapEncoder pngBitmapEncoder = extension == ".bmp" ? new BmpBitmapEncoder() : extension == ".jpeg" ? new JpegBitmapEncoder() : (BitmapEncoder)new PngBitmapEncoder();
                 pngBitmapEncoder.Frames.Add(BitmapFrame.Create(drawingBitmap));
                 try
                 {
@@ -2430,7 +2431,7 @@ namespace ProcessViz.Desktop
             else if (fileInfo.EndsWith(".bmp"))
             {
                 BmpBitmapEncoder encoder = new BmpBitmapEncoder();
-                BitmapFrame renderFrame = BitmapFrame.Create(_GridBitmap);
+                BitmapFrame renderFrame = BitmapFrame.Create(_WindowBitmap);
                 encoder.Frames.Add(renderFrame);
                 using (FileStream stream = File.Create(fileInfo))
                 {
@@ -2440,7 +2441,7 @@ namespace ProcessViz.Desktop
             else if (fileInfo.EndsWith(".jpeg"))
             {
                 JpegBitmapEncoder encoder = new JpegBitmapEncoder();
-                BitmapFrame renderFrame = BitmapFrame.Create(_GridBitmap);
+                BitmapFrame renderFrame = BitmapFrame.Create(_WindowBitmap);
                 encoder.Frames.Add(renderFrame);
                 using (FileStream stream = File.Create(fileInfo))
                 {
@@ -2463,7 +2464,7 @@ namespace ProcessViz.Desktop
                 Clipboard.SetImage(_GridBitmap);
                 return;
             }
-            switch (fileInfo.Extension)
+            switch (fileInfo.Extension.ToLowerInvariant())
             {
                 case ".png":
                     PngBitmapEncoder encoder = new PngBitmapEncoder();
@@ -2483,7 +2484,7 @@ namespace ProcessViz.Desktop
                         bmpEncoder.Save(stream);
                     }
                     break;
-                case ".JPEG":
+                case ".jpeg":
                     JpegBitmapEncoder jpegEncoder = new JpegBitmapEncoder();
                     BitmapFrame jpegRenderFrame = BitmapFrame.Create(_GridBitmap);
                     jpegEncoder.Frames.Add(jpegRenderFrame);
@@ -2647,7 +2648,7 @@ namespace ProcessViz.Desktop
         private void LoadChangeLogList(Point pixelValue)
         {
             ChangeLogDataItems = new List<DateTime>();
-            _ChangeLogToolTip = new List<ChangeLogAnnotaionDataItems>();
+            ChangeLogToolTip = new List<ChangeLogAnnotaionDataItems>();
             DateTime changeLogDateTime = new DateTime((long)ChangeLogEventPlotter.XAxes[0].GetCurrentCoordinateCalculator().GetDataValue(pixelValue.X));
             double diffMinutes = XVisibleRange.Max.Subtract(XVisibleRange.Min).TotalSeconds;
             double diffSecs = XVisibleRange.Max.Subtract(XVisibleRange.Min).TotalSeconds;
@@ -2678,7 +2679,7 @@ namespace ProcessViz.Desktop
                 if (auditIndex != -1)
                 {
                     DataRow auditRow = null;
-                    if (temp == auditIndex && DocumentModel.AuditTrailTable.Rows.Count >= auditIndex + start)
+                    if (temp == auditIndex && DocumentModel.AuditTrailTable.Rows.Count > auditIndex + start)
                     {
                         auditRow = DocumentModel.AuditTrailTable.Rows[auditIndex + start];
                     }
@@ -2793,7 +2794,7 @@ namespace ProcessViz.Desktop
                 if (alarmIndex != -1)
                 {
                     DataRow alarmRow = null;
-                    if (temp == alarmIndex && DocumentModel.AlaramLogTable.Rows.Count >= alarmIndex + start)
+                    if (temp == alarmIndex && DocumentModel.AlaramLogTable.Rows.Count > alarmIndex + start)
                     {
                         alarmRow = DocumentModel.AlaramLogTable.Rows[alarmIndex + start];
                     }
@@ -3108,7 +3109,7 @@ namespace ProcessViz.Desktop
                                     bool dateTimeCompare = (auditTimeSeries.CompareTo(checkPointMinus) >= 0) && !(auditTimeSeries.CompareTo(checkPointAdd) > 0);
                                     if (index != -1 && dateTimeCompare)
                                     {
-                                        if (DocumentModel.AuditTrailTable != null && index <= DocumentModel.AuditTrailTable.Rows.Count)
+                                        if (DocumentModel.AuditTrailTable != null && index < DocumentModel.AuditTrailTable.Rows.Count)
                                         {
                                             DataRow auditRow = DocumentModel.AuditTrailTable.Rows[index];
                                             if (auditRow != null)
@@ -3261,7 +3262,7 @@ namespace ProcessViz.Desktop
                                     bool dateTimeCompare = (alertTimeSeries.CompareTo(checkPointMinus) >= 0) && !(alertTimeSeries.CompareTo(checkPointAdd) > 0);
                                     if (index != -1 && dateTimeCompare)
                                     {
-                                        if (DocumentModel.AlaramLogTable != null && index <= DocumentModel.AlaramLogTable.Rows.Count)
+                                        if (DocumentModel.AlaramLogTable != null && index < DocumentModel.AlaramLogTable.Rows.Count)
                                         {
                                             DataRow alarmRow = DocumentModel.AlaramLogTable.Rows[index];
                                             if (alarmRow != null)

@@ -35,9 +35,9 @@ namespace ProcessViz.Desktop
         private void ReadValuesForTheConfigurationFields()
         {
             XmlDocument doc = new XmlDocument();
-            if (File.Exists(installationPath + "\\ProcessViz.exe.config"))
+            if (File.Exists(installationPath + "\\ProcessViz.dll.config"))
             {
-                doc.Load(installationPath + "\\ProcessViz.exe.config");
+                doc.Load(installationPath + "\\ProcessViz.dll.config");
 
                 var appSettingsNodeAttributes =
                                         from XmlNode aNode in doc.SelectNodes("/configuration/appSettings/add")
@@ -92,9 +92,9 @@ namespace ProcessViz.Desktop
         public void WriteValuesForTheConfigurationFields()
         {
             XmlDocument doc = new XmlDocument();
-            if (File.Exists(installationPath + "\\ProcessViz.exe.config"))
+            if (File.Exists(installationPath + "\\ProcessViz.dll.config"))
             {
-                doc.Load(installationPath + "\\ProcessViz.exe.config");
+                doc.Load(installationPath + "\\ProcessViz.dll.config");
 
                 var appSettingsNodeAttributes =
                                 #region assignment to variables
@@ -141,7 +141,7 @@ namespace ProcessViz.Desktop
                 }
 
                 IsClean = true;
-                doc.Save(installationPath + "\\ProcessViz.exe.config");
+                doc.Save(installationPath + "\\ProcessViz.dll.config");
             }
             else
             {

@@ -856,7 +856,7 @@ namespace ProcessViz.Desktop
             set
             {
                 _DataAnalysisViewLocalize = value;
-                OnPropertyChanged("LocalizeVariables");
+                OnPropertyChanged("DataAnalysisViewLocalize");
             }
         }
         /// <summary>
@@ -1704,7 +1704,7 @@ namespace ProcessViz.Desktop
             chart.ChartName = template.TemplateName;
             chart.ChartType = KnownChartTypes.LINESERIES;
 
-            _SmallSummaryChart = new SmallSummaryChartVM(_Container, _EventAggregator, chart, template);
+            SmallSummaryChart = new SmallSummaryChartVM(_Container, _EventAggregator, chart, template);
             XAxisVisibleRange.Min = _SmallSummaryChart.MinAxisRange;
             XAxisVisibleRange.Max = _SmallSummaryChart.MaxAxisRange;
         }
@@ -2414,7 +2414,7 @@ namespace ProcessViz.Desktop
             }
             else
             {
-                NewChart(null, null, null, variableProLinkTable);
+                NewChart(variableTable, null, null, variableProLinkTable);
             }
         }
 
@@ -3134,6 +3134,7 @@ namespace ProcessViz.Desktop
                     chartVM.ChartName = _ResourceProvider.GetString(variableNameForToolTip);
                 }
                 _WorksheetVM.ChartHostList.Add(chartVM);
+                chartVM.WorksheetVM = _WorksheetVM;
                 if (variableSlowTable != null && IsSlowDataAvailable)
                 {
                     chartVM.AddVariable(variableSlowTable);
@@ -3250,7 +3251,7 @@ namespace ProcessViz.Desktop
             }
             else
             {
-                serializePath = string.IsNullOrEmpty(DocumentModel.TemporaryFolderPath) ? System.IO.Path.Combine(SpecialDirectory.GetDataVizAppDir(), "\\Temp") : DocumentModel.TemporaryFolderPath;
+                serializePath = string.IsNullOrEmpty(DocumentModel.TemporaryFolderPath) ? System.IO.Path.Combine(SpecialDirectory.GetDataVizAppDir(), "Temp") : DocumentModel.TemporaryFolderPath;
             }
 
 
@@ -3605,7 +3606,7 @@ namespace ProcessViz.Desktop
                 {
                     if (!_DocumentModel.IsModComFile)
                     {
-                        if (label.Trim() != "DateTime" || label.Trim() != "TimeZone" || label.Trim() != "Host" || label.EndsWith("Avg") || label.Trim() != "Time")
+                        if (label.Trim() != "DateTime" && label.Trim() != "TimeZone" && label.Trim() != "Host" && (label.EndsWith("Avg") || label.Trim() != "Time"))
                         {
                             if (label.EndsWith("Avg"))
                             {

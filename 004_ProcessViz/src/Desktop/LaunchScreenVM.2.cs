@@ -201,7 +201,7 @@ namespace ProcessViz.Desktop
                         var readLine = reader.ReadLine();
                         if (!string.IsNullOrEmpty(readLine) && readLine.Length != 0)
                         {
-                            if (_Document != null && readLine.Contains("DataLog Export") || readLine.Contains("Status Reports") || readLine.Contains("Notes"))
+                            if (_Document != null && (readLine.Contains("DataLog Export") || readLine.Contains("Status Reports") || readLine.Contains("Notes")))
                             {
                                 isValidProLinkLog = true;
                                 _Document.IsValidProlinkFile = true;
@@ -683,7 +683,7 @@ namespace ProcessViz.Desktop
                     }
                     else if (filePath.EndsWith(".dvp"))
                     {
-                        PasteFileOrFolder(filePath);
+                        OpenProject(filePath);
                     }
                     else
                     {

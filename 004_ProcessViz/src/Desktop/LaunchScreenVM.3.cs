@@ -647,11 +647,11 @@ namespace ProcessViz.Desktop
         /// <param name="queryVariable">string containing variables</param>
         private void FastQueryDataSet(List<string> queryVariable)
         {
+            if (_Document == null || _Document.dbConnection == null) return;
             _Timer = new System.Timers.Timer(10000);
             _Timer.Elapsed += new ElapsedEventHandler(Timer_Elapsed);
             _Timer.AutoReset = true;
             _Timer.Enabled = true;
-            if (_Document == null || _Document.dbConnection == null) return;
             using (var cmd = new SQLiteCommand(queryVariable.Count > 0 ? $"SELECT DISTINCT datetime(DateTime,'unixepoch') as DateTime,{string.Join(",", queryVariable)}  FROM fastdata GROUP BY datetime order by datetime" : "SELECT DISTINCT datetime(DateTime,'unixepoch') as DateTime FROM fastdata  GROUP BY datetime", _Document.dbConnection))
             {
                 try
@@ -661,7 +661,7 @@ namespace ProcessViz.Desktop
                         
                         while (reader.Read())
                         {
-                            if (!IsAllowProcessing) return;
+                            if (!IsAllowProcessing) break;
 
                             DateTime.TryParse(reader["DateTime"].ToString(), out DateTime currentDate);
                             if (_Document.SectionNameAndDateTimeTuple.Count > 1 && !_Document.SectionTabClick)

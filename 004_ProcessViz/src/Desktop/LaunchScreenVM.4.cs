@@ -80,7 +80,7 @@ namespace ProcessViz.Desktop
                                             if (date != previous)
                                             {
                                                 var samevalue = dateTimelist.FindAll(d => d.Equals(date));
-                                                seconds = 60 / samevalue.Count;
+                                                seconds = 60.0 / samevalue.Count;
                                                 previous = date;
                                                 DateTime.TryParse(date, CultureInfo.InvariantCulture, DateTimeStyles.None, out dummyData);
                                                 if (dummyData == default(DateTime))
@@ -92,7 +92,7 @@ namespace ProcessViz.Desktop
                                     });
                                 }
                                 AddedSecList = addedSecList;
-                                return false;
+                                return true;
                             }
                             else
                             {

@@ -717,11 +717,16 @@ namespace ProcessViz.Desktop
         /// </summary>
         public void ProcessFilefromOutLook()
         {
-            if (Clipboard.GetDataObject().GetFormats().Contains("FileGroupDescriptor"))
+            ProcessFileFromOutLook(Clipboard.GetDataObject());
+        }
+
+        private void ProcessFileFromOutLook(System.Windows.IDataObject data)
+        {
+            if (data.GetFormats().Contains("FileGroupDescriptor"))
             {
                 IsFileFromOutLook = true;
                 this._EventAggregator.GetEvent<FileFromOutlok>().Publish(true);
-                Stream stream = (Stream)Clipboard.GetData("FileGroupDescriptor");
+                Stream stream = (Stream)data.GetData("FileGroupDescriptor");
                 byte[] fileGroupDescriptor = new byte[512];
                 stream.Read(fileGroupDescriptor, 0, 512);
                 StringBuilder filename = new StringBuilder("");
@@ -730,7 +735,7 @@ namespace ProcessViz.Desktop
                 stream.Close();
 
                 string path = Path.Combine(Path.GetTempPath(), Path.GetFileName(filename.ToString()));
-                MemoryStream ansiStream = (MemoryStream)Clipboard.GetData("FileContents");
+                MemoryStream ansiStream = (MemoryStream)data.GetData("FileContents");
                 byte[] fileBytes = new byte[ansiStream.Length];
                 ansiStream.Position = 0;
                 ansiStream.Read(fileBytes, 0, (int)ansiStream.Length);
@@ -887,7 +892,7 @@ namespace ProcessViz.Desktop
                         }
                         else
                         {
-                            if (DVTMessageBoxResults.Yes == DVTMessageBox.Show(this._ResourceProvider.GetString("NotValidFolder"), this._ResourceProvider.GetString("Title"), DVTMessageBoxButtons.OK, MessageBoxImage.Error))
+                            if (DVTMessageBoxResults.OK == DVTMessageBox.Show(this._ResourceProvider.GetString("NotValidFolder"), this._ResourceProvider.GetString("Title"), DVTMessageBoxButtons.OK, MessageBoxImage.Error))
                             {
                                 this.BrowseFilesorFolder();
                             }

@@ -302,7 +302,7 @@ namespace ProcessViz.Desktop
                 PointMarker = new EllipsePointMarker { Width = 1.1, Height = 1.1 },
                 RolloverMarkerTemplate = null
             };
-            var auditTrailPointSeries = DataVizDataSet.Instance.DataSetCollection.ContainsKey("AuditTail") ?
+            var auditTrailPointSeries = DataVizDataSet.Instance.DataSetCollection.ContainsKey("AuditTrail") ?
                 DataVizDataSet.Instance.DataSetCollection["AuditTrail"] : GetOrCreateDataSeries(new PlottableData() { VariableLabel = "AuditTrail", VariableName = "AuditTrail", TableName = "AuditTrail" });
 
             if (auditTrailPointSeries != null && auditTrailPointSeries.Count > 0)

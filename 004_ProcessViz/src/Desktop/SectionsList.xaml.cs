@@ -231,9 +231,9 @@ namespace ProcessViz.Desktop
                 if (ForegroundSetting.ProcessExists(pid))
                 {
                     ForegroundSetting.BringApplicationFront("ProcessViz", pid);
-                    _LaunchScreenVM.IsAllowProcessing = false;
-                    _LaunchScreenVM.IsProcessing = false;
-                    _LaunchScreenVM.IsPasteFileLoadingComplete = true;
+                    _LaunchScreenVM?.IsAllowProcessing = false;
+                    _LaunchScreenVM?.IsProcessing = false;
+                    _LaunchScreenVM?.IsPasteFileLoadingComplete = true;
                     return;
                 }
             }

@@ -97,11 +97,6 @@ namespace ProcessViz.Desktop
                 {
                     LineSeriesVM vm = new LineSeriesVM(_Container, _Eventaggregator, c, _Mode, null);
                     ChartHostList.Add(vm);
-                    if (mode == ProjectMode.FromSQLLite && _DocumentModel.Worksheet.ChartCollection.Count > 18 && ChartHostList.Count == 1)
-                    {
-                        var vm1 = new LineSeriesVM(_Container, _Eventaggregator, c, _Mode, null);
-                        ChartHostList.Add(vm1);
-                    }
                 }
             });
             //Set the label visibility if there are chart added to worksheet

@@ -35,12 +35,11 @@ namespace ProcessViz.Infrastructure
         {
             get
             {
-                // Computed only once. The directory taken from the code base URI can carry a
-                // "file:\" prefix, for example "file:\C:\Tools", and the check below strips it to
-                // "C:\Tools".
+                // Computed only once, from the assembly's file location. A "file:\" prefix, as in
+                // "file:\C:\Tools", would be stripped to "C:\Tools" by the check below.
                 if (string.IsNullOrEmpty(_ApplicationPath))
                 {
-                    _ApplicationPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+                    _ApplicationPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 }
                 if (_ApplicationPath.Contains(@"file:\"))
                 {

@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using SOLRELIO.Client;
+using SOLRELIO.Common;
+using SOLRELIO.Connection;
+using SOLRELIO.Data;
+using SOLRELIO.Feature;
+using SOLRELIO.Infrastructure;
+using SOLRELIO.Network;
+using SOLRELIO.UI;
+using Xunit;
+
+namespace ProcessViz.Tests.Solrelio
+{
+    /// <summary>
+    /// SOLRELIO's device jobs against the stand-in device of stubs/Device, whose items start with
+    /// the values of its MemoryDevice.xml (Temperature 21.5, Setpoint 20, Count 3, Tag TT-101,
+    /// Heater 0, Alarm 1).
+    /// </summary>
+    public class DeviceAccessTests
+    {
+        [Fact]
+        public void PollRaisesCompletedWithTheDevicesOfTheConnection()
+        {
+            using (DeviceSession session = new DeviceSession())
+            {
+                DeviceFinder finder = new DeviceFinder(session.Container);
+                DevicePollEventArgs completed = null;
+                using (ManualResetEventSlim done = new ManualResetEventSlim())
+                {
+                    finder.DevicePollCompleted += (sender, args) => { completed = args; done.Set(); };
+                    finder.PollDevices("localhost", new List<string> { "CONNECTION_TYPE=Memory;ADDRESS=1-3;DEVICE_TYPE_CODE=7" });
+                    Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+                }
+
+                Assert.Equal(new[] { "Memory1", "Memory2", "Memory3" }, completed.DeviceList.Select(identity => identity.DeviceID));
+                Assert.All(completed.DeviceList, identity => Assert.Equal(7, identity.DeviceTypeCode));
+
+                // a connection type that the registry doesn't name has no finder
+                IDeviceFinder none;
+                Assert.True(StatusCode.IsGood(session.Connections.Poll("localhost", "CONNECTION_TYPE=Serial;ADDRESS=1", out none)));
+                Assert.Null(none);
+            }
+        }
+
+        [Fact]
+        public void ConnectSetsUpTheDeviceThatTheConnectionServiceThenHolds()
+        {
+            using (DeviceSession session = new DeviceSession())
+            {
+                DeviceConnectionEventArgs completed = session.Connect(DeviceSession.Memory1, "CONNECTION_TYPE=Memory;ADDRESS=5;DEVICE_TYPE_CODE=99");
+
+                Assert.True(completed.IsDeviceConnected);
+                IDevice device = session.Connections.GetDevice("Memory1");
+                Assert.IsType<ClientFdaDevice>(device);
+                Assert.Same(device, session.Container.Resolve<IDevice>("Memory1"));
+                Assert.NotNull(device.FDADeviceConfiguration.GetSection("variableSection"));
+                Assert.Equal(new[] { "Memory1" }, session.Connections.GetDevices().Select(connected => connected.DeviceID));
+
+                session.Connections.DisconnectDevice("Memory1");
+                Assert.False(((ConnectionService)session.Connections).IsDeviceConnected("Memory1"));
+                Assert.Null(session.Connections.GetDevice("Memory1"));
+            }
+        }
+
+        [Fact]
+        public void ItemsAreReadAndWrittenByNameAtOnceAndThroughTheQueue()
+        {
+            using (DeviceSession session = DeviceSession.Started())
+            {
+                IDevice device = session.Device;
+                object value;
+                Assert.True(StatusCode.IsGood(device.Read("Temperature", out value)));
+                IVariable temperature = device.GetOrCreateVariable("Temperature");
+                Assert.Equal("21.5", temperature.Formatter.Format(value, device.GetVariableDefinition("Temperature").FormatString));
+                Assert.True(StatusCode.IsGood(device.Write("Setpoint", "22.75")));
+                Assert.Equal(22.75f, device.ReadValue<float>("Setpoint"));
+                Assert.False(StatusCode.IsGood(device.Write("Setpoint", "warm")));
+                Assert.False(StatusCode.IsGood(device.Read("Pressure", out value)));
+
+                ItemValueCollection toWrite = new ItemValueCollection { new ItemValue(new ItemIdentifier("Count")) { Value = 7 } };
+                WriteResponse written = null;
+                IAsyncResult writing = device.WriteAsync(new OperationContext(), toWrite, response => written = response);
+                DeviceSession.WaitFor(() => writing.IsCompleted);
+                Assert.True(StatusCode.IsGood(written.ResultCollection["Count"].StatusCode));
+
+                ItemCollection toRead = new ItemCollection { new Item("Count"), new Item("Pressure") };
+                ReadResponse read = null;
+                IAsyncResult reading = device.ReadAsync(new OperationContext(), toRead, response => read = response);
+                DeviceSession.WaitFor(() => reading.IsCompleted);
+                Assert.Equal(7, read.ResultCollection["Count"].Value);
+                Assert.False(StatusCode.IsGood(read.ResultCollection["Pressure"].StatusCode));
+            }
+        }
+
+        [Fact]
+        public void IntervalSubscriptionRaisesTheCurrentValuesUntilPausedOrRemoved()
+        {
+            using (DeviceSession session = DeviceSession.Started())
+            {
+                ClientFdaDevice device = session.Client;
+                IDeviceDataSubscription subscription = device.CreateSubscription("Values");
+                subscription.AddItem(new Item("Temperature"));
+                subscription.PublishingInterval = 0;
+                List<object> values = new List<object>();
+                subscription.DeviceSubscriptionEvent += (sender, args) => { lock (values) values.Add(args.Response.ResultCollection["Temperature"].Value); };
+                device.AddSubscription(subscription);
+                subscription.Subscribe();
+
+                DeviceSession.WaitFor(() => { lock (values) return values.Contains(21.5f); });
+                device.Write("Temperature", 30f);
+                DeviceSession.WaitFor(() => { lock (values) return values.Contains(30f); });
+
+                device.PauseSubscription("Values");
+                Assert.False(subscription.IsActive);
+                device.ResumeAllSubscription();
+                Assert.True(subscription.IsActive);
+                device.RemoveSubscription("Values");
+                Assert.Null(device.GetSubscription("Values"));
+                Assert.False(subscription.IsActive);
+            }
+        }
+
+        [Fact]
+        public void TransferCopiesItemsFromOneDeviceToAnother()
+        {
+            using (DeviceSession session = new DeviceSession())
+            {
+                session.Connect(DeviceSession.Memory1, DeviceSession.Memory2);
+                IDevice source = session.Connections.GetDevice("Memory1");
+                IDevice destination = session.Connections.GetDevice("Memory2");
+                source.Write("Setpoint", 42f);
+                source.Write("Tag", "TT-202");
+
+                DeviceDataTransfer transfer = new DeviceDataTransfer(new DeviceItems { Device = source }, new DeviceItems { Device = destination });
+                ItemValueCollection items = new ItemValueCollection { new ItemValue(new ItemIdentifier("Setpoint")), new ItemValue(new ItemIdentifier("Tag")) };
+                transfer.SetCollection(items);
+                List<string> events = new List<string>();
+                using (ManualResetEventSlim done = new ManualResetEventSlim())
+                {
+                    transfer.DataTransferStarted += args => events.Add("started");
+                    transfer.DataTransferStatus += status => events.Add(status.ItemName + " " + status.PrecentCompleted + " " + StatusCode.IsGood(status.StatusCode));
+                    transfer.DataTransferCompleted += args => { events.Add("completed"); done.Set(); };
+                    transfer.Start();
+                    Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+                }
+
+                Assert.Equal(new[] { "started", "Setpoint 50 True", "Tag 100 True", "completed" }, events);
+                Assert.Equal(42f, destination.ReadValue<float>("Setpoint"));
+                object tag;
+                destination.Read("Tag", out tag);
+                Assert.Equal("TT-202", tag);
+            }
+        }
+
+        [Fact]
+        public void FeaturesOfTheFeatureSectionAnswerNamesAndExpressions()
+        {
+            using (DeviceSession session = DeviceSession.Started())
+            {
+                IDevice device = session.Device;
+                Assert.True(device.IsFeatureEnabled("Alarm"));
+                Assert.False(device.IsFeatureEnabled("Heating"));
+                Assert.False(device.IsFeatureEnabled("Cooling"));
+                FeatureExpression expression = new FeatureExpression(device.FeatureManager);
+                Assert.True(expression.Evaluate("Alarm And Not ( Heating Or Cooling )"));
+
+                device.Write("Heater", 1);
+                Assert.False(expression.Evaluate("Alarm And Not ( Heating Or Cooling )"));
+                Assert.True(device.IsFeatureSetMatch("Heating And Alarm"));
+            }
+        }
+
+        [Fact]
+        public void WidgetControllerRunsTheScreenOfItsDefinition()
+        {
+            using (DeviceSession session = DeviceSession.Started())
+            {
+                ClientFdaDevice device = session.Client;
+                WidgetController widget = new WidgetController(device) { Definition = device.DeviceConfiguration.GetWidgetDefinition("Overview") };
+                CountingOperation save = new CountingOperation { Name = "Save" };
+                PlainControl settings = new PlainControl("Settings");
+                PlainControl service = new PlainControl("Service") { Visible = false };
+                widget.RegisterOperation(save);
+                widget.AddControl(settings);
+                widget.AddControl(service);
+                widget.Initialize();
+                foreach (string name in new[] { "Temperature", "Setpoint", "Count" })
+                {
+                    widget.GetOrCreateBindableDataItem(name);
+                }
+
+                widget.RefreshSync();
+                Assert.Equal(20f, widget.GetValue("Setpoint"));
+                widget.SetUserValue("Setpoint", "23.5");
+                Assert.True(widget.IsItemHot("Setpoint"));
+                Assert.True(StatusCode.IsGood(widget.WriteHotItems()));
+                Assert.False(widget.IsItemHot("Setpoint"));
+                Assert.Equal(23.5f, device.ReadValue<float>("Setpoint"));
+
+                device.Write("Temperature", 19f);
+                widget.Subscribe();
+                DeviceSession.WaitFor(() => 19f.Equals(widget.GetValue("Temperature")));
+
+                Assert.True(widget.ExecuteEvent("OnApply"));
+                Assert.Equal(1, save.Runs);
+                Assert.False(widget.IsItemEnabled("Setpoint"));
+                Assert.False(settings.Visible);
+                Assert.False(service.Visible);
+
+                widget.SubscribeItem("Setpoint");
+                Assert.Contains(widget.WidgetSubscriptions, subscription => subscription.ContainsItem("Setpoint"));
+                widget.UnsubscribeItem("Setpoint");
+                Assert.DoesNotContain(widget.WidgetSubscriptions, subscription => subscription.ContainsItem("Setpoint"));
+                widget.WriteAsync(new ItemValueCollection { new ItemValue(new ItemIdentifier("Count")) { Value = 11 } });
+                Assert.Equal(11, device.ReadValue<int>("Count"));
+                Assert.Equal(23.5f, device.ReadValue<float>("Setpoint"));
+                widget.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ChannelAnswersQueriesAndKeepsTheLatestTrafficInItsLog()
+        {
+            using (DeviceSession session = new DeviceSession())
+            {
+                session.Connect("CONNECTION_TYPE=Memory;ADDRESS=3;DEVICE_TYPE_CODE=7;PORT=8");
+                IDevice device = session.Connections.GetDevice("Memory3");
+                IChannel channel = device.DataSource.Channel;
+
+                IChannelResponse response = channel.ExecuteQuerySync(new ChannelQuery { Data = new byte[] { 3, 1, 0 }, Context = new OperationContext() });
+                Assert.True(StatusCode.IsGood(response.StatusCode));
+                Assert.Equal(new byte[] { 3, 1, 0 }, response.Data);
+                Assert.Throws<ArgumentException>(() => channel.ExecuteQuery(new ChannelQuery { Data = new byte[0], Context = new OperationContext() }));
+
+                // queued all at once and answered in the order of their priority
+                List<IAsyncResult> results = Enumerable.Range(0, 110)
+                    .Select(i => channel.ExecuteQuery(new ChannelQuery { Data = new byte[] { (byte)(i % 2), (byte)i }, Context = new OperationContext { Priority = i } }))
+                    .ToList();
+                DeviceSession.WaitFor(() => results.All(result => result.IsCompleted));
+
+                List<SOLRELIO.DataAccess.IOBuffer> log = device.GetChannelTrafficData(0, 1000);
+                Assert.Equal(101, log.Count);
+                Assert.Equal(Enumerable.Range(9, 101).Select(i => (byte)i), log.Select(entry => ((byte[])entry.ResponseData.Data)[1]));
+                Assert.Equal(51, channel.GetChannelTrafficData(0, 1000, 1).Count);
+            }
+        }
+    }
+}
