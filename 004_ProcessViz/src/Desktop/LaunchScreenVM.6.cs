@@ -167,7 +167,10 @@ namespace ProcessViz.Desktop
                 ParseModComFiles();
                 ParseTrendFiles();
                 ParseProLinkFiles();
-                ParserProLinkFlowFile();
+                if (_Document.IsValidProLinkFlowHistoryFile)
+                {
+                    ParserProLinkFlowFile();
+                }
                 Parse5700Files();
             });
             taskReachedExecution = true;
