@@ -322,11 +322,16 @@ namespace SOLRELIO.Network
             {
                 try
                 {
-                    if (RequestQueue != null && RequestQueue.Count > 0)
+                    // get the highest priority; the queue is changed only under its lock, so that
+                    // CancelRequests never deletes an entry that is being taken here
+                    Prio<Request> curentPriority = null;
+                    lock (_RequestQueueLock)
                     {
-                        // get the highest priority
-                        Prio<Request> curentPriority = RequestQueue.DeleteMin();
-
+                        if (RequestQueue != null && RequestQueue.Count > 0)
+                            curentPriority = RequestQueue.DeleteMin();
+                    }
+                    if (curentPriority != null)
+                    {
                         if (curentPriority == null)
                             continue;
 
@@ -454,9 +459,12 @@ namespace SOLRELIO.Network
             IPriorityQueueHandle<Prio<Request>> handle = null;
             Prio<Request> prioritizedRequest = new Prio<Request>(readRequest, readRequest.Context.Priority);
           
-            if (RequestQueue.Add(ref handle, prioritizedRequest))
+            lock (_RequestQueueLock)
             {
-                prioritizedRequest.Handle = handle;
+                if (RequestQueue.Add(ref handle, prioritizedRequest))
+                {
+                    prioritizedRequest.Handle = handle;
+                }
             }
           
             return asyncResult;
@@ -584,9 +592,12 @@ namespace SOLRELIO.Network
             IPriorityQueueHandle<Prio<Request>> handle = null;
             Prio<Request> prioritizedRequest = new Prio<Request>(writeRequest, writeRequest.Context.Priority);
 
-            if (RequestQueue.Add(ref handle, prioritizedRequest))
+            lock (_RequestQueueLock)
             {
-                prioritizedRequest.Handle = handle;
+                if (RequestQueue.Add(ref handle, prioritizedRequest))
+                {
+                    prioritizedRequest.Handle = handle;
+                }
             }
 
             return asyncResult;
@@ -613,16 +624,19 @@ namespace SOLRELIO.Network
         public virtual void CancelRequests(Guid sessionID)
         {
             // request time out get rid of them
-            List<Prio<Request>> requests = RequestQueue.Where(R => R.data.Context.SessionID == sessionID).ToList();
-            if (requests != null)
+            lock (_RequestQueueLock)
             {
-                foreach (Prio<Request> child in requests)
+                List<Prio<Request>> requests = RequestQueue.Where(R => R.data.Context.SessionID == sessionID).ToList();
+                if (requests != null)
                 {
-                    if (child != null)
+                    foreach (Prio<Request> child in requests)
                     {
-                        child.data.AsyncResult.CancelRequest = true;
-                        child.data.AsyncResult.IsCompleted = true;
-                        RequestQueue.Delete(child.Handle);
+                        if (child != null)
+                        {
+                            child.data.AsyncResult.CancelRequest = true;
+                            child.data.AsyncResult.IsCompleted = true;
+                            RequestQueue.Delete(child.Handle);
+                        }
                     }
                 }
             }
