@@ -88,9 +88,9 @@ namespace ProcessViz
         public string ProcessVizApplicationPath()
         {
             string appPath = string.Empty;
-            appPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            // Strips a "file:\" prefix, if any, from the directory and appends the file name, so
-            // "C:\Tools" ends as "C:\Tools\Repositories\LanguageSetting.xml". An empty
+            appPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            // Strips the "file:\" prefix from the directory and appends the file name, so
+            // "file:\C:\Tools" ends as "C:\Tools\Repositories\LanguageSetting.xml". An empty
             // directory returns an empty string, which File.Exists rejects.
             if (!string.IsNullOrEmpty(appPath))
             {

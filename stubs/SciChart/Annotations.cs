@@ -1,5 +1,5 @@
 // Stand-in for the SciChart chart renderer (not served here): annotations placed at data
-// coordinates (X1/Y1, X2/Y2) on named axes, their collection and the vertical line annotation.
+// coordinates (X1, Y1, Y2) on named axes, their collection and the vertical line annotation.
 // Annotations are not drawn on the chart; IsHidden collapses them.
 using System;
 using System.Collections.ObjectModel;
@@ -18,8 +18,6 @@ namespace SciChart.Charting.Visuals.Annotations
         object DataContext { get; set; }
 
         IComparable X1 { get; set; }
-
-        IComparable X2 { get; set; }
 
         IComparable Y1 { get; set; }
 
@@ -46,7 +44,6 @@ namespace SciChart.Charting.Visuals.Annotations
     public abstract class AnnotationBase : ContentControl, IAnnotation
     {
         public static readonly DependencyProperty X1Property = Dp.Register<AnnotationBase, IComparable>(nameof(X1));
-        public static readonly DependencyProperty X2Property = Dp.Register<AnnotationBase, IComparable>(nameof(X2));
         public static readonly DependencyProperty Y1Property = Dp.Register<AnnotationBase, IComparable>(nameof(Y1));
         public static readonly DependencyProperty Y2Property = Dp.Register<AnnotationBase, IComparable>(nameof(Y2));
         public static readonly DependencyProperty XAxisIdProperty = Dp.Register<AnnotationBase, string>(nameof(XAxisId), AxisBase.DefaultAxisId);
@@ -62,12 +59,6 @@ namespace SciChart.Charting.Visuals.Annotations
         {
             get { return (IComparable)GetValue(X1Property); }
             set { SetValue(X1Property, value); }
-        }
-
-        public IComparable X2
-        {
-            get { return (IComparable)GetValue(X2Property); }
-            set { SetValue(X2Property, value); }
         }
 
         public IComparable Y1

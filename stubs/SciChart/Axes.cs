@@ -4,7 +4,6 @@
 // its series. Axes draw nothing.
 using System;
 using System.Collections.ObjectModel;
-using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
@@ -96,7 +95,7 @@ namespace SciChart.Charting.Visuals.Axes
         public static readonly DependencyProperty AxisAlignmentProperty = Dp.Register<AxisBase, AxisAlignment>(nameof(AxisAlignment));
         public static readonly DependencyProperty DrawMajorGridLinesProperty = Dp.Register<AxisBase, bool>(nameof(DrawMajorGridLines), true);
         public static readonly DependencyProperty TickTextBrushProperty = Dp.Register<AxisBase, Brush>(nameof(TickTextBrush));
-        public static readonly DependencyProperty LabelProviderProperty = Dp.Register<AxisBase, ILabelProvider>(nameof(LabelProvider), null, OnLabelProviderChanged);
+        public static readonly DependencyProperty LabelProviderProperty = Dp.Register<AxisBase, ILabelProvider>(nameof(LabelProvider));
 
         public ISciChartSurface ParentSurface { get; set; }
 
@@ -232,11 +231,6 @@ namespace SciChart.Charting.Visuals.Axes
                 (axis.ParentSurface as SciChartSurface)?.ZoomExtents(axis);
             }
         }
-
-        private static void OnLabelProviderChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            (e.NewValue as ILabelProvider)?.Init((IAxis)d);
-        }
     }
 
     public class DateTimeAxis : AxisBase
@@ -309,29 +303,10 @@ namespace SciChart.Charting.Visuals.Axes.LabelProviders
 {
     public interface ILabelProvider
     {
-        void Init(IAxis parentAxis);
-
-        string FormatLabel(IComparable dataValue);
     }
 
-    public abstract class LabelProviderBase : ILabelProvider
+    /// <summary>Labels of a numeric axis; the stand-in draws no labels.</summary>
+    public class NumericLabelProvider : ILabelProvider
     {
-        public IAxis ParentAxis { get; private set; }
-
-        public virtual void Init(IAxis parentAxis)
-        {
-            ParentAxis = parentAxis;
-        }
-
-        public abstract string FormatLabel(IComparable dataValue);
-    }
-
-    /// <summary>Formats a number with the axis's TextFormatting.</summary>
-    public class NumericLabelProvider : LabelProviderBase
-    {
-        public override string FormatLabel(IComparable dataValue)
-        {
-            return dataValue.ToDouble().ToString(ParentAxis?.TextFormatting, CultureInfo.CurrentCulture);
-        }
     }
 }

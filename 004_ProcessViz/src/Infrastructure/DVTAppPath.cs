@@ -35,11 +35,12 @@ namespace ProcessViz.Infrastructure
         {
             get
             {
-                // Computed only once, from the assembly's file location. A "file:\" prefix, as in
-                // "file:\C:\Tools", would be stripped to "C:\Tools" by the check below.
+                // Computed only once. The directory taken from the code base URI can carry a
+                // "file:\" prefix, for example "file:\C:\Tools", and the check below strips it to
+                // "C:\Tools".
                 if (string.IsNullOrEmpty(_ApplicationPath))
                 {
-                    _ApplicationPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                    _ApplicationPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
                 }
                 if (_ApplicationPath.Contains(@"file:\"))
                 {

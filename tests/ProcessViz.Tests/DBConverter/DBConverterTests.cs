@@ -142,7 +142,7 @@ namespace ProcessViz.Tests.DBConverterParts
         [Fact]
         public void DataTableConverterWritesAndReadsDataTableExt()
         {
-            var table = new Dbc.DataTableExt("FastData") { DeviceID = "D1", SensorModel = "CMF100", SensorSerialNumber = "S42" };
+            var table = new Dbc.DataTableExt("FastData") { DeviceID = "D1", SensorModel = "SX100", SensorSerialNumber = "S42" };
             table.TimeZones.AddRange(new[] { "UTC+01:00", "UTC+02:00" });
             table.Columns.Add("Id", typeof(int));
             table.Columns.Add("DateTime", typeof(DateTime));
@@ -155,7 +155,7 @@ namespace ProcessViz.Tests.DBConverterParts
             var json = JsonConvert.SerializeObject(table, new Dbc.DataTableConverter());
             var read = Assert.IsType<Dbc.DataTableExt>(JsonConvert.DeserializeObject<DataTable>(json, new Dbc.DataTableConverter()));
 
-            Assert.Equal(new object[] { "FastData", "D1", "CMF100", "S42" }, new object[] { read.TableName, read.DeviceID, read.SensorModel, read.SensorSerialNumber });
+            Assert.Equal(new object[] { "FastData", "D1", "SX100", "S42" }, new object[] { read.TableName, read.DeviceID, read.SensorModel, read.SensorSerialNumber });
             Assert.Equal(table.TimeZones, read.TimeZones);
             Assert.Equal(new[] { typeof(int), typeof(DateTime), typeof(double), typeof(string) }, read.Columns.Cast<DataColumn>().Select(c => c.DataType));
             Assert.Equal(new[] { "Id", "DateTime", "Flow", "Label" }, read.Columns.Cast<DataColumn>().Select(c => c.ColumnName));

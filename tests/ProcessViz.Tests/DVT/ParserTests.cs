@@ -30,7 +30,7 @@ namespace ProcessViz.Tests.DVTParts
                 Assert.Equal("0A1B2C", insert.DeviceID);
                 Assert.Equal(new[] { "FT-101" }, insert.DeviceTags);
                 Assert.Equal(new[] { "UTC+01:00" }, insert.TimeZones);
-                Assert.Equal("CMF100", insert.SensorModel);
+                Assert.Equal("SX100", insert.SensorModel);
                 Assert.Equal("14123456", insert.SensorSerialNumber);
                 Assert.Equal("%", insert.UnitLabelMapping["DriveGain"]);
                 Assert.Equal(new[] { "fast2.csv" }, insert.InvalidDatesInFiles.Keys);

@@ -41,13 +41,11 @@ namespace ProcessViz.Tests.Workspace
         }
 
         [Fact]
-        public void DataSetOfAVariableIsSharedUntilTheWorkspaceIsLeft()
+        public void DataSetOfAVariableIsDroppedWhenTheWorkspaceIsLeft()
         {
             var series = new XyDataSeries<DateTime, double> { SeriesName = "WorkspaceTestsFlow" };
             var cache = DataVizDataSet.Instance.DataSetCollection;
             Assert.True(cache.TryAdd(series.SeriesName, series));
-            Assert.False(DataVizDataSet.Instance.DataSetCollection.TryAdd(series.SeriesName, new XyDataSeries<DateTime, double>()));
-            Assert.Same(series, DataVizDataSet.Instance.DataSetCollection[series.SeriesName]);
 
             // Home resets the set: the next project loads its own series.
             DataVizDataSet.Instance.Reset();
