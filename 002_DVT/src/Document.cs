@@ -1949,7 +1949,7 @@ namespace DVT
         /// </summary>
         /// <param name="name"></param>
         /// <returns></returns>
-        private static string QuoteIdentifier(string name)
+        internal static string QuoteIdentifier(string name)
         {
             // Wraps the name in double quotes and doubles any embedded quote, so my"col becomes
             // "my""col"; null is treated as an empty name.

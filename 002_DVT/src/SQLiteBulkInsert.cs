@@ -69,10 +69,6 @@ namespace DVT
         /// </summary>
         public void CreateColumnsIfNotExits(Dictionary<int, string> columnIndex)
         {
-            if (columnIndex == null)
-            {
-                return;
-            }
             lock (_Connection)
             {
                 CreateColumns(columnIndex.Values);
@@ -85,11 +81,11 @@ namespace DVT
         /// </summary>
         public void Insert(Dictionary<int, string> columnIndex, List<Dictionary<string, string>> rows, string fileName = null)
         {
-            if (rows == null || rows.Count == 0)
+            if (rows.Count == 0)
             {
                 return;
             }
-            var columns = (columnIndex ?? new Dictionary<int, string>()).OrderBy(column => column.Key).Select(column => column.Value)
+            var columns = columnIndex.OrderBy(column => column.Key).Select(column => column.Value)
                 .Concat(rows.SelectMany(row => row.Keys))
                 .Where(column => !string.IsNullOrEmpty(column))
                 .Distinct(StringComparer.OrdinalIgnoreCase).ToList();
@@ -105,8 +101,8 @@ namespace DVT
                 using (SQLiteCommand command = _Connection.CreateCommand())
                 {
                     command.Transaction = transaction;
-                    command.CommandText = string.Format("INSERT INTO {0} ({1}) VALUES ({2})", Quote(_TableName),
-                        string.Join(",", columns.Select(Quote)),
+                    command.CommandText = string.Format("INSERT INTO {0} ({1}) VALUES ({2})", Document.QuoteIdentifier(_TableName),
+                        string.Join(",", columns.Select(Document.QuoteIdentifier)),
                         string.Join(",", columns.Select((column, index) => "@p" + index)));
                     var parameters = columns.Select((column, index) => command.Parameters.Add("@p" + index, DbType.Object)).ToList();
 
@@ -164,7 +160,7 @@ namespace DVT
         private void CreateColumns(IEnumerable<string> columns)
         {
             var existing = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-            using (SQLiteCommand command = new SQLiteCommand("PRAGMA table_info(" + Quote(_TableName) + ")", _Connection))
+            using (SQLiteCommand command = new SQLiteCommand("PRAGMA table_info(" + Document.QuoteIdentifier(_TableName) + ")", _Connection))
             using (SQLiteDataReader reader = command.ExecuteReader())
             {
                 while (reader.Read())
@@ -178,16 +174,11 @@ namespace DVT
                 {
                     continue;
                 }
-                using (SQLiteCommand command = new SQLiteCommand(string.Format("ALTER TABLE {0} ADD COLUMN {1} NVarChar", Quote(_TableName), Quote(column)), _Connection))
+                using (SQLiteCommand command = new SQLiteCommand(string.Format("ALTER TABLE {0} ADD COLUMN {1} NVarChar", Document.QuoteIdentifier(_TableName), Document.QuoteIdentifier(column)), _Connection))
                 {
                     command.ExecuteNonQuery();
                 }
             }
-        }
-
-        private static string Quote(string name)
-        {
-            return "\"" + (name ?? string.Empty).Replace("\"", "\"\"") + "\"";
         }
     }
 }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace C5
 {
-    public enum MemoryType { Normal, Safe, Strict }
+    public enum MemoryType { Normal }
 
     public interface IPriorityQueueHandle<T> { }
 

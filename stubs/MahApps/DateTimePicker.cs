@@ -1,7 +1,7 @@
 // Stand-in for MahApps.Metro's DateTimePicker (not served here), as DateTimeControl.xaml uses it:
 // a text box that shows SelectedDate in the picker's Culture (short date and long time) and, when
 // the user leaves it or presses Enter, reads the typed date back into SelectedDate. Every change
-// of SelectedDate raises SelectedDateChanged with the old and new value.
+// of SelectedDate raises SelectedDateChanged.
 using System;
 using System.Globalization;
 using System.Windows;
@@ -13,17 +13,9 @@ using System.Windows.Markup;
 
 namespace MahApps.Metro.Controls
 {
+    /// <summary>The handlers read the picker's SelectedDate.</summary>
     public class TimePickerBaseSelectionChangedEventArgs<T> : EventArgs
     {
-        public TimePickerBaseSelectionChangedEventArgs(T oldValue, T newValue)
-        {
-            OldValue = oldValue;
-            NewValue = newValue;
-        }
-
-        public T OldValue { get; private set; }
-
-        public T NewValue { get; private set; }
     }
 
     public class DateTimePicker : UserControl
@@ -71,11 +63,7 @@ namespace MahApps.Metro.Controls
         {
             var picker = (DateTimePicker)d;
             picker.ShowDate();
-            var handler = picker.SelectedDateChanged;
-            if (handler != null)
-            {
-                handler(picker, new TimePickerBaseSelectionChangedEventArgs<DateTime?>((DateTime?)e.OldValue, (DateTime?)e.NewValue));
-            }
+            picker.SelectedDateChanged?.Invoke(picker, new TimePickerBaseSelectionChangedEventArgs<DateTime?>());
         }
 
         private string Format

@@ -1,5 +1,6 @@
 // Stand-in for Prism 4's DelegateCommand<T> (Microsoft.Practices.Prism.Commands, not served here):
-// an ICommand that runs the given action with the command parameter (LaunchScreenVM.PasteItem).
+// an ICommand that runs the given action with the command parameter (LaunchScreenVM.PasteItem, and
+// ProcessViz.Infrastructure.RelayCommand builds on it).
 using System;
 using System.Windows.Input;
 

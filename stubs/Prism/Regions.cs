@@ -27,8 +27,6 @@ namespace Microsoft.Practices.Prism.Regions
     {
         IEnumerable<object> Views { get; }
 
-        void Add(object view);
-
         void Activate(object view);
 
         void Remove(object view);
@@ -133,10 +131,6 @@ namespace Microsoft.Practices.Prism.Regions
 
             public void Activate(object view)
             {
-                if (!_Views.Contains(view))
-                {
-                    throw new ArgumentException("The view is not in this region.", "view");
-                }
                 SetActiveView(view);
             }
 

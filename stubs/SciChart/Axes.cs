@@ -41,7 +41,6 @@ namespace SciChart.Charting.Visuals.Axes
         Default,
         Left,
         Right,
-        Top,
         Bottom
     }
 
@@ -80,7 +79,7 @@ namespace SciChart.Charting.Visuals.Axes
         /// <summary>Data value at the pixel position (a DateTime on a DateTimeAxis).</summary>
         IComparable GetDataValue(double pixelCoordinate);
 
-        ICoordinateCalculator<double> GetCurrentCoordinateCalculator();
+        LinearCoordinateCalculator GetCurrentCoordinateCalculator();
     }
 
     public abstract class AxisBase : FrameworkElement, IAxis
@@ -154,19 +153,15 @@ namespace SciChart.Charting.Visuals.Axes
             set { SetValue(LabelProviderProperty, value); }
         }
 
-        /// <summary>Top or Bottom aligned, or left at Default and used as an X axis.</summary>
+        /// <summary>An X axis of its surface.</summary>
         internal bool IsHorizontalAxis
         {
-            get
-            {
-                return AxisAlignment == AxisAlignment.Top || AxisAlignment == AxisAlignment.Bottom ||
-                       (AxisAlignment == AxisAlignment.Default && ParentSurface?.XAxes != null && ParentSurface.XAxes.Contains(this));
-            }
+            get { return ParentSurface?.XAxes != null && ParentSurface.XAxes.Contains(this); }
         }
 
         public void ZoomBy(double minFraction, double maxFraction)
         {
-            var calculator = (LinearCoordinateCalculator)GetCurrentCoordinateCalculator();
+            var calculator = GetCurrentCoordinateCalculator();
             double size = calculator.Max - calculator.Min;
             if (!double.IsNaN(size))
             {
@@ -176,7 +171,7 @@ namespace SciChart.Charting.Visuals.Axes
 
         public void ScrollTo(IRange startVisibleRange, double pixelsToScroll)
         {
-            var calculator = (LinearCoordinateCalculator)GetCurrentCoordinateCalculator();
+            var calculator = GetCurrentCoordinateCalculator();
             if (startVisibleRange == null || calculator.Size <= 0)
             {
                 return;
@@ -196,7 +191,7 @@ namespace SciChart.Charting.Visuals.Axes
             return FromDouble(GetCurrentCoordinateCalculator().GetDataValue(pixelCoordinate));
         }
 
-        public ICoordinateCalculator<double> GetCurrentCoordinateCalculator()
+        public LinearCoordinateCalculator GetCurrentCoordinateCalculator()
         {
             if (VisibleRange == null && AutoRange != AutoRange.Never)
             {
@@ -260,7 +255,7 @@ namespace SciChart.Charting.Visuals.Axes
     }
 
     /// <summary>Linear mapping of [Min, Max] onto [0, Size] pixels, flipped for vertical axes.</summary>
-    internal sealed class LinearCoordinateCalculator : ICoordinateCalculator<double>
+    public sealed class LinearCoordinateCalculator
     {
         public LinearCoordinateCalculator(double min, double max, double size, bool flip)
         {
@@ -276,7 +271,7 @@ namespace SciChart.Charting.Visuals.Axes
 
         public double Size { get; }
 
-        public bool Flip { get; }
+        private bool Flip { get; }
 
         private bool IsValid
         {

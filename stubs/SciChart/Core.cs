@@ -1,6 +1,6 @@
 // Stand-in for the SciChart chart renderer (not served here): the small core types its chart
-// classes share - value conversion of IComparable data values, the pixel/data coordinate
-// calculator, the surface-child and hit-test contracts, and the mouse arguments of modifiers.
+// classes share - value conversion of IComparable data values, the surface-child and hit-test
+// contracts, and the mouse arguments of modifiers.
 using System;
 using System.Globalization;
 using System.Windows;
@@ -9,13 +9,6 @@ using SciChart.Charting;
 
 namespace SciChart.Core
 {
-    /// <summary>Converts between data values (as doubles) and pixel coordinates along one axis.</summary>
-    public interface ICoordinateCalculator<T>
-    {
-        double GetCoordinate(T dataValue);
-        T GetDataValue(double pixelCoordinate);
-    }
-
     internal static class Dp
     {
         public static DependencyProperty Register<TOwner, T>(string name, T defaultValue = default, PropertyChangedCallback changed = null)

@@ -116,7 +116,7 @@ namespace SciChart.Charting.Model.DataSeries
 
         public IRange YRange
         {
-            get { return _HasY ? RangeFactory.Create(_YMin, _YMax) : null; }
+            get { return _HasY ? new DoubleRange(_YMin.ToDouble(), _YMax.ToDouble()) : null; }
         }
 
         public void Append(TX x, TY y)

@@ -70,10 +70,6 @@ namespace SciChart.Data.Model
 
     public class DoubleRange : Range<double>
     {
-        public DoubleRange()
-        {
-        }
-
         public DoubleRange(double min, double max) : base(min, max)
         {
         }
@@ -81,19 +77,6 @@ namespace SciChart.Data.Model
         protected override double FromComparable(IComparable value)
         {
             return value.ToDouble();
-        }
-    }
-
-    internal static class RangeFactory
-    {
-        /// <summary>A DateRange for DateTime bounds, else a DoubleRange.</summary>
-        public static IRange Create(IComparable min, IComparable max)
-        {
-            if (min is DateTime minDate && max is DateTime maxDate)
-            {
-                return new DateRange(minDate, maxDate);
-            }
-            return new DoubleRange(min.ToDouble(), max.ToDouble());
         }
     }
 }

@@ -57,19 +57,15 @@ namespace SciChart.Charting.Model.ChartData
 
 namespace SciChart.Charting.Visuals.PointMarkers
 {
-    public abstract class BasePointMarker : FrameworkElement
+    public class EllipsePointMarker : FrameworkElement
     {
-        public static readonly DependencyProperty FillProperty = Dp.Register<BasePointMarker, Color>(nameof(Fill));
+        public static readonly DependencyProperty FillProperty = Dp.Register<EllipsePointMarker, Color>(nameof(Fill));
 
         public Color Fill
         {
             get { return (Color)GetValue(FillProperty); }
             set { SetValue(FillProperty, value); }
         }
-    }
-
-    public class EllipsePointMarker : BasePointMarker
-    {
     }
 }
 
@@ -110,7 +106,7 @@ namespace SciChart.Charting.Visuals.RenderableSeries
         public static readonly DependencyProperty StrokeThicknessProperty = Dp.Register<BaseRenderableSeries, int>(nameof(StrokeThickness), 1);
         public static readonly DependencyProperty XAxisIdProperty = Dp.Register<BaseRenderableSeries, string>(nameof(XAxisId), AxisBase.DefaultAxisId);
         public static readonly DependencyProperty YAxisIdProperty = Dp.Register<BaseRenderableSeries, string>(nameof(YAxisId), AxisBase.DefaultAxisId);
-        public static readonly DependencyProperty PointMarkerProperty = Dp.Register<BaseRenderableSeries, BasePointMarker>(nameof(PointMarker));
+        public static readonly DependencyProperty PointMarkerProperty = Dp.Register<BaseRenderableSeries, EllipsePointMarker>(nameof(PointMarker));
         public static readonly DependencyProperty RolloverMarkerTemplateProperty = Dp.Register<BaseRenderableSeries, ControlTemplate>(nameof(RolloverMarkerTemplate));
 
         public ISciChartSurface ParentSurface { get; set; }
@@ -158,9 +154,9 @@ namespace SciChart.Charting.Visuals.RenderableSeries
             set { SetValue(YAxisIdProperty, value); }
         }
 
-        public BasePointMarker PointMarker
+        public EllipsePointMarker PointMarker
         {
-            get { return (BasePointMarker)GetValue(PointMarkerProperty); }
+            get { return (EllipsePointMarker)GetValue(PointMarkerProperty); }
             set { SetValue(PointMarkerProperty, value); }
         }
 

@@ -28,8 +28,6 @@ namespace SciChart.Charting
 {
     public interface ISciChartSurface
     {
-        ObservableCollection<IRenderableSeries> RenderableSeries { get; }
-
         AxisCollection XAxes { get; }
 
         AxisCollection YAxes { get; }
@@ -44,7 +42,7 @@ namespace SciChart.Charting
 
 namespace SciChart.Charting.Visuals
 {
-    public class SciChartSurface : Control, ISciChartSurface, IDisposable
+    public class SciChartSurface : ContentControl, ISciChartSurface, IDisposable
     {
         public static readonly DependencyProperty RenderableSeriesProperty = Dp.Register<SciChartSurface, ObservableCollection<IRenderableSeries>>(nameof(RenderableSeries), null, OnChildrenReplaced);
         public static readonly DependencyProperty XAxesProperty = Dp.Register<SciChartSurface, AxisCollection>(nameof(XAxes), null, OnChildrenReplaced);
@@ -60,7 +58,7 @@ namespace SciChart.Charting.Visuals
         {
             _Root.Children.Add(_GridLinesPanel);
             _Root.Children.Add(_AnnotationOverlaySurface);
-            AddVisualChild(_Root);
+            Content = _Root;
             RenderableSeries = new ObservableCollection<IRenderableSeries>();
             XAxes = new AxisCollection();
             YAxes = new AxisCollection();
@@ -195,28 +193,6 @@ namespace SciChart.Charting.Visuals
             {
                 ChartModifier.ParentSurface = null;
             }
-        }
-
-        protected override int VisualChildrenCount
-        {
-            get { return 1; }
-        }
-
-        protected override Visual GetVisualChild(int index)
-        {
-            return _Root;
-        }
-
-        protected override Size MeasureOverride(Size constraint)
-        {
-            _Root.Measure(constraint);
-            return _Root.DesiredSize;
-        }
-
-        protected override Size ArrangeOverride(Size arrangeBounds)
-        {
-            _Root.Arrange(new Rect(arrangeBounds));
-            return arrangeBounds;
         }
 
         protected override void OnRender(DrawingContext drawingContext)

@@ -1,4 +1,3 @@
-using System;
 using SOLRELIO.Network;
 
 namespace SOLRELIO.Feature
@@ -51,18 +50,9 @@ namespace SOLRELIO.Feature
         #region IDisposable
         public void Dispose()
         {
-            Dispose(true);
-            GC.SuppressFinalize(this);
-        }
-
-        protected virtual void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                Close();
-                FeatureChanged = null;
-                Device = null;
-            }
+            Close();
+            FeatureChanged = null;
+            Device = null;
         }
         #endregion
     }

@@ -116,7 +116,7 @@ namespace InversionOfControl
             {
                 throw new ArgumentException("No component for " + typeof(T));
             }
-            return (T)GetInstance(component, new List<ComponentInfo>());
+            return (T)GetInstance(component);
         }
 
         public T Resolve<T>(string key)
@@ -131,7 +131,7 @@ namespace InversionOfControl
             {
                 throw new ArgumentException("No component " + key);
             }
-            object instance = GetInstance(component, new List<ComponentInfo>());
+            object instance = GetInstance(component);
             if (service != null && instance != null && !service.IsInstanceOfType(instance))
             {
                 throw new InvalidCastException("Component " + key + " is not a " + service);
@@ -175,18 +175,12 @@ namespace InversionOfControl
             return type.IsAssignableFrom(component.Service) || type.IsAssignableFrom(component.Implementation);
         }
 
-        private object GetInstance(ComponentInfo component, List<ComponentInfo> building)
+        private object GetInstance(ComponentInfo component)
         {
             if (component.Instance != null || component.Implementation == null)
             {
                 return component.Instance;
             }
-            if (building.Contains(component))
-            {
-                throw new InvalidOperationException("Component " + component.Key + " depends on itself");
-            }
-            building.Add(component);
-
             ConstructorInfo[] constructors = component.Implementation.GetConstructors()
                 .OrderByDescending(constructor => constructor.GetParameters().Length).ToArray();
             foreach (ConstructorInfo constructor in constructors)
@@ -204,14 +198,12 @@ namespace InversionOfControl
                     object[] values = new object[arguments.Length];
                     for (int i = 0; i < arguments.Length; i++)
                     {
-                        values[i] = GetInstance(arguments[i], building);
+                        values[i] = GetInstance(arguments[i]);
                     }
                     component.Instance = constructor.Invoke(values);
-                    building.Remove(component);
                     return component.Instance;
                 }
             }
-            building.Remove(component);
             throw new InvalidOperationException("No constructor of " + component.Implementation + " can be supplied from the registered components");
         }
 

@@ -206,7 +206,7 @@ namespace ProcessViz.Desktop
 			}
 		}
 
-		private Dictionary<string, string> LoadDefaultTemplates()
+		internal Dictionary<string, string> LoadDefaultTemplates()
 		{
 			Dictionary<string, string> DefaultTemplates = new Dictionary<string, string>();
 			string[] templateList = new string[] { "MassFlowRate & DriveGain", "Density & Temperature" };

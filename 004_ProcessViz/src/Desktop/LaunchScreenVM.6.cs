@@ -313,15 +313,9 @@ namespace ProcessViz.Desktop
                     ((DataAnalysisVM)oldView.DataContext).Dispose();
                     contentRegion.Remove(oldView);
                 }
-                var templates = new Dictionary<string, string>();
-                foreach (string template in new[] { "MassFlowRate & DriveGain", "Density & Temperature" })
-                {
-                    var names = template.Split('&');
-                    templates[template] = _ResourceProvider.GetString(names[0].Trim()) + " & " + _ResourceProvider.GetString(names[1].Trim());
-                }
                 DataAnalysisView dataAnalysis = new DataAnalysisView(_ChildContainer, _EventAggregator);
                 _RegionManager.RegisterViewWithRegion(RegionNames.ContentRegion, () => dataAnalysis);
-                ((DataAnalysisVM)dataAnalysis.DataContext).DefaultTemplates = templates;
+                ((DataAnalysisVM)dataAnalysis.DataContext).DefaultTemplates = new DVTProjectOpenVM(_Container, _RegionManager, _EventAggregator).LoadDefaultTemplates();
                 dataAnalysis.Initialize(ProjectMode.NEWPROJECT, string.Empty);
                 contentRegion.Activate(dataAnalysis);
                 // the document now belongs to the workspace: the next load starts a new one

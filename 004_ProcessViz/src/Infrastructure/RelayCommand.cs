@@ -1,35 +1,16 @@
 /*
  * Command of the views' buttons: runs the given action with the command parameter. It can always
- * execute.
+ * execute. It is Prism's DelegateCommand over an object parameter, under the name the views use.
  */
 using System;
-using System.Windows.Input;
+using Microsoft.Practices.Prism.Commands;
 
 namespace ProcessViz.Infrastructure
 {
-    public class RelayCommand : ICommand
+    public class RelayCommand : DelegateCommand<object>
     {
-        private readonly Action<object> _Execute;
-
-        public RelayCommand(Action<object> execute)
+        public RelayCommand(Action<object> execute) : base(execute)
         {
-            _Execute = execute;
-        }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add { }
-            remove { }
-        }
-
-        public bool CanExecute(object parameter)
-        {
-            return true;
-        }
-
-        public void Execute(object parameter)
-        {
-            _Execute(parameter);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace DPI.Util
 
         private static bool IsKeptAsIs(Type type)
         {
-            return type.IsPrimitive || type.IsEnum || type.IsPointer || type == typeof(string) || type == typeof(decimal)
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
                 || type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid)
                 || typeof(MemberInfo).IsAssignableFrom(type) || typeof(Assembly).IsAssignableFrom(type);
         }
@@ -60,11 +60,12 @@ namespace DPI.Util
                 Array sourceArray = (Array)source;
                 Array arrayCopy = (Array)sourceArray.Clone();
                 copies[source] = arrayCopy;
-                Type elementType = type.GetElementType();
-                if (!IsKeptAsIs(elementType))
+                if (!IsKeptAsIs(type.GetElementType()))
                 {
-                    int[] index = new int[sourceArray.Rank];
-                    CopyElements(sourceArray, arrayCopy, 0, index, copies);
+                    for (int i = 0; i < sourceArray.Length; i++)
+                    {
+                        arrayCopy.SetValue(Copy(sourceArray.GetValue(i), copies), i);
+                    }
                 }
                 return arrayCopy;
             }
@@ -86,24 +87,6 @@ namespace DPI.Util
                 }
             }
             return copy;
-        }
-
-        private static void CopyElements(Array source, Array target, int dimension, int[] index, Dictionary<object, object> copies)
-        {
-            int lower = source.GetLowerBound(dimension);
-            int upper = source.GetUpperBound(dimension);
-            for (int i = lower; i <= upper; i++)
-            {
-                index[dimension] = i;
-                if (dimension < source.Rank - 1)
-                {
-                    CopyElements(source, target, dimension + 1, index, copies);
-                }
-                else
-                {
-                    target.SetValue(Copy(source.GetValue(index), copies), index);
-                }
-            }
         }
     }
 }

@@ -38,7 +38,7 @@ namespace DPI.Util
 
             string fullName = typeName;
             string assemblyName = null;
-            int comma = FindAssemblySeparator(typeName);
+            int comma = typeName.IndexOf(',');
             if (comma >= 0)
             {
                 fullName = typeName.Substring(0, comma).Trim();
@@ -80,32 +80,6 @@ namespace DPI.Util
         {
             type = LoadType(typeName);
             assembly = type != null ? type.Assembly : null;
-        }
-
-        /// <summary>
-        /// Index of the comma that separates the type name from the assembly name, skipping commas
-        /// inside the brackets of generic arguments; -1 when there is none.
-        /// </summary>
-        private static int FindAssemblySeparator(string typeName)
-        {
-            int depth = 0;
-            for (int i = 0; i < typeName.Length; i++)
-            {
-                char c = typeName[i];
-                if (c == '[')
-                {
-                    depth++;
-                }
-                else if (c == ']')
-                {
-                    depth--;
-                }
-                else if (c == ',' && depth == 0)
-                {
-                    return i;
-                }
-            }
-            return -1;
         }
     }
 }
