@@ -19,6 +19,7 @@ namespace ProcessViz
         private string _RecentFilesLabel;
         private string _TxtPasteLabel;
         private string _CopyText;
+        private string _AboutLabel;
         /// <summary>
         /// Provide Resource data to UI
         /// </summary>
@@ -62,6 +63,11 @@ namespace ProcessViz
             get { return _CopyText; }
             set { _CopyText = value; OnPropertyChanged("CopyText"); }
         }
+        public String AboutLabel
+        {
+            get { return _AboutLabel; }
+            set { _AboutLabel = value; OnPropertyChanged("AboutLabel"); }
+        }
 
         #endregion
 
@@ -86,6 +92,7 @@ namespace ProcessViz
             RecentFilesLabel = _ResourceProvider.GetString("RecentFiles");
             TxtPasteLabel = _ResourceProvider.GetString("Paste");
             CopyText = _ResourceProvider.GetString("CopyToolTip");
+            AboutLabel = _ResourceProvider.GetString("About");
         }
 
     }

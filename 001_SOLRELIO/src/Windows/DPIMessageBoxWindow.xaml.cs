@@ -77,6 +77,7 @@ namespace SOLRELIO.Windows
         private void MouseLeftClick(object sender, MouseButtonEventArgs e)
         {
             DragMove();
+            e.Handled = true; // the move is done; PART_Border, which frames this content, would start another
         }
         private void Ok_Click(object sender, RoutedEventArgs e)
         {
