@@ -3,7 +3,7 @@
  * table. Calls must run in this order: construct with the Document; call EstablishDBConnection,
  * which opens the file, creates the fixed tables, adds a placeholder Document row and captures the
  * column names; call CreateColumn for each data table; call UpdateDocumentToDB while the
- * connection is open; then call CallBulkInsertSpecificTable, which fills the four tables and
+ * connection is open; then call CallBulkInsertSpecificTable, which fills the five tables and
  * closes the connection. _BeginInsertText and _Parameters are rebuilt for each table, and
  * CommandText joins them into the statement.
  */
@@ -38,6 +38,7 @@ namespace DBConverter
         public string[] _SlowColumnName;
         public string[] _AuditTrailName;
         public string[] _AlaramLogName;
+        public string[] _UserNoteName;
         private uint _CommitMax = 10000;
         private SQLiteCommand _Command;
         private SQLiteTransaction _Transaction;
@@ -216,6 +217,8 @@ namespace DBConverter
             {
                 _AuditTrailName = _DocumentModel.AuditTrailTable.Columns.Cast<DataColumn>().Select(x => x.ColumnName).ToArray();
             }
+
+            _UserNoteName = _DocumentModel.UserNoteTable?.Columns.Cast<DataColumn>().Select(x => x.ColumnName).ToArray();
          }
 
         /// <summary>
@@ -310,7 +313,7 @@ namespace DBConverter
 
 
         /// <summary>
-        /// Inserts FastData, SlowData, AuditTrail and then AlarmLog, skips any table that is null
+        /// Inserts FastData, SlowData, AuditTrail, AlarmLog and then UserNoteTable, skips any table that is null
         /// or empty, and resets the INSERT prefix before each one. It closes the connection at the
         /// end, so any later write needs the connection reopened.
         /// </summary>
@@ -357,6 +360,12 @@ namespace DBConverter
                 sbQuery.Append("] (");
                 _BeginInsertText = sbQuery.ToString();
                 BulkInsert(_AlaramLogName, _DocumentModel.AlarmLogTable);
+            }
+
+            if (_DocumentModel.UserNoteTable != null && _DocumentModel.UserNoteTable.Rows.Count > 0)
+            {
+                _BeginInsertText = "INSERT INTO [UserNoteTable] (";
+                BulkInsert(_UserNoteName, _DocumentModel.UserNoteTable);
             }
 
             DBConnectionClose();

@@ -106,6 +106,15 @@ namespace ProcessViz.Desktop
 						_DocumentModel.IsdvpFile = true;
 						_DocumentModel.DocumentPhysicalPath = filePath;
 						_DocumentModel.DBConnectionOpen(_DocumentModel.DocumentPhysicalPath);
+						// A converted old-format project carries no variable lists: read them as the loading path does
+						if (_DocumentModel.MeasurementVariable.Count == 0)
+						{
+							_DocumentModel.FastDataRowCount = _DocumentModel.GetRowCount("SELECT COUNT (*) FROM FastData");
+							_DocumentModel.SlowDataRowCount = _DocumentModel.GetRowCount("SELECT COUNT (*) FROM SlowData");
+							_DocumentModel.GetColumnName();
+							if (_DocumentModel.SlowDataRowCount > 0) _DocumentModel.CreateColumnNames("SlowData");
+							if (_DocumentModel.FastDataRowCount > 0) _DocumentModel.CreateColumnNames("FastData");
+						}
 						_DocumentModel.DocumentName = "-" + Path.GetFileName(filePath);
 						if (filePath.EndsWith(".dvp"))
 						{

@@ -79,6 +79,7 @@ namespace DBConverter.ConvertDocument
                 var helperSqLiteSqliLiteHelper = new SqliLiteBulkInsert(_Document, "");
                 helperSqLiteSqliLiteHelper.DBConnectionOpen(string.Format("{0}", _DocumentModel.DocumentPhysicalPath));
                 helperSqLiteSqliLiteHelper.UpdateDocumentToDB(_DocumentModel);
+                helperSqLiteSqliLiteHelper.DBConnectionClose();
             }).Wait();
         }
     }

@@ -102,7 +102,18 @@ namespace ProcessViz.Tests.DBConverterParts
                 Table("AlarmLog", new[] { "Name", "Category", "Action" }, new object[] { T0.AddSeconds(1), "Drive Over-Range", "Process", "Active" }),
                 Table("UserNoteTable", new[] { "NoteDescription" }, new object[] { T0, "pump on" }));
 
-            new Dbc.FileToDbConverter().DeserializeDocument(path);
+            // Every connection the conversion opens on the new file is closed again.
+            var open = new HashSet<object>();
+            SQLiteConnectionEventHandler track = (sender, e) =>
+            {
+                lock (open)
+                    if (e.EventType == SQLiteConnectionEventType.Opened && sender is SQLiteConnection c && c.ConnectionString.Contains(path)) open.Add(sender);
+                    else if (e.EventType == SQLiteConnectionEventType.Closed) open.Remove(sender);
+            };
+            SQLiteConnection.Changed += track;
+            try { new Dbc.FileToDbConverter().DeserializeDocument(path); }
+            finally { SQLiteConnection.Changed -= track; }
+            Assert.Empty(open);
 
             // Read back as DVTProjectOpenVM does: the Document JSON, then each plotted column by name.
             var json = Query(path, "SELECT DocumentModel FROM Document").Single();
@@ -123,6 +134,21 @@ namespace ProcessViz.Tests.DBConverterParts
             Assert.Equal(new[] { "1577836800|21.5" }, values[2]);
             Assert.Equal(new[] { "1577836800|Damping|0.8|1.6" }, Query(path, "SELECT DateTime, Name, OldValue, NewValue FROM AuditTrail"));
             Assert.Equal(new[] { "1577836801|Drive Over-Range|Process|Active" }, Query(path, "SELECT DateTime, Name, Category, Action FROM AlarmLog"));
+            Assert.Equal(new[] { "2020-01-01 00:00:00|pump on" }, Query(path, "SELECT datetime(DateTime,'unixepoch'), NoteDescription FROM UserNoteTable"));
+
+            // The JSON carries no variable lists, so DVTProjectOpenVM (WPF, not loadable here) reads them
+            // from the database with these calls, as the loading path does.
+            Assert.Empty(opened.MeasurementVariable);
+            opened.DBConnectionOpen(path);
+            opened.FastDataRowCount = opened.GetRowCount("SELECT COUNT (*) FROM FastData");
+            opened.SlowDataRowCount = opened.GetRowCount("SELECT COUNT (*) FROM SlowData");
+            opened.GetColumnName();
+            opened.CreateColumnNames("SlowData");
+            opened.CreateColumnNames("FastData");
+            opened.DBConnectionClose();
+            Assert.Equal(new[] { "MassFlowkgs", "Drive.Gain" }, opened.VariableNames);
+            Assert.Equal(new[] { "TemperatureAvg", "MassFlowkgs", "Drive.Gain" }, opened.MeasurementVariable);
+            Assert.All(variables, v => Assert.True(opened.IsColumnExisits(v.VariableName)));
         }
 
         [Fact]
