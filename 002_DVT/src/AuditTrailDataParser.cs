@@ -330,6 +330,8 @@ namespace DVT
                 do
                 {
                     line = reader.ReadLine();
+                    if (line == null)
+                        break;
                     string uid = "";
                     string tag = "";
                     string timezone = "";
@@ -354,7 +356,7 @@ namespace DVT
                     if (HasStatus(line, reader, out status, out dateTime))
                     {
                         long longDateSecs = 0;
-                        double dateTimeSecs = TimeZoneInfo.ConvertTimeToUtc(dateTime).Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
+                        double dateTimeSecs = dateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
                         long.TryParse(dateTimeSecs.ToString(), out longDateSecs);
                         decoderHeaderInfo.DataTime = longDateSecs;
                         decoderHeaderInfo.Status = status;

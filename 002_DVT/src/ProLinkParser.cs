@@ -287,6 +287,7 @@ namespace DVT {
             this._ColumnIndex = new Dictionary<Int32, String>();
             this._ValuesList = new List<Dictionary<String, String>>();
             this._UserNoteList.Clear();
+            this.IsProLinkOldDataLogFile = this.DataLogNewFormatFile = false;
 
             try {
                 fStream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);

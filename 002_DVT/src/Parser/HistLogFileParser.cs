@@ -142,6 +142,7 @@ namespace DVT.Parser
             string delimiter = string.Empty;
             FileStream fstream = null;
             _ColumnHeadders = new List<string>();
+            _IsProLinkIIILogFile = _Is5700HistLogFile = false;
             try
             {
                 fstream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);

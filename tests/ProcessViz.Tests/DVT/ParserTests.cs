@@ -7,12 +7,32 @@ using static ProcessViz.Tests.DVTParts.ParserRun;
 
 namespace ProcessViz.Tests.DVTParts
 {
+    // The parsers store each row at the file's clock time, whatever the PC's zone; the tests run on
+    // a zone that is not UTC (the process's local zone, read from TZ on Linux), so apart from the others.
+    [CollectionDefinition("Parsers", DisableParallelization = true)]
+    public class ParserCollection { }
+
     /// <summary>
     /// Each parser as the launch screen drives it, over two hand-made files of its layout; one of
     /// them holds a harmless mistake (a bad date row or a cut line) that is left out.
     /// </summary>
-    public class ParserTests
+    [Collection("Parsers")]
+    public class ParserTests : IDisposable
     {
+        private readonly string _Zone = Environment.GetEnvironmentVariable("TZ");
+
+        public ParserTests()
+        {
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("TZ", _Zone);
+            TimeZoneInfo.ClearCachedData();
+        }
+
         [Fact]
         public void FastDataParserWritesGen5FastDataAndRecordsSections()
         {
@@ -78,9 +98,10 @@ namespace ProcessViz.Tests.DVTParts
             using (var run = new ParserRun())
             {
                 var insert = run.Insert("FastData");
-                run.Run(new ProLinkParser { BulkInsert = insert, ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, "prolink_new.csv", "prolink_old.csv");
+                run.Run(new ProLinkParser { BulkInsert = insert, ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, "prolink_old.csv", "prolink_new.csv");
 
-                // The new layout's Temp column cannot be named and is left out; its rows stay.
+                // The new layout's Temp column cannot be named and is left out; its rows stay. Its status
+                // text is no note, though an old-layout file came first.
                 var rows = run.Rows("SELECT CAST(DateTime AS INTEGER), MassFlowRate, Density FROM FastData ORDER BY DateTime");
                 Assert.Equal(new[]
                 {
@@ -95,7 +116,7 @@ namespace ProcessViz.Tests.DVTParts
                     new[] { Seconds(2023, 3, 3, 11, 0, 1), "Zero started" },
                 }, run.Rows("SELECT CAST(DateTime AS INTEGER), NoteDescription FROM UserNoteTable ORDER BY DateTime"));
                 Assert.Equal("kg/s", insert.UnitLabelMapping["MassFlowRate"]);
-                Assert.Equal("00AB13", insert.DeviceID);
+                Assert.Equal("00AB12", insert.DeviceID);
                 Assert.Equal(new[] { "prolink_new.csv" }, insert.InvalidDatesInFiles.Keys);
             }
         }
@@ -127,9 +148,10 @@ namespace ProcessViz.Tests.DVTParts
             using (var run = new ParserRun())
             {
                 var insert = run.Insert("ProLinkData");
-                run.Run(new HistLogFileParser { BulkInsert = insert, ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, "hist1.csv", "hist2.csv");
+                run.Run(new HistLogFileParser { BulkInsert = insert, ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, "hist2.csv", "hist1.csv");
 
-                // The TAG line is no row, and the ProLink III layout keeps its two value columns.
+                // The TAG line is no row, the ProLink III layout keeps its two value columns, and the
+                // one-column date of the file after it is read as such.
                 var rows = run.Rows("SELECT CAST(DateTime AS INTEGER), FlowRangeValue, MultiphaseflowValue FROM ProLinkData ORDER BY DateTime");
                 Assert.Equal(new[]
                 {
@@ -171,10 +193,11 @@ namespace ProcessViz.Tests.DVTParts
             {
                 run.Run(new AuditTrailDataParser { BulkInsert = run.Insert("AuditTrail") }, "audit1.txt", "audit2.txt");
 
-                // The status block of the first file is a row; the cut line of the second is not.
+                // The status block of the first file is a row at its clock time; the cut line of the
+                // second is not, nor its closing separator line.
                 var rows = run.Rows("SELECT DateTime, Address, Name, OldValue, NewValue, Host, Tag, Status FROM AuditTrail ORDER BY CAST(DateTime AS INTEGER)");
                 Assert.Equal(4, rows.Count);
-                Assert.Equal("Power Up", rows[0][7]);
+                Assert.Equal(new[] { Seconds(2023, 3, 1, 9, 59, 0), "Power Up" }, new[] { rows[0][0], rows[0][7] });
                 Assert.Equal(new[] { Seconds(2023, 3, 1, 10, 0, 0), "39", "Mass Flow Unit", "70", "73", "PC01", "FT-101", null }, rows[1]);
                 Assert.Equal(new[] { "40", "41" }, rows.Skip(2).Select(row => row[1]));
             }
