@@ -1,6 +1,7 @@
 // Stand-in for the SciChart chart renderer (not served here): the chart modifiers that take the
 // surface's mouse input - a group, pan by dragging, the vertical slice lines (put on the surface
-// as annotations) and the creation of an annotation where the user clicks.
+// as annotations), the selection of the series clicked on and the creation of an annotation where
+// the user clicks.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -10,8 +11,11 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Markup;
 using SciChart.Charting;
+using SciChart.Charting.Model.ChartSeries;
+using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Annotations;
 using SciChart.Charting.Visuals.Axes;
+using SciChart.Charting.Visuals.RenderableSeries;
 using SciChart.Core.Framework;
 using SciChart.Core.Model;
 using SciChart.Core.Utility.Mouse;
@@ -224,7 +228,45 @@ namespace SciChart.Charting.ChartModifiers
         }
     }
 
-    /// <summary>A left click puts a new annotation of AnnotationType at the clicked data point.</summary>
+    /// <summary>
+    /// A left click selects the visible series whose point nearest in X lies within a few pixels
+    /// of the click in Y, and deselects the others.
+    /// </summary>
+    public class SeriesSelectionModifier : ChartModifierBase
+    {
+        private const double HitRadius = 8;
+
+        public override void OnModifierMouseUp(ModifierMouseArgs e)
+        {
+            var surface = ParentSurface as SciChartSurface;
+            if (e.ChangedButton != MouseButton.Left || surface?.RenderableSeries == null)
+            {
+                return;
+            }
+            IRenderableSeries hit = null;
+            double nearest = HitRadius;
+            foreach (IRenderableSeries series in surface.RenderableSeries.Where(item => item.IsVisible))
+            {
+                HitTestInfo info = series.HitTest(e.MousePoint);
+                IAxis yAxis = surface.AxisOf(series, false);
+                double distance = info.DataSeriesIndex < 0 || yAxis == null ? double.NaN : Math.Abs(yAxis.GetCoordinate(info.YValue) - e.MousePoint.Y);
+                if (distance <= nearest)
+                {
+                    nearest = distance;
+                    hit = series;
+                }
+            }
+            foreach (IRenderableSeries series in surface.RenderableSeries)
+            {
+                series.IsSelected = series == hit;
+            }
+        }
+    }
+
+    /// <summary>
+    /// A left click puts a new annotation of AnnotationType at the clicked data point, on the axes
+    /// with XAxisId and YAxisId (the surface's first axes when it has none with that Id).
+    /// </summary>
     public class AnnotationCreationModifier : ChartModifierBase
     {
         /// <summary>Raised after Annotation has been created and added to the surface.</summary>
@@ -236,10 +278,14 @@ namespace SciChart.Charting.ChartModifiers
         /// <summary>The annotation created last.</summary>
         public IAnnotation Annotation { get; private set; }
 
+        public string XAxisId { get; set; } = AxisBase.DefaultAxisId;
+
+        public string YAxisId { get; set; } = AxisBase.DefaultAxisId;
+
         public override void OnModifierMouseUp(ModifierMouseArgs e)
         {
-            IAxis xAxis = XAxis;
-            IAxis yAxis = YAxes.FirstOrDefault();
+            IAxis xAxis = ParentSurface?.XAxes?.GetAxisById(XAxisId) ?? XAxis;
+            IAxis yAxis = ParentSurface?.YAxes?.GetAxisById(YAxisId) ?? YAxes.FirstOrDefault();
             if (e.ChangedButton != MouseButton.Left || AnnotationType == null || ParentSurface?.Annotations == null || xAxis == null || yAxis == null)
             {
                 return;

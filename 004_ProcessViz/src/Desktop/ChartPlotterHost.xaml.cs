@@ -183,16 +183,12 @@ namespace ProcessViz.Desktop
         /// </summary>
         private void OnEditingEnabled(object sender, RoutedEventArgs e)
         {
-            if (UserNoteAnnotation != null)
-                UserNoteAnnotation.IsEnabled = false;
+            // Note creation follows CanAddNote alone (bound in XAML): leave note mode through it.
+            ViewModel.CanAddNote = false;
+            ViewModel.ChartCursor = Cursors.Arrow;
 
             foreach (var item in GraphPlotter.Annotations)
                 item.IsEditable = true;
-        }
-
-        private void OnEditDisabled(object sender, RoutedEventArgs e)
-        {
-            UserNoteAnnotation.IsEnabled = true;
         }
 
         /// <summary>
@@ -213,7 +209,10 @@ namespace ProcessViz.Desktop
         {
             if (e.Key == Key.Delete)
             {
-                ViewModel.DeleteUserNoteAnnotation.Execute(this);
+                if (GraphPlotter.SelectedRenderableSeries.Any())
+                    ViewModel.RemoveChart.Execute(this);
+                else
+                    ViewModel.DeleteUserNoteAnnotation.Execute(this);
             }
         }
 

@@ -1088,6 +1088,7 @@ namespace ProcessViz.Desktop
                 return;
             }
             GraphPlotter.RenderableSeries.Remove(series);
+            Chart.TrendVariables.Remove(Chart.TrendVariables.Find(variable => variable.VariableName == series.DataSeries.SeriesName));
             MarkAsDirty();
         }
 

@@ -145,7 +145,7 @@ namespace ProcessViz.Desktop
                 GrdWorksheetList.Children.Clear();
                 if (ChartCollection.Items.Count > 0)
                 {
-                    ChartCollection.Items.Clear();
+                    ChartCollection.ItemsSource = null;
                 }
                 TblkModel.Text = null;
                 SummaryChartView = null;

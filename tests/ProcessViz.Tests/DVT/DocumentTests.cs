@@ -56,6 +56,9 @@ namespace ProcessViz.Tests.DVTParts
             {
                 var chart = new LineSeries { ChartID = Guid.NewGuid(), ChartName = "Flow", SourceFile = "fast1.csv", ChartType = KnownChartTypes.LINESERIES };
                 chart.TrendVariables.Add(new PlottableData { VariableName = "MassFlowRate", TableName = "FastData", VariableUnit = "kg/s" });
+                // A note dragged on the chart holds the X of the axis it was dragged on, a DateTime.
+                var dragged = new DateTime(2023, 3, 1, 10, 0, 5);
+                chart.UserNotes.Add(new UserNote { UserNoteID = Guid.NewGuid(), X = dragged, Y = 2.5, NoteText = "valve opened", IsNoteAddedByDataViz = true });
                 run.Document.Worksheet = new Worksheet { SheetName = "Sheet 1" };
                 run.Document.Worksheet.ChartCollection.Add(chart);
                 run.Document.DeviceID = "0A1B2C";
@@ -76,6 +79,9 @@ namespace ProcessViz.Tests.DVTParts
                 Assert.Equal(chart.ChartID, read.ChartID);
                 Assert.Equal(KnownChartTypes.LineChart, read.ChartType);
                 Assert.Equal("kg/s", Assert.Single(read.TrendVariables).VariableUnit);
+                UserNote note = Assert.Single(read.UserNotes);
+                Assert.Equal(dragged, note.X);
+                Assert.Equal(2.5, note.Y);
             }
         }
     }
