@@ -64,8 +64,6 @@ namespace DeviceAccess
     {
         private static int Main()
         {
-            // The device registry names the device's configuration files relative to the program folder.
-            Environment.CurrentDirectory = AppContext.BaseDirectory;
             using (ExampleApplication application = new ExampleApplication())
             {
                 Poll(application);

@@ -74,8 +74,8 @@ namespace SOLRELIO.Client
                         }
                         var oldValue = _CurrentValueResultCollection[result1.Name].Value;
                         // The comparison uses the value's Equals: a cached 4.2 and a new 4.2 give
-                        // no change, while 4.2 followed by 4.3 does.
-                        if ( !oldValue.Equals(result1.Value) )
+                        // no change, while 4.2 followed by 4.3 does; a Bad item's null equals null.
+                        if ( !Equals(oldValue, result1.Value) )
                         {
                             isItemChanged = true;
                         }

@@ -14,6 +14,7 @@ namespace SOLRELIO.Core
     using SOLRELIO.Util;
     using System;
     using System.ComponentModel;
+    using System.Globalization;
     using SOLRELIO.Common;
 
     /// <summary>
@@ -49,7 +50,7 @@ namespace SOLRELIO.Core
             // since both are handed it.
             this._Package = new SOLRELIOPackage(absolutePath);
             this._LanguageID = languageID;
-            this._ResourceProvider = new ResourceProvider() { Package = this._Package };
+            this._ResourceProvider = new ResourceProvider() { Package = this._Package, LanguageChange = new CultureInfo(this._LanguageID).Name };
 
             //creating instance of device xml based on application type
             this._DeviceRegistry = new DeviceRegistry(this._Package);

@@ -201,6 +201,8 @@ namespace SOLRELIO.Data
                 if (isResult)
                 {
                     Value = curValue;
+                    IsInvalidData = false;
+                    ValidationError = null;
                 }
                 else
                 {

@@ -75,8 +75,8 @@ namespace SOLRELIO.DataAccess
         #region Private Properties
 
         /// <summary>
-        /// The lock covers only reading or replacing the heap reference; Add, DeleteMin and Delete
-        /// calls on the returned heap run outside it.
+        /// The lock covers reading or replacing the heap reference; AddRequest, GetNextRequest,
+        /// CancelRequests and Stop hold it too while they use the heap.
         /// </summary>
         protected IPriorityQueue<Prio<IChannelQuery>> RequestQueue
         {
@@ -171,9 +171,12 @@ namespace SOLRELIO.DataAccess
             Prio<IChannelQuery> request = new Prio<IChannelQuery>(query, query.Context.Priority);
 
             //adding the order to queue
-            if (this.RequestQueue.Add(ref handler, request))
+            lock (this._RequestQueueLock)
             {
-                request.Handle = handler;
+                if (this.RequestQueue.Add(ref handler, request))
+                {
+                    request.Handle = handler;
+                }
             }
         }
 
@@ -183,18 +186,21 @@ namespace SOLRELIO.DataAccess
         protected IChannelQuery GetNextRequest()
         {
             IChannelQuery request = null;
-            // An empty queue yields null rather than reaching DeleteMin on an empty heap.
-            if (this.RequestQueue.Count <= 0)
+            lock (this._RequestQueueLock)
             {
-                return request;
-            }
+                // An empty queue yields null rather than reaching DeleteMin on an empty heap.
+                if (this.RequestQueue.Count <= 0)
+                {
+                    return request;
+                }
 
-            //dequeuing topmost request from queue       
-            Prio<IChannelQuery> response = this.RequestQueue.DeleteMin();
-            // DeleteMin removes the entry that ranks lowest under Prio's comparison.
-            if (response != null)
-            {
-                request = response.data;
+                //dequeuing topmost request from queue       
+                Prio<IChannelQuery> response = this.RequestQueue.DeleteMin();
+                // DeleteMin removes the entry that ranks lowest under Prio's comparison.
+                if (response != null)
+                {
+                    request = response.data;
+                }
             }
 
             return request;
@@ -511,30 +517,33 @@ namespace SOLRELIO.DataAccess
         {
             // Matches are copied to a list first so the heap isn't changed while it is being
             // enumerated; only queued queries are touched, not CurrentRequest.
-            List<Prio<IChannelQuery>> queries = this.RequestQueue.Where(R => R.data.Context.SessionID == sessionID).ToList();
-
-            if (queries != null)
+            lock (this._RequestQueueLock)
             {
-                foreach (Prio<IChannelQuery> query in queries)
-                {
-                    if (query != null && query.data != null)
-                    {
-                        IChannelQuery requestQuery = query.data;
-                        if (requestQuery != null)
-                        {
-                            AsyncQueryResult result = requestQuery.AsyncResult as AsyncQueryResult;
-                            if (result != null)
-                            {
-                                // Marking the result complete ends an ExecuteQuerySync wait, which
-                                // then returns this Bad response with null data.
-                                result.IsCompleted = true;
-                                result.Response.StatusCode = StatusCode.Bad;
-                                result.Response.Data = null;
-                            }
+                List<Prio<IChannelQuery>> queries = this.RequestQueue.Where(R => R.data.Context.SessionID == sessionID).ToList();
 
-                            // Uses the handle saved by AddRequest to remove the entry wherever it
-                            // sits in the heap.
-                            this.RequestQueue.Delete(query.Handle);
+                if (queries != null)
+                {
+                    foreach (Prio<IChannelQuery> query in queries)
+                    {
+                        if (query != null && query.data != null)
+                        {
+                            IChannelQuery requestQuery = query.data;
+                            if (requestQuery != null)
+                            {
+                                AsyncQueryResult result = requestQuery.AsyncResult as AsyncQueryResult;
+                                if (result != null)
+                                {
+                                    // Marking the result complete ends an ExecuteQuerySync wait, which
+                                    // then returns this Bad response with null data.
+                                    result.IsCompleted = true;
+                                    result.Response.StatusCode = StatusCode.Bad;
+                                    result.Response.Data = null;
+                                }
+
+                                // Uses the handle saved by AddRequest to remove the entry wherever it
+                                // sits in the heap.
+                                this.RequestQueue.Delete(query.Handle);
+                            }
                         }
                     }
                 }
@@ -566,19 +575,22 @@ namespace SOLRELIO.DataAccess
 
             // Walks a snapshot of the heap so entries can be deleted during the loop; each queued
             // result is completed with Bad and null data.
-            foreach (Prio<IChannelQuery> request in this.RequestQueue.ToList())
+            lock (this._RequestQueueLock)
             {
-                if (request != null)
+                foreach (Prio<IChannelQuery> request in this.RequestQueue.ToList())
                 {
-                    this.RequestQueue.Delete(request.Handle);
-                    if (request.data != null)
+                    if (request != null)
                     {
-                        AsyncQueryResult result = request.data.AsyncResult as AsyncQueryResult;
-                        if (result != null)
+                        this.RequestQueue.Delete(request.Handle);
+                        if (request.data != null)
                         {
-                            result.IsCompleted = true;
-                            result.Response.StatusCode = StatusCode.Bad;
-                            result.Response.Data = null;
+                            AsyncQueryResult result = request.data.AsyncResult as AsyncQueryResult;
+                            if (result != null)
+                            {
+                                result.IsCompleted = true;
+                                result.Response.StatusCode = StatusCode.Bad;
+                                result.Response.Data = null;
+                            }
                         }
                     }
                 }

@@ -303,8 +303,8 @@ namespace SOLRELIO.Infrastructure
                     status = StatusCode.Good;
 
                     //Set the devcie config file definition path
-                    device.DeviceConfigurationPath = devConfigPath;
-                    device.FDADeviceConfigurationPath = clientConfigPath;
+                    device.DeviceConfigurationPath = SOLRELIOApplication.Package.GetFileAbsoultePath(devConfigPath);
+                    device.FDADeviceConfigurationPath = SOLRELIOApplication.Package.GetFileAbsoultePath(clientConfigPath);
 
                     //=== === === === === === === === === === === === === === === === === === === === === === === ===
                     // Initialize the device
@@ -405,8 +405,8 @@ namespace SOLRELIO.Infrastructure
                     status = StatusCode.Good;
 
                     //Set the devcie config file definition path
-                    device.DeviceConfigurationPath = uiConfigPath;
-                    device.FDADeviceConfigurationPath = clientConfigPath;
+                    device.DeviceConfigurationPath = SOLRELIOApplication.Package.GetFileAbsoultePath(uiConfigPath);
+                    device.FDADeviceConfigurationPath = SOLRELIOApplication.Package.GetFileAbsoultePath(clientConfigPath);
 
                     //=== === === === === === === === === === === === === === === === === === === === === === === === ===
                     // Initialize the device
@@ -507,7 +507,7 @@ namespace SOLRELIO.Infrastructure
                     status = StatusCode.Good;
 
                     //Set the devcie config file definition path
-                    device.FDADeviceConfigurationPath = clientConfigPath;
+                    device.FDADeviceConfigurationPath = SOLRELIOApplication.Package.GetFileAbsoultePath(clientConfigPath);
 
                     //=== === === === === === === === === === === === === === === === === === === === === === === === ===
                     // Initialize the device

@@ -260,6 +260,9 @@ namespace SOLRELIO.Infrastructure
                 // Initialize device list
                 DeviceIdentifierList deviceList = null;
 
+                // Devices found on all the connection strings
+                DeviceIdentifierList foundList = new DeviceIdentifierList();
+
                 // Check whether the poll is completed
                 // stays within this loop while poll is in 
                 // progress          
@@ -310,8 +313,8 @@ namespace SOLRELIO.Infrastructure
                             finder.Stop();
                         }
 
-                        // Store the device list
-                        deviceList = finder.GetDeviceList();
+                        // Add the device list
+                        foundList.AddRange(finder.GetDeviceList());
                     }
                 }
 
@@ -321,12 +324,12 @@ namespace SOLRELIO.Infrastructure
 
                 _PollWorker.ReportProgress(progress, new DevicePollEventArgs()
                 {
-                    DeviceList = deviceList,
+                    DeviceList = foundList,
                     IsInProgress = true
                 });
 
 
-                e.Result = deviceList;
+                e.Result = foundList;
             }
             catch (Exception ex)
             {

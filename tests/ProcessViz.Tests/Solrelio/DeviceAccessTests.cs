@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using SOLRELIO.Client;
 using SOLRELIO.Common;
 using SOLRELIO.Connection;
@@ -22,7 +24,7 @@ namespace ProcessViz.Tests.Solrelio
     public class DeviceAccessTests
     {
         [Fact]
-        public void PollRaisesCompletedWithTheDevicesOfTheConnection()
+        public void PollRaisesCompletedWithTheDevicesOfAllTheConnections()
         {
             using (DeviceSession session = new DeviceSession())
             {
@@ -31,7 +33,7 @@ namespace ProcessViz.Tests.Solrelio
                 using (ManualResetEventSlim done = new ManualResetEventSlim())
                 {
                     finder.DevicePollCompleted += (sender, args) => { completed = args; done.Set(); };
-                    finder.PollDevices("localhost", new List<string> { "CONNECTION_TYPE=Memory;ADDRESS=1-3;DEVICE_TYPE_CODE=7" });
+                    finder.PollDevices("localhost", new List<string> { "CONNECTION_TYPE=Memory;ADDRESS=1-2;DEVICE_TYPE_CODE=7", "CONNECTION_TYPE=Memory;ADDRESS=3;DEVICE_TYPE_CODE=7" });
                     Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
                 }
 
@@ -62,6 +64,43 @@ namespace ProcessViz.Tests.Solrelio
                 session.Connections.DisconnectDevice("Memory1");
                 Assert.False(((ConnectionService)session.Connections).IsDeviceConnected("Memory1"));
                 Assert.Null(session.Connections.GetDevice("Memory1"));
+            }
+        }
+
+        [Fact]
+        public void ConnectionProgressIsInTheLanguageOfTheApplication()
+        {
+            using (DeviceSession session = new DeviceSession())
+            {
+                DeviceConnector connector = new DeviceConnector(session.Container);
+                List<string> statuses = new List<string>();
+                connector.ConnectionInProgress += (sender, args) => { lock (statuses) statuses.Add(args.Status); };
+                using (ManualResetEventSlim done = new ManualResetEventSlim())
+                {
+                    connector.ConnectionCompleted += (sender, args) => done.Set();
+                    connector.ConnectDevice("localhost", DeviceSession.Memory1);
+                    Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+                }
+                DeviceSession.WaitFor(() => { lock (statuses) return statuses.Contains("Device connected. Loading the user interface..."); });
+            }
+        }
+
+        [Fact]
+        public void DeviceStartedFromAnotherDirectoryReadsItsConfigurationFromTheProgramFolder()
+        {
+            string directory = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Path.GetTempPath();
+            try
+            {
+                using (DeviceSession session = DeviceSession.Started())
+                {
+                    Assert.NotNull(session.Device.FDADeviceConfiguration.GetSection("variableSection"));
+                    Assert.NotNull(session.Client.DeviceConfiguration.GetWidgetDefinition("Overview"));
+                }
+            }
+            finally
+            {
+                Environment.CurrentDirectory = directory;
             }
         }
 
@@ -120,6 +159,29 @@ namespace ProcessViz.Tests.Solrelio
                 device.RemoveSubscription("Values");
                 Assert.Null(device.GetSubscription("Values"));
                 Assert.False(subscription.IsActive);
+            }
+        }
+
+        [Fact]
+        public void ChangeSubscriptionRaisesTheItemsThatChangedBadOnesIncluded()
+        {
+            using (DeviceSession session = DeviceSession.Started())
+            {
+                IDevice device = session.Device;
+                DeviceDataChangeSubscription subscription = new DeviceDataChangeSubscription("Changes", device);
+                subscription.AddItem(new Item("Temperature"));
+                subscription.AddItem(new Item("Pressure"));
+                subscription.PublishingInterval = 0;
+                List<string> raised = new List<string>();
+                subscription.DeviceSubscriptionEvent += (sender, args) => { lock (raised) raised.AddRange(args.Response.ResultCollection.Select(item => item.Name + "=" + item.Value)); };
+                device.AddSubscription(subscription);
+                subscription.Subscribe();
+
+                DeviceSession.WaitFor(() => { lock (raised) return raised.Count == 2; });
+                device.Write("Temperature", 30f);
+                DeviceSession.WaitFor(() => { lock (raised) return raised.Count == 3; });
+                device.RemoveSubscription(subscription);
+                Assert.Equal(new[] { "Temperature=21.5", "Pressure=", "Temperature=30" }, raised);
             }
         }
 
@@ -194,6 +256,7 @@ namespace ProcessViz.Tests.Solrelio
 
                 widget.RefreshSync();
                 Assert.Equal(20f, widget.GetValue("Setpoint"));
+                widget.SetUserValue("Setpoint", "warm"); // a bad entry, corrected by the next
                 widget.SetUserValue("Setpoint", "23.5");
                 Assert.True(widget.IsItemHot("Setpoint"));
                 Assert.True(StatusCode.IsGood(widget.WriteHotItems()));
@@ -245,6 +308,18 @@ namespace ProcessViz.Tests.Solrelio
                 Assert.Equal(101, log.Count);
                 Assert.Equal(Enumerable.Range(9, 101).Select(i => (byte)i), log.Select(entry => ((byte[])entry.ResponseData.Data)[1]));
                 Assert.Equal(51, channel.GetChannelTrafficData(0, 1000, 1).Count);
+
+                // sent from several threads while the channel's thread takes them
+                List<IAsyncResult> sent = new List<IAsyncResult>();
+                Parallel.For(0, 16, thread =>
+                {
+                    for (int i = 0; i < 1000; i++)
+                    {
+                        IAsyncResult result = channel.ExecuteQuery(new ChannelQuery { Data = new byte[] { 3, (byte)thread, (byte)i }, Context = new OperationContext() });
+                        lock (sent) sent.Add(result);
+                    }
+                });
+                DeviceSession.WaitFor(() => sent.All(result => result.IsCompleted));
             }
         }
     }
