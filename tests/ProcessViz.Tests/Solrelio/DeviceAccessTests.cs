@@ -19,8 +19,10 @@ namespace ProcessViz.Tests.Solrelio
     /// <summary>
     /// SOLRELIO's device jobs against the stand-in device of stubs/Device, whose items start with
     /// the values of its MemoryDevice.xml (Temperature 21.5, Setpoint 20, Count 3, Tag TT-101,
-    /// Heater 0, Alarm 1).
+    /// Heater 0, Alarm 1). One of them changes the process's working directory, so they run apart from the others.
     /// </summary>
+    [CollectionDefinition("Device access", DisableParallelization = true)]
+    [Collection("Device access")]
     public class DeviceAccessTests
     {
         [Fact]
