@@ -1587,6 +1587,33 @@ namespace DVT
             return count;
         }
 
+        /// <summary>
+        /// Keeps in _KeyValuePairs, for each data table, the times of its rows within the chosen
+        /// section (SectionDateTimeMin to SectionDateTimeMax); the rows of the other sections are
+        /// left out when the data sets are made.
+        /// </summary>
+        public void GetSectionDateTimes()
+        {
+            _KeyValuePairs.Clear();
+            foreach (var table in new[] { "FastData", "SlowData", "TotalizerData", "ProLinkData" })
+            {
+                var dateTimes = new List<DateTime>();
+                using (var command = new SQLiteCommand("SELECT DISTINCT datetime(DateTime,'unixepoch') FROM " + table + " WHERE CAST(DateTime AS INTEGER) BETWEEN @min AND @max ORDER BY DateTime", dbConnection))
+                {
+                    command.Parameters.AddWithValue("@min", (long)(SectionDateTimeMin - new DateTime(1970, 1, 1)).TotalSeconds);
+                    command.Parameters.AddWithValue("@max", (long)(SectionDateTimeMax - new DateTime(1970, 1, 1)).TotalSeconds);
+                    using (var reader = command.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            dateTimes.Add(DateTime.Parse(reader.GetString(0), CultureInfo.InvariantCulture));
+                        }
+                    }
+                }
+                _KeyValuePairs[table] = dateTimes;
+            }
+        }
+
         public int GetTotalizerHistoryRowCount()
         {
             var query = "SELECT COUNT (*) FROM TotalizerData";

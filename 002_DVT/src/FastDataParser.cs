@@ -268,7 +268,9 @@ namespace DVT
                     if (column.Value == "DateTime")
                     {
                         dictValues[column.Value] = DateTimeSQLite(values[column.Key]).ToString();
-                        dateTimeList.Add(ConvertToDateTime(values[0]));
+                        DateTime rowDateTime = ConvertToDateTime(values[0]);
+                        if (rowDateTime != default(DateTime))
+                            dateTimeList.Add(rowDateTime);
                     }
                     else
                     {

@@ -2,11 +2,15 @@
  * Average time step of each data table of a document (FastData, SlowData, TotalizerData,
  * ProLinkData), in seconds: the span from the first to the last time divided by the number of
  * steps between distinct times. A table with fewer than two times, or none, has 0, and the callers
- * then look for no gaps in it. A step longer than twice the table's average is a gap in the series,
- * which the charts draw as missing values.
+ * then look for no gaps in it. A step longer than twice the table's average, times the multiplier
+ * of the kind of file that filled the table (read from the program's config file), is a gap in the
+ * series, which the charts draw as missing values.
  */
 using System;
+using System.Collections.Generic;
+using System.Configuration;
 using System.Data.SQLite;
+using System.Globalization;
 using System.Threading.Tasks;
 using DVT;
 using SOLRELIO.Localization;
@@ -25,6 +29,8 @@ namespace ProcessViz.Desktop
 
         public double AverageGapInProLinkData { get; private set; }
 
+        private readonly Dictionary<string, double> _Multipliers = new Dictionary<string, double>();
+
         /// <summary>
         /// Computes the average time step of each data table of the document's database.
         /// </summary>
@@ -36,12 +42,17 @@ namespace ProcessViz.Desktop
                 AverageGapinSlowData = AverageGap(document, "SlowData");
                 AverageGapInTotalizerData = AverageGap(document, "TotalizerData");
                 AverageGapInProLinkData = AverageGap(document, "ProLinkData");
+                _Multipliers["fastdata"] = Multiplier(document.Is5700File ? "5700FileMultiplier" : document.IsModComFile ? "MODComMultiplier" : "ProlinkMultiplier");
+                _Multipliers["slowdata"] = Multiplier("5700FileMultiplier");
+                _Multipliers["totalizerdata"] = Multiplier("TotalizerMultiplier");
+                _Multipliers["prolinkdata"] = Multiplier("HistorianDataFileMultiplier");
             });
         }
 
         /// <summary>
         /// True when the step from the previous time to the current one is no gap in the series of
-        /// the table: at most twice the average step, or there is no previous time yet.
+        /// the table: at most twice the average step times the table's multiplier, or there is no
+        /// previous time yet.
         /// </summary>
         public bool CheckValueContainsGapInSeries(DateTime current, string tableName, DateTime previous, double averageGap)
         {
@@ -49,7 +60,17 @@ namespace ProcessViz.Desktop
             {
                 return true;
             }
-            return (current - previous).TotalSeconds <= 2 * averageGap;
+            double multiplier;
+            return (current - previous).TotalSeconds <= 2 * (_Multipliers.TryGetValue(tableName.ToLower(), out multiplier) ? multiplier : 1) * averageGap;
+        }
+
+        /// <summary>
+        /// The multiplier under the key in the config file's appSettings; 1 when it is missing.
+        /// </summary>
+        private static double Multiplier(string key)
+        {
+            double multiplier;
+            return double.TryParse(ConfigurationManager.AppSettings[key], NumberStyles.Float, CultureInfo.InvariantCulture, out multiplier) ? multiplier : 1;
         }
 
         private static double AverageGap(Document document, string table)

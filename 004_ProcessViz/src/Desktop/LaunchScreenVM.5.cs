@@ -269,11 +269,12 @@ namespace ProcessViz.Desktop
                                 }
 
                                 _Document.InvalidTimeForFiles[inner.Key].AddRange(_Document.InvalidDateTimes);
+                                _Document.InvalidDateTimes.Clear();
                                 _AllowableFiles.Add(inner.Key);
+                                IsFileFromDifferntDevices = true;
                                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                                 {
-                                    InvalidFormatFiles.Add(new InValidFormatFile(inner.Key));
-                                    _Document.InvalidDateTimes.Clear();
+                                    ExtraValidFiles.Add(new ExtraFileWarning(inner.Key));
                                 }));
                             }
                         }

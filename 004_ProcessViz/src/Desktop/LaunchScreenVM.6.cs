@@ -152,6 +152,10 @@ namespace ProcessViz.Desktop
                 DisplayMessage(isFromBrowser);
                 return;
             }
+            // the parsers record the last section of a file by these counts
+            _Document.CountOfFilesLoaded = _MaxCount;
+            _Document.FastDataFileCount = _FastMetaQueue.Count;
+            _Document.SlowDataFileCount = _SlowMetaQueue.Count;
             if (_Document.Is5700File)
             {
                 _EnteredFastMetaQueue = true;
@@ -185,6 +189,22 @@ namespace ProcessViz.Desktop
             }
 
             ShowInvalidDateTime();
+            if (IsFileFromDifferntDevices)
+            {
+                // the files of older devices, set aside with status Ignore, are listed apart from the invalid dates
+                var ignoredFiles = InvalidDateDetails.Where(row => row.Status == "Ignore").ToList();
+                ignoredFiles.ForEach(row => InvalidDateDetails.Remove(row));
+                var differentDevices = new FileFromDifferntDevices(this, _ResourceProvider);
+                differentDevices.listView.ItemsSource = ignoredFiles;
+                ShowDialog(differentDevices);
+            }
+            if (ExtraValidFiles.Count > 0)
+            {
+                var extraFiles = new ExtraFileErrorMessage(_ResourceProvider);
+                extraFiles.listbox.ItemsSource = ExtraValidFiles;
+                extraFiles.listbox.DisplayMemberPath = "FileName";
+                ShowDialog(extraFiles);
+            }
             if (InvalidDateDetails.Count > 0)
             {
                 ShowDialog(new InValidDateTime(this) { DataContext = this });
@@ -197,6 +217,18 @@ namespace ProcessViz.Desktop
             {
                 IsDataSetInitialized = false;
                 return;
+            }
+            if (_Document.SectionNameAndDateTimeTuple.Count > 1)
+            {
+                // the user picks the section to show; closing the list cancels the load
+                var sections = new SectionsList(this, _Document, _ResourceProvider);
+                ShowDialog(sections);
+                if (sections.CloseWindowButton || !IsAllowProcessing)
+                {
+                    CancelProcessing();
+                    return;
+                }
+                _Document.GetSectionDateTimes();
             }
             await InitializeDataSeries();
         }
@@ -317,6 +349,9 @@ namespace ProcessViz.Desktop
                 _RegionManager.RegisterViewWithRegion(RegionNames.ContentRegion, () => dataAnalysis);
                 ((DataAnalysisVM)dataAnalysis.DataContext).DefaultTemplates = new DVTProjectOpenVM(_Container, _RegionManager, _EventAggregator).LoadDefaultTemplates();
                 dataAnalysis.Initialize(ProjectMode.NEWPROJECT, string.Empty);
+                // the workspace now exists to take the flag; the next load starts without it
+                _EventAggregator.GetEvent<FileFromOutlok>().Publish(IsFileFromOutLook);
+                IsFileFromOutLook = false;
                 contentRegion.Activate(dataAnalysis);
                 // the document now belongs to the workspace: the next load starts a new one
                 IsDataSetInitialized = false;

@@ -725,7 +725,6 @@ namespace ProcessViz.Desktop
             if (data.GetFormats().Contains("FileGroupDescriptor"))
             {
                 IsFileFromOutLook = true;
-                this._EventAggregator.GetEvent<FileFromOutlok>().Publish(true);
                 Stream stream = (Stream)data.GetData("FileGroupDescriptor");
                 byte[] fileGroupDescriptor = new byte[512];
                 stream.Read(fileGroupDescriptor, 0, 512);
@@ -746,6 +745,9 @@ namespace ProcessViz.Desktop
                 if (fileInfo.Extension == ".dvp")
                 {
                     this.OpenProject(path);
+                    // the project's workspace is made on the dispatcher after this: the flag follows it there
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() => this._EventAggregator.GetEvent<FileFromOutlok>().Publish(true)));
+                    IsFileFromOutLook = false;
                     return;
                 }
                 else

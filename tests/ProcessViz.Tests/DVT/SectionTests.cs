@@ -1,0 +1,58 @@
+using System;
+using DVT;
+using Xunit;
+using static ProcessViz.Tests.DVTParts.ParserRun;
+
+namespace ProcessViz.Tests.DVTParts
+{
+    /// <summary>
+    /// A fast data file with two header blocks, alone or with its slow file, loaded as LaunchScreenVM
+    /// loads it: the file counts set before the Gen5 parsers run side by side, then the second section
+    /// chosen as SectionsList sets it, and the times of that section kept for the data sets.
+    /// </summary>
+    public class SectionTests
+    {
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TwoHeaderBlocksMakeTwoSectionsAndOnlyTheChosenOnesRowsAreKept(bool withSlowFile)
+        {
+            using (var run = new ParserRun())
+            {
+                var mapping = Mapping("5700LabelMapping.xml");
+                var fast = new FastDataParser { BulkInsert = run.Insert("FastData"), Gen5VariableMapping = mapping, DocumentModel = run.Document };
+                var slow = new SlowDataParser { BulkInsert = run.Insert("SlowData"), Gen5VariableMapping = mapping, DocumentModel = run.Document };
+                // as ProcessFiles and Parse5700Files set them
+                run.Document.CountOfFilesLoaded = withSlowFile ? 2 : 1;
+                run.Document.FastDataFileCount = 1;
+                run.Document.SlowDataFileCount = withSlowFile ? 1 : 0;
+                run.Document.FastDataParserAccess = true;
+                run.Document.SlowDataParserAccess = withSlowFile;
+                run.Start(fast, "sections_F.csv");
+                if (withSlowFile)
+                {
+                    run.Start(slow, "sections_S.csv");
+                    Wait(slow);
+                }
+                Wait(fast);
+
+                // the second section's first row has an invalid date: it starts at its first valid row
+                var sections = run.Document.SectionNameAndDateTimeTuple;
+                Assert.Equal(new[] { "sections_F_Section_1", "sections_F_Section_2" }, sections.Keys);
+                Assert.Equal(Tuple.Create(new DateTime(2023, 3, 1, 10, 0, 0), new DateTime(2023, 3, 1, 10, 0, 2)), sections["sections_F_Section_1"]);
+                Assert.Equal(Tuple.Create(new DateTime(2023, 3, 2, 9, 0, 1), new DateTime(2023, 3, 2, 9, 0, 2)), sections["sections_F_Section_2"]);
+
+                run.Document.SectionDateTimeMin = sections["sections_F_Section_2"].Item1;
+                run.Document.SectionDateTimeMax = sections["sections_F_Section_2"].Item2;
+                run.Document.GetSectionDateTimes();
+
+                var sectionTwo = new[] { new DateTime(2023, 3, 2, 9, 0, 1), new DateTime(2023, 3, 2, 9, 0, 2) };
+                Assert.Equal(5, run.Rows("SELECT CAST(DateTime AS INTEGER) FROM FastData").Count);
+                Assert.Equal(sectionTwo, run.Document._KeyValuePairs["FastData"]);
+                Assert.Equal(withSlowFile ? sectionTwo : new DateTime[0], run.Document._KeyValuePairs["SlowData"]);
+                Assert.Equal(withSlowFile ? 3 : 0, run.Rows("SELECT CAST(DateTime AS INTEGER) FROM SlowData").Count);
+                Assert.Empty(run.Document._KeyValuePairs["TotalizerData"]);
+            }
+        }
+    }
+}
