@@ -2786,7 +2786,7 @@ namespace ProcessViz.Desktop
                 LineSeriesVM chart = _WorksheetVM.ChartHostList.LastOrDefault() as LineSeriesVM;
                 if (chart != null)
                 {
-                    if (IsFastDataAvailable && IsSlowDataAvailable && IsTotalizerDataAvailable && chart.Chart.TrendVariables[0].TableName == "TotalizerData")
+                    if (IsFastDataAvailable && IsSlowDataAvailable && IsTotalizerDataAvailable && chart.Chart.TrendVariables.FirstOrDefault()?.TableName == "TotalizerData")
                     {
                         if (chart.Chart.TrendVariables.Count < 2)
                         {
