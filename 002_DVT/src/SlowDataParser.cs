@@ -371,7 +371,9 @@ namespace DVT
                     var sqliteTime = DateTimeSQLite(values[i]).ToString();
 
                     //Removing Time zones
-                    dateTimeList.Add(ConvertToDateTime(values[0]));
+                    DateTime rowDateTime = ConvertToDateTime(values[0]);
+                    if (rowDateTime != default(DateTime))
+                        dateTimeList.Add(rowDateTime);
                     dict[_ColumnIndex[i]] = sqliteTime;
                 }
                 else

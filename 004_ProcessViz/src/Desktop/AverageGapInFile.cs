@@ -7,7 +7,7 @@
  * series, which the charts draw as missing values.
  */
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Configuration;
 using System.Data.SQLite;
 using System.Globalization;
@@ -29,7 +29,7 @@ namespace ProcessViz.Desktop
 
         public double AverageGapInProLinkData { get; private set; }
 
-        private readonly Dictionary<string, double> _Multipliers = new Dictionary<string, double>();
+        private readonly ConcurrentDictionary<string, double> _Multipliers = new ConcurrentDictionary<string, double>();
 
         /// <summary>
         /// Computes the average time step of each data table of the document's database.

@@ -470,6 +470,7 @@ namespace ProcessViz.Desktop
             this._RemaningCount = 0;
             this.ProgressValue = 0d;
             this._IsFileFromDifferntDevices = false;
+            this.IsFileFromOutLook = false;
             this._IsShowInvalidFile = true;
             this.IsPasteFileLoadingComplete = true;
             this.IsCancelString = true;
@@ -543,6 +544,7 @@ namespace ProcessViz.Desktop
                 DVTMessageBox.Show(_ResourceProvider.GetString("NotValidFolder"), _ResourceProvider.GetString("Title"), DVTMessageBoxButtons.OK, MessageBoxImage.Error);
             }
             IsPasteFileLoadingComplete = true;
+            IsFileFromOutLook = false;
         }
 
         /// <summary>
@@ -571,6 +573,7 @@ namespace ProcessViz.Desktop
                 DVTMessageBox.Show(_ResourceProvider.GetString("NotValidFolder"), _ResourceProvider.GetString("Title"), DVTMessageBoxButtons.OK, MessageBoxImage.Error);
             }
             IsPasteFileLoadingComplete = true;
+            IsFileFromOutLook = false;
             CreatePipe();
         }
 

@@ -8,7 +8,8 @@ namespace ProcessViz.Tests.DVTParts
     /// <summary>
     /// A fast data file with two header blocks, alone or with its slow file, loaded as LaunchScreenVM
     /// loads it: the file counts set before the Gen5 parsers run side by side, then the second section
-    /// chosen as SectionsList sets it, and the times of that section kept for the data sets.
+    /// chosen as SectionsList sets it, and the times of that section kept for the data sets; and the
+    /// same slow file alone, whose parser then records the sections.
     /// </summary>
     public class SectionTests
     {
@@ -52,6 +53,23 @@ namespace ProcessViz.Tests.DVTParts
                 Assert.Equal(withSlowFile ? sectionTwo : new DateTime[0], run.Document._KeyValuePairs["SlowData"]);
                 Assert.Equal(withSlowFile ? 3 : 0, run.Rows("SELECT CAST(DateTime AS INTEGER) FROM SlowData").Count);
                 Assert.Empty(run.Document._KeyValuePairs["TotalizerData"]);
+            }
+        }
+
+        [Fact]
+        public void ASlowFileAloneRecordsItsTwoSectionsFromTheirValidRows()
+        {
+            using (var run = new ParserRun())
+            {
+                var slow = new SlowDataParser { BulkInsert = run.Insert("SlowData"), Gen5VariableMapping = Mapping("5700LabelMapping.xml"), DocumentModel = run.Document };
+                run.Document.CountOfFilesLoaded = 1;
+                run.Document.SlowDataFileCount = 1;
+                run.Document.SlowDataParserAccess = true;
+                run.Run(slow, "sections_S.csv");
+
+                var sections = run.Document.SectionNameAndDateTimeTuple;
+                Assert.Equal(new[] { "sections_S_Section_1", "sections_S_Section_2" }, sections.Keys);
+                Assert.Equal(Tuple.Create(new DateTime(2023, 3, 2, 9, 0, 1), new DateTime(2023, 3, 2, 9, 0, 2)), sections["sections_S_Section_2"]);
             }
         }
     }
