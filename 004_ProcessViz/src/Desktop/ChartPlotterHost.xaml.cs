@@ -183,9 +183,8 @@ namespace ProcessViz.Desktop
         /// </summary>
         private void OnEditingEnabled(object sender, RoutedEventArgs e)
         {
-            // Note creation follows CanAddNote alone (bound in XAML): leave note mode through it.
-            ViewModel.CanAddNote = false;
-            ViewModel.ChartCursor = Cursors.Arrow;
+            // Note creation follows CanAddNote alone (bound in XAML): leave note mode as Cancel add note does.
+            ViewModel.Eventaggregator.GetEvent<CanUserNoteCreateEvent>().Publish(false);
 
             foreach (var item in GraphPlotter.Annotations)
                 item.IsEditable = true;

@@ -152,10 +152,9 @@ namespace ProcessViz.Desktop
                 DisplayMessage(isFromBrowser);
                 return;
             }
-            // the parsers record the last section of a file by these counts
+            // the parsers record the last section of a file by these counts (SlowDataFileCount is counted while the files are sorted)
             _Document.CountOfFilesLoaded = _MaxCount;
             _Document.FastDataFileCount = _FastMetaQueue.Count;
-            _Document.SlowDataFileCount = _SlowMetaQueue.Count;
             if (_Document.Is5700File)
             {
                 _EnteredFastMetaQueue = true;

@@ -23,7 +23,7 @@ namespace ProcessViz.Tests.DVTParts
                 var mapping = Mapping("5700LabelMapping.xml");
                 var fast = new FastDataParser { BulkInsert = run.Insert("FastData"), Gen5VariableMapping = mapping, DocumentModel = run.Document };
                 var slow = new SlowDataParser { BulkInsert = run.Insert("SlowData"), Gen5VariableMapping = mapping, DocumentModel = run.Document };
-                // as ProcessFiles and Parse5700Files set them
+                // as ProcessFiles (and, for slow files, IsFastOrSlowDataFile) and Parse5700Files set them
                 run.Document.CountOfFilesLoaded = withSlowFile ? 2 : 1;
                 run.Document.FastDataFileCount = 1;
                 run.Document.SlowDataFileCount = withSlowFile ? 1 : 0;
