@@ -62,13 +62,14 @@ namespace SOLRELIO.Client
                 {
                     // This is checked again because Unsubscribe or handler removal can happen
                     // while the read is pending; a response that arrives after that is dropped.
-                    if ( _IsActive && _DeviceSubscriptionEvent != null && readResponse.ResultCollection != null )
+                    var handler = _DeviceSubscriptionEvent;
+                    if ( _IsActive && handler != null && readResponse.ResultCollection != null )
                     {
                         this.ResultCollection = readResponse.ResultCollection;
                         UpdatedOnce = true;
                         UpdateVariableCollection( readResponse.ResultCollection );
                         var args = new SubscriptionEventArgs(readResponse, _Device);
-                        _DeviceSubscriptionEvent( this , args ); // Notify subscribers that there are data to send.
+                        handler( this , args ); // Notify subscribers that there are data to send.
                     }
                 } );
                 // The loop polls every 5 ms until the read completes, so _lastReadTime below marks
