@@ -54,6 +54,7 @@ namespace SOLRELIO.Client
 
 		public void Start()
 		{
+			_isStopThread = false;
 			_thread = new Thread(Run);
 			_thread.Start();
 		}
@@ -170,6 +171,7 @@ namespace SOLRELIO.Client
 					}
 					catch (Exception ex)
 					{
+						writeStatus = StatusCode.Bad;
 						Log.Error("Data Transfer Error:", ex);
 						if (DataTransferError != null)
 						{
