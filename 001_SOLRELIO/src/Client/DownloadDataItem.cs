@@ -126,6 +126,8 @@ namespace SOLRELIO.Client
             try
             {
                 string xmlString = Serialize();
+                if ( string.IsNullOrEmpty( xmlString ) )
+                    throw new InvalidOperationException( "Serialization produced no data." );
                 FileInfo xmlFile = new FileInfo( fileName );
                 streamWriter = xmlFile.CreateText();
                 streamWriter.WriteLine( xmlString );
