@@ -187,7 +187,10 @@ namespace SOLRELIO.Client
 					var container = new CompactContainer();
 					container.AddComponentInstance("value", typeof(string),value); 
 					container.AddComponentInstance( _Device.ToString(), typeof( IDevice ), _Device );
-                    container.AddComponentInstance( _Device.FDADeviceConfiguration.GetType().ToString(), typeof( FDADeviceConfiguration ), _Device.FDADeviceConfiguration );
+                    if ( _Device.FDADeviceConfiguration != null )
+                    {
+                        container.AddComponentInstance( _Device.FDADeviceConfiguration.GetType().ToString(), typeof( FDADeviceConfiguration ), _Device.FDADeviceConfiguration );
+                    }
                     container.AddComponent( typeof( IFeature ).ToString(), typeof( IFeature ), featureType );
 
                     feature = container.Resolve<IFeature>();
@@ -223,8 +226,13 @@ namespace SOLRELIO.Client
 
         public void Clear()
         {
-            // This drops the cached features without disposing them or detaching their
-            // FeatureChanged handlers; later queries create new instances.
+            // This disposes the cached features and detaches their FeatureChanged handlers;
+            // later queries create new instances.
+            foreach ( IFeature feature in _Featuredictionary.Values.Distinct() )
+            {
+                feature.FeatureChanged -= feature_FeatureChanged;
+                feature.Dispose();
+            }
             _Featuredictionary.Clear();
         }
 
