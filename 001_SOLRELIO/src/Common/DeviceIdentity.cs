@@ -45,9 +45,9 @@ namespace SOLRELIO.Common
             var mruData = new DeviceIdentity();
             foreach ( var keyValue in keyvalues )
             {
-                // Only the text between the first and second '=' is stored. "Address=22" stores
-                // Address as "22", a segment with no '=' is dropped, and "K=a=b" stores K as "a".
-                var pair = keyValue.Split( new[] { '=' });
+                // Everything after the first '=' is stored. "Address=22" stores
+                // Address as "22", a segment with no '=' is dropped, and "K=a=b" stores K as "a=b".
+                var pair = keyValue.Split( new[] { '=' }, 2 );
                 if ( pair != null && pair.Length > 1 )
                     mruData[ pair[ 0 ] ] = pair[ 1 ];
             }
