@@ -188,7 +188,7 @@ namespace SOLRELIO.Common
         {
             Guard.StringNotNullOrEmpty(format, "format");
 
-            if (format != null)
+            if (format == null)
             {
                 throw new FormatException("Invalid format string");
             }
