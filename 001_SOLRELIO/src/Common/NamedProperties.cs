@@ -66,6 +66,10 @@ namespace SOLRELIO.Common
         /// </returns>
         public override string ToString()
         {
+            if (Count == 0)
+            {
+                return string.Empty;
+            }
             return NamedProperties.ToString(this);
         }
 
@@ -326,6 +330,10 @@ namespace SOLRELIO.Common
             if (string.IsNullOrEmpty(value) || value == "0")
             {
                 return false;
+            }
+            if (value == "1")
+            {
+                return true;
             }
             bool result = false;
             bool.TryParse(value, out result);
