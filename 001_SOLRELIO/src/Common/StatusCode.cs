@@ -264,13 +264,14 @@ namespace SOLRELIO.Common
         {
             try
             {
-                // Any exception from the container is logged at debug level and swallowed, so
-                // callers get no signal that registration did not happen.
+                // Any exception from the container is logged at debug level and passed on to the
+                // caller, so a failed registration is not mistaken for success.
                 _Container.AddComponentInstance( name , type , objInstance );
             }
             catch( Exception ex )
             {
                 Log.Debug( "Error while adding component " , ex );
+                throw;
             }
         }
 
@@ -316,7 +317,7 @@ namespace SOLRELIO.Common
         {
             try
             {
-                // Errors are logged at debug level and swallowed, as in RegisterComponentInstance.
+                // Errors are logged at debug level and swallowed.
                 _Container.RemoveComponent( name , type );
             }
             catch( Exception ex )
