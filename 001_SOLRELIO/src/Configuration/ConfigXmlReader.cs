@@ -55,7 +55,7 @@ namespace SOLRELIO.Configuration
 		/// </summary>
 		public ConfigXmlReader GetInnerXmlConfigReader()
 		{
-			var lineOffset = _LineOffset;
+			var lineOffset = LineNumber;
 			var outerXml = ReadOuterXml();
 			var outerConfigReader = new ConfigXmlReader(outerXml, _Filename, lineOffset);
 			return outerConfigReader;
