@@ -111,6 +111,7 @@ namespace SOLRELIO.Configuration
 			if (_LoadedConfigFilesCollection.Contains(configXmlReader.Filename))
 			{
 				Log.Debug("The configuration file " + configXmlReader.Filename + " is already loaded ");
+				configXmlReader.Dispose();
 				return false;
 			}
 
