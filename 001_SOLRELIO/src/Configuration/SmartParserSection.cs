@@ -262,6 +262,9 @@ namespace SOLRELIO.Configuration
             // Holds the last element added or refined. Insert and remove leave it unchanged, so
             // they never become parents of later tags.
             IConfigurationElement configurationElement = null;
+            // Depth of a start tag that failed; deeper start tags are its children and are skipped with it.
+            int skippedDepth = -1;
+            int elementDepth = -1;
             try
             {
                 while (configXmlReader.Read())
@@ -270,8 +273,15 @@ namespace SOLRELIO.Configuration
                     try
                     {
 
+                        elementDepth = -1;
                         if (configXmlReader.IsStartElement())
                         {
+                            elementDepth = configXmlReader.Depth;
+                            if (skippedDepth >= 0 && elementDepth > skippedDepth)
+                            {
+                                continue;
+                            }
+                            skippedDepth = -1;
                             string targetOfTypes = configXmlReader.GetAttribute("typeof");
 
                             string name = configXmlReader.GetAttribute("name");
@@ -374,6 +384,8 @@ namespace SOLRELIO.Configuration
                                             if (parentConfigurationElement.ContainsElement(name))
                                             {
                                                 configurationElement = parentConfigurationElement.GetElement(name);
+                                                // The element exists, so its children still go to it when one of its attributes fails.
+                                                elementDepth = -1;
                                                 this.ExtractElementDefinition(configXmlReader, configurationElement);
                                                 parentConfigurationElement = configurationElement;
                                             }
@@ -447,6 +459,10 @@ namespace SOLRELIO.Configuration
                     catch (Exception e)
                     {
                         Log.Error("Error in Reading Config XML:", e);
+                        if (elementDepth >= 0)
+                        {
+                            skippedDepth = elementDepth;
+                        }
                     }
                 }
             }
