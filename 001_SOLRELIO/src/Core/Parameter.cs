@@ -241,11 +241,9 @@ namespace SOLRELIO.Core
 
                 case "Int16":
                     {
-                        byte[] buffer = dataBuffer as byte[];
-                        // dataBuffer is the caller's own array, so this reverses it in place; the
-                        // first two bytes after reversal are read, so a 2-byte buffer 01 02 yields
-                        // 258.
-                        Array.Reverse(buffer);
+                        byte[] buffer = new byte[] { dataBuffer[1], dataBuffer[0] };
+                        // The first two bytes are copied in reverse order and the caller's array is
+                        // left untouched, so a buffer starting 01 02 yields 258.
                         Value = BitConverter.ToInt16(buffer, 0);
                         break;
                     }
