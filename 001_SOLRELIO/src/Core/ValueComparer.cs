@@ -32,8 +32,9 @@ namespace SOLRELIO.Core
 					convertedValue = Convert.ToByte(value);
 					break;
 				case "UInt16":
-					ushort result;
-					bool canConvert = ushort.TryParse(value.ToString(),out result);
+					double result;
+					bool canConvert = double.TryParse(value.ToString(), out result)
+						&& Math.Truncate(result) >= ushort.MinValue && Math.Truncate(result) <= ushort.MaxValue;
 					if (!canConvert)
 						break;
 					convertedValue = Convert.ToUInt16(Math.Truncate(Convert.ToDouble(value)));
