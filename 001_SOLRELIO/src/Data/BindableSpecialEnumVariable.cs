@@ -15,13 +15,24 @@ namespace SOLRELIO.Data
     public override void RefreshEnumItems()
     {
       object rememberableItemValue = null;
+      bool rememberableItemRead = false;
+      bool enumItemsRefreshed = false;
+      object rememberSync = new object();
       if (_EnumerationDefinition != null && !string.IsNullOrEmpty(_EnumerationDefinition.RememberableItem))
       {
         ItemCollection itemCollection = new ItemCollection();
         itemCollection.Add(new Item(_EnumerationDefinition.RememberableItem));
         _Device.ReadAsync(new OperationContext(), itemCollection, readResponse =>
         {
-          rememberableItemValue = readResponse.ResultCollection[_EnumerationDefinition.RememberableItem].Value;
+          object value = readResponse.ResultCollection[_EnumerationDefinition.RememberableItem].Value;
+          lock (rememberSync)
+          {
+            rememberableItemValue = value;
+            rememberableItemRead = true;
+            if (!enumItemsRefreshed)
+              return;
+          }
+          WriteRememberableItem(value);
         });
       }
 
@@ -115,12 +126,24 @@ namespace SOLRELIO.Data
 
       if (_EnumerationDefinition != null && !string.IsNullOrEmpty(_EnumerationDefinition.RememberableItem))
       {
-        ItemValueCollection itemValuecollection = new ItemValueCollection();
-        itemValuecollection.Add(new ItemValue(_EnumerationDefinition.RememberableItem, rememberableItemValue));
-        _Device.WriteAsync(new OperationContext(), itemValuecollection, writeResponse =>
+        bool readDone;
+        lock (rememberSync)
         {
-        });
+          enumItemsRefreshed = true;
+          readDone = rememberableItemRead;
+        }
+        if (readDone)
+          WriteRememberableItem(rememberableItemValue);
       }
+    }
+
+    private void WriteRememberableItem(object value)
+    {
+      ItemValueCollection itemValuecollection = new ItemValueCollection();
+      itemValuecollection.Add(new ItemValue(_EnumerationDefinition.RememberableItem, value));
+      _Device.WriteAsync(new OperationContext(), itemValuecollection, writeResponse =>
+      {
+      });
     }
   }
 }
