@@ -284,7 +284,7 @@ namespace SOLRELIO.Data
             set
             {
                 _isHighlight = value;
-                OnPropertyChanged("Highlight");
+                OnPropertyChanged("IsHighlight");
             }
         }
 
