@@ -48,6 +48,10 @@ namespace SOLRELIO.Data
     private void ResourceProvider_LanguageChanged(string culture)
     {
       AttachEnumeration(_EnumerationDefinition);
+      if (Value != null)
+      {
+        CurrentEnumDataValue = Enumeration.FirstOrDefault(i => i.Value != null && i.Value.ToString() == Value.ToString());
+      }
     }
 
     public Enumeration Enumeration { get; set; }
@@ -158,7 +162,7 @@ namespace SOLRELIO.Data
         CurrentEnumDataValue = value as EnumItem;
         OldValue = _UserValue;
         Value = CurrentEnumDataValue.Value;
-        IsHot = true;
+        IsHot = setHot;
         return;
       }
 
@@ -276,6 +280,13 @@ namespace SOLRELIO.Data
     {
       if (Value == null)
       {
+        return;
+      }
+
+      EnumItem exactItem = Enumeration.FirstOrDefault(i => i.Value != null && i.Value.ToString() == Value.ToString());
+      if (exactItem != null)
+      {
+        SetCurrentDataItem(exactItem);
         return;
       }
 
@@ -660,8 +671,19 @@ namespace SOLRELIO.Data
       {
         if (item.EnumItemDefinition != null)
         {
-          item.Text = _ResourceProvider.GetString(item.EnumItemDefinition.Label);
-          Text = _ResourceProvider.GetString(item.EnumItemDefinition.Label);
+          string tmpLabel = string.Empty;
+          if (!string.IsNullOrWhiteSpace(item.EnumItemDefinition.PrefixLabel))
+          {
+            tmpLabel += _ResourceProvider.GetString(item.EnumItemDefinition.PrefixLabel);
+            tmpLabel += item.EnumItemDefinition.Delimiter;
+          }
+
+          tmpLabel += _ResourceProvider.GetString(item.EnumItemDefinition.Label);
+          item.Text = tmpLabel;
+          if (item == CurrentEnumDataValue)
+          {
+            Text = tmpLabel;
+          }
         }
       }
 
