@@ -33,7 +33,7 @@ namespace SOLRELIO.Data
             List<Language> languages = new List<Language>();
             languages.Add(new Language { ID = 1033, Code = "en-US", Name = "English (English)" });
             languages.Add(new Language { ID = 2052, Code = "zh-CHS", Name = "中国的 (Chinese)" });
-            languages.Add(new Language { ID = 1041, Code = "je-JP", Name = "日本人 (Japanese)" });
+            languages.Add(new Language { ID = 1041, Code = "ja-JP", Name = "日本人 (Japanese)" });
             languages.Add(new Language { ID = 1036, Code = "fr-FR", Name = "français (French)" });
             languages.Add(new Language { ID = 1031, Code = "de-DE", Name = "Deutsch (German)" });
             return languages;
