@@ -46,6 +46,8 @@ namespace SOLRELIO.Data
       {
         // Special Enum. for corresponding uint based on the device variables
         FormattedText = GetSpecialUnit();
+        ForceSetDeviceValue(FormattedText);
+        Text = FormattedText;
       }
       else
       {
