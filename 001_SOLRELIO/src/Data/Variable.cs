@@ -66,8 +66,8 @@ namespace SOLRELIO.Data
         }
 
         /// <summary>
-        /// -1 means not yet known. The UnitCode getter recomputes the code while the field still
-        /// holds -1, and UnitText overwrites it whenever the unit variable has a value.
+        /// -1 means not yet known. The UnitCode getter recomputes the code on every read, and
+        /// UnitText overwrites it whenever the unit variable has a value.
         /// </summary>
         private int _unitCode = -1;
 
@@ -323,16 +323,16 @@ namespace SOLRELIO.Data
         /// </summary>
         public int UnitCode
         {
-            // Caches the first code other than -1. A result of -1 from GetUnitCode, when there is
-            // no unit, a fixed unit or an unread unit variable, is retried on the next read.
+            // Keeps the last code other than -1. A result of -1 from GetUnitCode, when there is
+            // no unit, a fixed unit or an unread unit variable, returns the last known code.
             get
             {
-                if (_unitCode != -1)
+                int unitCode = GetUnitCode();
+                if (unitCode != -1)
                 {
-                    return _unitCode;
+                    _unitCode = unitCode;
                 }
 
-                _unitCode = GetUnitCode();
                 return _unitCode;
             }
 
@@ -446,9 +446,8 @@ namespace SOLRELIO.Data
         {
             base.Initialize();
 
-            // Definition is read here without a null check, so EnumVariable needs Initialize to
-            // have found a definition.
-            if (!string.IsNullOrEmpty(Definition.Enum))
+            // With no definition, Enumeration stays null.
+            if (Definition != null && !string.IsNullOrEmpty(Definition.Enum))
             {
                 // The enumeration is resolved once, at initialization, and kept in Enumeration.
                 Enumeration = Device.GetEnumeration(Definition.Enum);
