@@ -130,11 +130,11 @@ namespace SOLRELIO.Feature
                         break;
 
                     //Step3(e) : Else if there is a operator "Or"
-                    //  l. If the operator found in the top of the stack is
+                    //  l. While the operator found in the top of the stack is
                     //      "And" or "Not", then pop the operator and add it to the string.
                     //m. Finally, push the operator "Or" to the stack.
                     case "Or":
-                        if (stackItem.Count > 0)
+                        while (stackItem.Count > 0 && (stackItem.Peek() == "And" || stackItem.Peek() == "Not"))
                         {
                             if (stackItem.Peek() == "And" || stackItem.Peek() == "Not")
                             {
