@@ -238,6 +238,14 @@ namespace SOLRELIO.Infrastructure
             {
                 // Log the Exception
                 Log.Error("Error while completing connection to device", ex);
+
+                if (_ConnectionCompleted != null)
+                {
+                    DeviceConnectionEventArgs args = new DeviceConnectionEventArgs(100, "Completed");
+                    args.IsDeviceConnected = false;
+                    args.IsConnectionCancelled = IsStopConnection;
+                    _ConnectionCompleted.Invoke(this, args);
+                }
             }
            
         }
@@ -427,6 +435,7 @@ namespace SOLRELIO.Infrastructure
                         if (IsStopConnection)
                         {
                             _ConnectionBackgroundWorker.CancelAsync();
+                            e.Result = dataSources;
                             return;
                         }
 
@@ -453,19 +462,19 @@ namespace SOLRELIO.Infrastructure
                         // Check is connected status.
                         if (connector.IsConnected)
                         {
-
-                            // Stop connection
-                            if (IsStopConnection)
-                            {
-                                _ConnectionBackgroundWorker.CancelAsync();
-                                return;
-                            }
-                              
                             if (connector.DataSource != null && !dataSources.Contains(connector.DataSource))
                             {
                                 dataSources.Add(connector.DataSource);
                                 
                             } 
+
+                            // Stop connection
+                            if (IsStopConnection)
+                            {
+                                _ConnectionBackgroundWorker.CancelAsync();
+                                e.Result = dataSources;
+                                return;
+                            }
                         }
                     }
 
