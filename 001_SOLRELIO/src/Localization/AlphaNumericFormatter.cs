@@ -31,7 +31,7 @@ namespace SOLRELIO.Localization
             try
             {
                 Regex rgx = new Regex("(?:[^a-z0-9 ]|(?<=['\"])s)", RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.CultureInvariant);
-                return rgx.Replace(value.ToString(), string.Empty);
+                return rgx.Replace(Convert.ToString(value) ?? string.Empty, string.Empty);
             }
             catch (Exception ex)
             {
