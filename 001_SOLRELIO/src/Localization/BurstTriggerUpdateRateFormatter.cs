@@ -23,6 +23,7 @@ namespace SOLRELIO.Localization
 
         public string Format(object value, string formatString)
         {
+            formatedValue = String.Empty;
             try
             {
                 float rate;
