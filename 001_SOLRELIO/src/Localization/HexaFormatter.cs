@@ -36,7 +36,7 @@ namespace SOLRELIO.Localization
         {
             try
             {
-                if (value != null || !String.IsNullOrEmpty(formatString))
+                if (value != null)
                 {
                     string formatedResult = string.Empty;
                     formatedResult = "0x" + String.Format("{0:X}", value);
