@@ -35,7 +35,7 @@ namespace SOLRELIO.Localization
             {
                 if (value != null && !String.IsNullOrEmpty(formatString))
                 {
-                    string formatedResult = String.Format("{0:" + formatString.ToString() + "}", Convert.ToInt32(value));
+                    string formatedResult = String.Format("{0:" + formatString.ToString() + "}", Convert.ToInt64(value));
                     return formatedResult;
                 }
                 else
