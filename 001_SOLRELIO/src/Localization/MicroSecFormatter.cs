@@ -48,9 +48,10 @@ namespace SOLRELIO.Localization
             {
                 Log.Error("Exception Captured", ex);
             }
-            if (value != null && !String.IsNullOrWhiteSpace(value.ToString()))
+            double parsedValue;
+            if (value != null && double.TryParse(value.ToString(), out parsedValue))
             {
-                return String.Format("{0:0.00000}", Convert.ToDouble(value));
+                return String.Format("{0:0.00000}", parsedValue);
             }
             return null;
         }
