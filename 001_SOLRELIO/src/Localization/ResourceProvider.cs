@@ -187,9 +187,9 @@ namespace SOLRELIO.Localization
         private string HtmlTidy(string text)
         {
             text = text.Replace("<UL>", "<ul>");
-            text = text.Replace("</UL>", "<ul>");
+            text = text.Replace("</UL>", "</ul>");
             text = text.Replace("<OL>", "<ul>");
-            text = text.Replace("</OL>", "<ul>");
+            text = text.Replace("</OL>", "</ul>");
             text = text.Replace("<LI>", "<li>");
             text = text.Replace("</LI>", "</li>");
             text = text.Replace("<ul>", "\r\n<ul>");
