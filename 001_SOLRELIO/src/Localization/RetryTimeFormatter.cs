@@ -27,6 +27,7 @@ namespace SOLRELIO.Localization
             catch (Exception ex)
             {
                 Log.Error("Exception Captured", ex);
+                formatedValue = String.Empty;
             }
             return formatedValue;
         }
