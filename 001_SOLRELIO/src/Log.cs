@@ -55,7 +55,7 @@ namespace SOLRELIO
         /// <param name="exception">An exception to be written</param>
         public static void Info(string message, System.Exception exception)
         {
-            _Log.Debug(" : " + message, exception);
+            _Log.Info(" : " + message, exception);
         }
 
         /// <summary>
