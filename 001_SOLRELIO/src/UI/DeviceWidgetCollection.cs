@@ -44,7 +44,7 @@ namespace SOLRELIO.UI
                     current.Dispose();
                 }
 
-                Items.Clear();
+                Clear();
             }
         }
 
