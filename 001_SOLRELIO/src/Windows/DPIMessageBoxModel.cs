@@ -42,7 +42,7 @@ namespace SOLRELIO.Windows
             this.Caption = caption;
             this.Button = button;
             this.Icon = (int)icon;
-            this.Option = MessageBoxOptions.ServiceNotification;
+            this.Option = option;
             this.Result = result;
         }
         public DPIMessageBoxModel(Window owner, string message, string caption, DPIMessageBoxButtons button, MessageBoxImage icon,
@@ -71,7 +71,7 @@ namespace SOLRELIO.Windows
             this.Caption = caption;
             this.Button = button;
             this.Icon = (int)icon;
-            this.Option = MessageBoxOptions.ServiceNotification;
+            this.Option = option;
             this.DefaultButton = defaultButton;
         }
         public DPIMessageBoxModel(string message, string caption, DPIMessageBoxButtons button, MessageBoxImage icon,
@@ -82,7 +82,7 @@ namespace SOLRELIO.Windows
             this.Button = button;
             this.Icon = (int)icon;
             this.Result = result;
-            this.Option = MessageBoxOptions.ServiceNotification;
+            this.Option = option;
             this.DefaultButton = defaultButton;
         }
         public Window owner { get; set; }
