@@ -169,6 +169,7 @@ namespace DVT
 
         public void ProcessAlarmLogFile(string filePath)
         {
+            _Is4200device = false;
             //Detect device identifier
             DetectDeviceID(filePath);
             using (var reader = new StreamReader(filePath, Encoding.Default))
@@ -208,7 +209,7 @@ namespace DVT
          var transaction = DBConnection.BeginTransaction();
             try
             {
-                SQLiteCommand cmd = new SQLiteCommand("INSERT INTO AlarmLog (DateTime,Name,Category,Action,TimeZone,Tag) VALUES (@DateTime, @Name, @Category, @Action, @TimeZone, @Tag)", DBConnection);
+                using (SQLiteCommand cmd = new SQLiteCommand("INSERT INTO AlarmLog (DateTime,Name,Category,Action,TimeZone,Tag) VALUES (@DateTime, @Name, @Category, @Action, @TimeZone, @Tag)", DBConnection))
                 foreach (var row in AlaramDataParserValues)
                 {
                     cmd.Parameters.AddWithValue("@DateTime", row.DataTime);
@@ -292,7 +293,8 @@ namespace DVT
         DateTime ConvertToDateTime(string value)
         {
             DateTime outValue;
-            DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out outValue);
+            if (!DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out outValue))
+                throw new FormatException("Invalid date value: " + value);
 
             return outValue;
         }
@@ -329,7 +331,7 @@ namespace DVT
             }
             catch (Exception ex)
             {
-                log.Error("AlarmLogDataParser : ProcessHeader Error occurred while capturing processing header", ex.Message);
+                log.Error("AlarmLogDataParser : ProcessHeader Error occurred while capturing processing header " + ex.Message);
 
             }
             return alarmEventTable;
@@ -378,7 +380,7 @@ namespace DVT
             {
                 _Is4200device = true;
                 var deviceTagIndex = line.IndexOf("Tag");
-                uid = line.Substring(4, deviceTagIndex - 4).Trim();
+                uid = deviceTagIndex > 4 ? line.Substring(4, deviceTagIndex - 4).Trim() : line.Substring(4).Trim();
                 return true;
             }
 
@@ -401,7 +403,7 @@ namespace DVT
             {
                 var dstTimzoneIndex = line.IndexOf("DST");
                 var zoneIndex = line.IndexOf("Zone") + 5;
-                timezone = line.Substring(zoneIndex, dstTimzoneIndex - zoneIndex).Trim();
+                timezone = dstTimzoneIndex > zoneIndex ? line.Substring(zoneIndex, dstTimzoneIndex - zoneIndex).Trim() : line.Substring(Math.Min(zoneIndex, line.Length)).Trim();
                 return true;
             }
             return false;
@@ -418,8 +420,9 @@ namespace DVT
             }
             else if (line.Length > 12 && line.IndexOf("Tag") != -1)
             {
-                var drevTagIndex = line.IndexOf("Tag");
-                tag = line.Substring(4, drevTagIndex - 4).Trim();
+                var tagIndex = line.IndexOf("Tag") + 4;
+                var drevTagIndex = line.IndexOf("Drev");
+                tag = drevTagIndex > tagIndex ? line.Substring(tagIndex, drevTagIndex - tagIndex).Trim() : line.Substring(Math.Min(tagIndex, line.Length)).Trim();
                 return true;
             }
             return false;
