@@ -135,7 +135,7 @@ namespace DVT
             unitConversion9.Add(0x36, new Tuple<float, UnitConversionMethod>(1f, UnitConversionMethod.NONE));
             unitConversion9.Add(0x37, new Tuple<float, UnitConversionMethod>(1f, UnitConversionMethod.NONE));
             this.UnitConversionTables.Add("ViscosityConversion", unitConversion9);
-            unitConversion10.Add(0x24, new Tuple<float, UnitConversionMethod>(1000f, UnitConversionMethod.Scalar));
+            unitConversion10.Add(0x24, new Tuple<float, UnitConversionMethod>(0.001f, UnitConversionMethod.Scalar));
             unitConversion10.Add(0x3a, new Tuple<float, UnitConversionMethod>(1f, UnitConversionMethod.Scalar));
             this.UnitConversionTables.Add("EMFConversion", unitConversion10);
             unitConversion11.Add(0x3a, new Tuple<float, UnitConversionMethod>(1f, UnitConversionMethod.NONE));
