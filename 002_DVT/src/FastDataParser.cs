@@ -204,7 +204,7 @@ namespace DVT
 
                 var date = ConvertToDateTime(dateTime);
                 var unixstamp = date.Subtract(new DateTime(1970, 1, 1));
-                var result = Convert.ToString(unixstamp.TotalSeconds);
+                var result = Convert.ToString((long)unixstamp.TotalSeconds);
 
                 long epoc;
                 long.TryParse(result, out epoc);
@@ -543,7 +543,10 @@ namespace DVT
                                             ListOfHeaderVariables.Clear();
                                         }
                                         else if (DocumentModel.ParserLoadedFileCount > 1)
-                                            oldVariablesRowList = ListOfHeaderVariables;
+                                        {
+                                            oldVariablesRowList = new List<string>(ListOfHeaderVariables);
+                                            ListOfHeaderVariables.Clear();
+                                        }
                                     }
                                 }
                             }
@@ -595,6 +598,7 @@ namespace DVT
             catch (Exception e)   
             {
                 log.Error("FastDataParser: Processing file operation failed" + e.Message);
+                IsErrorInFile = true;
             }
         }
 
