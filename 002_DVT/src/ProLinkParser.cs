@@ -477,7 +477,7 @@ namespace DVT {
                         if (this.ProlinkVariableMapping.MappingDictonary.ContainsKey(HeaderPartList[rowItrLen])) {
                             variableCode = this.ProlinkVariableMapping.MappingDictonary[HeaderPartList[rowItrLen]];
                         } else {
-                            string temp = HeaderPartList[rowItrLen].Remove(HeaderPartList[rowItrLen].Length - 6, 6);
+                            string temp = HeaderPartList[rowItrLen].Length >= 6 ? HeaderPartList[rowItrLen].Remove(HeaderPartList[rowItrLen].Length - 6, 6) : HeaderPartList[rowItrLen];
                             if (this.ProlinkVariableMapping.MappingDictonary.ContainsKey(temp)) {
                                 variableCode = this.ProlinkVariableMapping.MappingDictonary[temp];
                             } else {
