@@ -116,6 +116,12 @@ namespace DVT
                     {
                         AssignNewUnits();
                     }
+                    else
+                    {
+                        _UnitValue = string.Empty;
+                        _VariableUnit = string.Empty;
+                        _AddressValue = string.Empty;
+                    }
                 }
                 // Without a unit code, a unit key or the section, the value is returned as
                 // recorded.
