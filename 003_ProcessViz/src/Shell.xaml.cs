@@ -193,7 +193,14 @@ namespace ProcessViz
                     var directory in
                         sImageDirectories.Where(directory => directory.Contains("ProcessVizTemp")))
                 {
-                    Directory.Delete(directory, true);
+                    try
+                    {
+                        Directory.Delete(directory, true);
+                    }
+                    catch (IOException exception)
+                    {
+                        log.Error("Exception Captured", exception);
+                    }
                 }
             }
             _ActiveInstanceName.Clear();
@@ -230,6 +237,8 @@ namespace ProcessViz
                 _ViewModel.NotDirty();
             }
 
+            _ProcessList = Process.GetProcesses();
+            _ActiveInstanceName.Clear();
             foreach (var procs in _ProcessList.Where(procs => procs.MainWindowTitle.StartsWith("ProcessViz")))
             {
                 string instanceName = procs.MainWindowTitle.Substring(procs.MainWindowTitle.IndexOf(' ') + 1);
