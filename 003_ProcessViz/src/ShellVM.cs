@@ -360,7 +360,7 @@ namespace ProcessViz
             }
             catch (Exception e)
             {
-                log.Error("Error occurred while loading common variables", e.Message);
+                log.Error("Error occurred while loading common variables: {0}", e.Message);
             }
         }
 
