@@ -58,7 +58,7 @@ namespace ProcessViz
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
             Close();
-            this.Unloaded -= ConfigurationSettingsOptions_Loaded;
+            this.Loaded -= ConfigurationSettingsOptions_Loaded;
         }
 
         #endregion
@@ -130,7 +130,7 @@ namespace ProcessViz
                 if (_ConfigurationSettings.IsClean)
                 {
                     DVTMessageBox.Show(ResourceProvider.GetString("ConfigurationSuccessPopup"), ResourceProvider.GetString("ConfigurationPopup"), DVTMessageBoxButtons.OK, MessageBoxImage.Asterisk);
-                    this.Unloaded -= ConfigurationSettingsOptions_Loaded;
+                    this.Loaded -= ConfigurationSettingsOptions_Loaded;
                 }
                 Close();
             }
