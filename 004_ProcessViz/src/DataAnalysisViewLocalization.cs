@@ -36,6 +36,7 @@ namespace ProcessViz
         private string _NotesLabel;
         private string _ConfigurationLabel;
         private string _SectionsLabel;
+        private string _NotesTooltipMessage;
         /// <summary>
         /// Provide Resource data to UI
         /// </summary>
@@ -112,8 +113,8 @@ namespace ProcessViz
 
         public String NotesTooltipMessage
         {
-            get;
-            set;
+            get { return _NotesTooltipMessage; }
+            set { _NotesTooltipMessage = value; OnPropertyChanged("NotesTooltipMessage"); }
         }
         public String AlertsLabel
         {
