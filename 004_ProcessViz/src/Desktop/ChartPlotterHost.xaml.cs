@@ -61,15 +61,15 @@ namespace ProcessViz.Desktop
 
         private void _Timer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            if (_IsSingleCliked)
+            this.Dispatcher.Invoke(() =>
             {
-                this.Dispatcher.Invoke(() =>
+                if (_IsSingleCliked)
                 {
                     ViewModel.MoveVerticleSliceBarOnMouseClick(_MouseSingleClickPt);
                     _IsSingleCliked = false;
                     ClickCount = 0;
-                }, System.Windows.Threading.DispatcherPriority.Normal);
-            }
+                }
+            }, System.Windows.Threading.DispatcherPriority.Normal);
         }
 
         private void HandleKeyDown(object sender, KeyEventArgs e)
@@ -217,7 +217,7 @@ namespace ProcessViz.Desktop
 
         private void GraphPlotter_KeyUp(object sender, KeyEventArgs e)
         {
-            if ((e.Key == Key.NumPad0 && (Keyboard.Modifiers & ModifierKeys.Control) > 0) || e.Key == Key.D0)
+            if ((e.Key == Key.NumPad0 && (Keyboard.Modifiers & ModifierKeys.Control) > 0) || (e.Key == Key.D0 && (Keyboard.Modifiers & ModifierKeys.Control) > 0))
             {
                 ViewModel.OnZoomExtent();
                 GraphPlotter.Focus();
@@ -239,6 +239,7 @@ namespace ProcessViz.Desktop
         private void GraphPlotter_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             _IsSingleCliked = false;
+            ClickCount = 0;
             ViewModel.OnZoomExtent();
         }
 
@@ -270,6 +271,8 @@ namespace ProcessViz.Desktop
                 if (ClickCount % 2 != 0)
                 {
                     _IsSingleCliked = true;
+                    _Timer.Stop();
+                    _Timer.Start();
                 }
                 _MouseSingleClickPt = e.GetPosition(GraphPlotter.GridLinesPanel as UIElement);
             }
