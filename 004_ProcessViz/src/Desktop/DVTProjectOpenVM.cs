@@ -62,7 +62,7 @@ namespace ProcessViz.Desktop
 						 cmd.CommandText = "SELECT DocumentModel FROM Document";
 						 try
 						 {
-							 SQLiteDataReader reader = cmd.ExecuteReader();
+							 using (SQLiteDataReader reader = cmd.ExecuteReader())
 							 do
 							 {
 								 if (!reader.Read())
@@ -116,7 +116,7 @@ namespace ProcessViz.Desktop
 							if (_DocumentModel.FastDataRowCount > 0) _DocumentModel.CreateColumnNames("FastData");
 						}
 						_DocumentModel.DocumentName = "-" + Path.GetFileName(filePath);
-						if (filePath.EndsWith(".dvp"))
+						if (filePath.EndsWith(".dvp", StringComparison.OrdinalIgnoreCase))
 						{
 							_DocumentModel.DocumentName = _DocumentModel.DocumentName.Remove(_DocumentModel.DocumentName.Length - 4);
 						}
@@ -152,7 +152,7 @@ namespace ProcessViz.Desktop
 						cmd.CommandText = "SELECT DocumentModel FROM Document";
 						try
 						{
-							SQLiteDataReader reader = cmd.ExecuteReader();
+							using (SQLiteDataReader reader = cmd.ExecuteReader())
 							do
 							{
 								if (!reader.Read())
