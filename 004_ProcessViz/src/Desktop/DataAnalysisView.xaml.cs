@@ -140,6 +140,7 @@ namespace ProcessViz.Desktop
                 }
                 if (_ResourceProvider != null)
                 {
+                    _ResourceProvider.LanguageChanged -= (_ResourceProvider_LanguageChanged);
                     _ResourceProvider = null;
                 }
                 GrdWorksheetList.Children.Clear();
