@@ -52,20 +52,15 @@ namespace ProcessViz.Desktop
         }
 
         /// <summary>
-        /// CommandBinding_CanExecute method is used to copy the contents present in the File From different devices.
-        /// Firstly the details present in the listView will be stored in a string.
-        /// The copied string will be set to the clipboard on which it will get copied and stored for future use.
+        /// CommandBinding_CanExecute method is used to decide whether the contents present in the File From different devices can be copied.
+        /// Copying is allowed when at least one item is selected in the listView.
+        /// The clipboard is only changed when the command is executed.
         /// </summary>
         /// <param name="sender"> The object on which the method call occurs.</param>
         /// <param name="e">EventArgs is a base class for classes containing event data.</param>
         private void CommandBinding_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            string data = string.Empty;
-            foreach (InvalidDate invalidDate in ((ListView)sender).SelectedItems)
-            {
-                data = data + invalidDate.FileName + " " + invalidDate.StartTime + " " + invalidDate.StopTime + " " + invalidDate.Status + System.Environment.NewLine;
-            }
-            Clipboard.SetText(data);
+            e.CanExecute = ((ListView)sender).SelectedItems.Count > 0;
         }
 
         private void RightClickCopyCmdCanExecute(object sender, CanExecuteRoutedEventArgs e)
