@@ -22,13 +22,8 @@ namespace ProcessViz.Desktop
 
         void CommandBinding_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            String strToBeCopied = string.Empty;
             ListView listview = ((ListView)sender);
-            foreach (InvalidDate item in listview.SelectedItems)
-            {
-                strToBeCopied = strToBeCopied + item.FileName + " " + item.StartTime + " " + item.StopTime + " " + item.Status + Environment.NewLine;
-            }
-            Clipboard.SetText(strToBeCopied);
+            e.CanExecute = listview.SelectedItems.Count > 0;
         }
 
         private void RightClickCopyCmdCanExecute(object sender, CanExecuteRoutedEventArgs e)
