@@ -47,17 +47,12 @@ namespace ProcessViz.Desktop
 
         void CommandBinding_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            String strToBeCopied = string.Empty;
             System.Collections.IList selectedItems = ((ListView)sender).SelectedItems;
             if (selectedItems == null)
             {
                 return;
             }
-            foreach (InValidFormatFile item in selectedItems)
-            {
-                strToBeCopied = strToBeCopied + item.InValidFileName + Environment.NewLine;
-            }
-            Clipboard.SetText(strToBeCopied);
+            e.CanExecute = selectedItems.Count > 0;
         }
 
         private void RightClickCopyCmdCanExecute(object sender, CanExecuteRoutedEventArgs e)
