@@ -325,12 +325,12 @@ namespace ProcessViz.Desktop
                         if (readLine.Contains("mS") && readLine.Contains("TimeStamp") && _Document != null)
                         {
                             var secondLine = reader.ReadLine();
-                            var columnsv = secondLine.Split(',');
+                            var columnsv = (secondLine ?? string.Empty).Split(',');
                             _IsModcomFile = true;
                             _Document.IsModComFile = true;
                             _Document.Is5700File = false;
                             _Document.IsAggregateDataFile = false;
-                            if (columnsv[0].Length < 17)
+                            if (secondLine != null && columnsv[0].Length < 17)
                             {
                                 string temporaryFilePath = string.Empty;
                                 if (CheckIfModifiedCopyExist(filePath, out temporaryFilePath))
@@ -623,7 +623,7 @@ namespace ProcessViz.Desktop
                         {
                             var readLine = reader.ReadLine();
 
-                            var columns = readLine.Split(',');
+                            var columns = (readLine ?? string.Empty).Split(',');
                             if (columns.Any() && !columns[0].ToLower().Contains("flowhistory export"))
                             {
                                 if (columns[0].Trim().StartsWith("F") || columns[0].Trim().StartsWith("S"))
@@ -668,9 +668,9 @@ namespace ProcessViz.Desktop
         private void PipesMessageHandler(string filePath)
         {
             log.Debug($"LaunchScreenVM :: PipesMessageHandler - {filePath}");
-            var attr = File.GetAttributes(filePath);
             try
             {
+                var attr = File.GetAttributes(filePath);
                 if (_Document != null)
                 {
                     _Document.DocumentName = SaveDocumentName = string.Empty;
