@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.IO.Pipes;
 using System.Diagnostics;
 using System.Text;
@@ -56,11 +57,21 @@ namespace ProcessViz.Desktop
 
                 // Read pipe
                 byte[] fileNameInASCIIArray = new byte[500];
-                serverPipe.Read(fileNameInASCIIArray, 0, 500);
+                MemoryStream messageStream = new MemoryStream();
+                do
+                {
+                    int bytesRead = serverPipe.Read(fileNameInASCIIArray, 0, 500);
+                    if (bytesRead == 0)
+                    {
+                        break;
+                    }
+                    messageStream.Write(fileNameInASCIIArray, 0, bytesRead);
+                } while (!serverPipe.IsMessageComplete);
                 log.Info("PipeServer() :: Listening to pipe!!");
 
                 // Get file name from pipe
-                string fileNameFromClient = Encoding.UTF8.GetString(fileNameInASCIIArray, 0, fileNameInASCIIArray.Length).TrimEnd('\0');
+                byte[] messageBytes = messageStream.ToArray();
+                string fileNameFromClient = Encoding.UTF8.GetString(messageBytes, 0, messageBytes.Length).TrimEnd('\0');
                 log.Info("PipeServer() :: String data captured in pipe server is " + fileNameFromClient);
                 string maintitle = System.Diagnostics.Process.GetCurrentProcess().MainWindowTitle;
                 if (!string.IsNullOrEmpty(maintitle))
@@ -84,6 +95,7 @@ namespace ProcessViz.Desktop
                 string currentProcessId = !containsAsterisk ? Process.GetCurrentProcess().Id.ToString() : string.Empty;
                 byte[] replyWriteArray = Encoding.UTF8.GetBytes(currentProcessId);
                 serverPipe.Write(replyWriteArray, 0, replyWriteArray.Length);
+                serverPipe.WaitForPipeDrain();
             }
             catch (Exception ex)
             {
