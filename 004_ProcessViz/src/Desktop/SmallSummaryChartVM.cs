@@ -707,9 +707,11 @@ namespace ProcessViz.Desktop
                                                 double missingValue2 = (value2 - _PreviousFastDateTime).TotalSeconds / 5;
                                                 for (int p = 0; p < 4; p++)
                                                 {
-                                                    DateTime missingSec = _PreviousFastDateTime.AddSeconds(missingValue2);
+                                                    DateTime missingSec = _PreviousFastDateTime.AddSeconds(missingValue2 * (p + 1));
                                                     dataCollection.Append(missingSec, double.Parse("NaN", CultureInfo.InvariantCulture));
                                                 }
+                                                if (!string.IsNullOrEmpty(value))
+                                                    dataCollection.Append(value2, parsedValue);
                                             }
                                             else if (!string.IsNullOrEmpty(value))
                                             {
@@ -726,9 +728,11 @@ namespace ProcessViz.Desktop
                                                 double missingValue2 = (value2 - _PreviousFastDateTime).TotalSeconds / 5;
                                                 for (int p = 0; p < 4; p++)
                                                 {
-                                                    DateTime missingSec = _PreviousFastDateTime.AddSeconds(missingValue2);
+                                                    DateTime missingSec = _PreviousFastDateTime.AddSeconds(missingValue2 * (p + 1));
                                                     dataCollection.Append(missingSec, double.Parse("NaN", CultureInfo.InvariantCulture));
                                                 }
+                                                if (!string.IsNullOrEmpty(value))
+                                                    dataCollection.Append(value2, parsedValue);
                                             }
                                             else if (!string.IsNullOrEmpty(value))
                                             {
@@ -739,12 +743,12 @@ namespace ProcessViz.Desktop
 
                                     }
                                 }
+                                DataVizDataSet.Instance.DataSetCollection.TryAdd(variable, dataCollection);
                             }
                             catch (Exception ex)
                             {
                                 log.Error("SmallSummaryChartVM :: CreateDataSeries : Exception Occured " + ex);
                             }
-                            DataVizDataSet.Instance.DataSetCollection.TryAdd(variable, dataCollection);
                         }
                     });
             }
