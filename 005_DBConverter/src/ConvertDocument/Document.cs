@@ -477,6 +477,7 @@ namespace DBConverter.ConvertDocument
             set
             {
                 _DateTimeMin = value;
+                _SummaryGraphGap = 0;
                 OnPropertyChanged("DateTimeMin");
             }
         }
@@ -493,6 +494,7 @@ namespace DBConverter.ConvertDocument
             set
             {
                 _DateTimeMax = value;
+                _SummaryGraphGap = 0;
                 OnPropertyChanged("DateTimeMax");
             }
         }
@@ -517,7 +519,7 @@ namespace DBConverter.ConvertDocument
             }
             // Because the setter is public, the serializer can restore a saved gap. Assigning 0
             // makes the next read recompute the gap from the current dates, while any nonzero
-            // value is returned as it is.
+            // value is returned as it is until DateTimeMin or DateTimeMax is set.
             set
             {
                 _SummaryGraphGap = value;
@@ -705,8 +707,8 @@ namespace DBConverter.ConvertDocument
                 // checked flags to true. The alert and change-log flags start false in a new
                 // document, so after Dispose they differ from their initial values.
                 IsSlowDataChecked = IsFastDataChecked = IsAlertChecked = IsChangeLogChecked = IsTotHistDataChecked = true;
-                // The dates return to default(DateTime), but the cached SummaryGraphGap is not
-                // cleared, so a gap computed earlier is still returned.
+                // The dates return to default(DateTime), and setting them clears the cached
+                // SummaryGraphGap, so it is recomputed on the next read.
                 DateTimeMax = default(DateTime);
                 DateTimeMin = default(DateTime);
                 VisibleRangeMin = default(DateTime);
