@@ -680,10 +680,11 @@ namespace DBConverter.ViewModel
 
                 // Filters and sorts a copy of the fast rows, so FastDataTable itself keeps its
                 // order and content.
-                var fastdatatable = FastDataTable.AsEnumerable()
+                var fastRows = FastDataTable.AsEnumerable()
                                              .Where(i => i.Field<DateTime>("DateTime") != default(DateTime))
                                              .OrderBy(i => i.Field<DateTime>("DateTime"))
-                                             .CopyToDataTable();
+                                             .ToList();
+                var fastdatatable = fastRows.Count > 0 ? fastRows.CopyToDataTable() : null;
 
                 if (fastdatatable != null)
                 {
@@ -704,10 +705,11 @@ namespace DBConverter.ViewModel
             {
                 if ((SlowDataTable != null) && SlowDataTable.Rows.Count > 0)
                 {
-                    var slowdatatable = SlowDataTable.AsEnumerable()
+                    var slowRows = SlowDataTable.AsEnumerable()
                  .Where(i => i.Field<DateTime>("DateTime") != default(DateTime))
                  .OrderBy(i => i.Field<DateTime>("DateTime"))
-                 .CopyToDataTable();
+                 .ToList();
+                    var slowdatatable = slowRows.Count > 0 ? slowRows.CopyToDataTable() : null;
 
                     if (slowdatatable != null)
                     {
@@ -725,11 +727,12 @@ namespace DBConverter.ViewModel
             if (fastAndSlowDataTable.Rows.Count != 0)
 
             {
-                var dataTable =
+                var rows =
                fastAndSlowDataTable.AsEnumerable()
                .Where(i => i.Field<DateTime>("DateTime") != default(DateTime))
                .OrderBy(i => i.Field<DateTime>("DateTime"))
-               .CopyToDataTable();
+               .ToList();
+                var dataTable = rows.Count > 0 ? rows.CopyToDataTable() : null;
 
                 if (dataTable != null)
                 {
