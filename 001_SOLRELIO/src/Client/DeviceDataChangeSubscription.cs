@@ -96,7 +96,7 @@ namespace SOLRELIO.Client
                         var response = new ReadResponse( result, changedItems, diagnostics );
                         var args = new SubscriptionEventArgs( response, _Device );
                         // Notify subscribers that there are data to send.
-                        _DeviceSubscriptionEvent(this, args);
+                        _DeviceSubscriptionEvent?.Invoke(this, args);
                     }
                 }
             }
