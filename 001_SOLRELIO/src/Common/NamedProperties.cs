@@ -46,7 +46,7 @@ namespace SOLRELIO.Common
             NamedProperties namedProperties = new NamedProperties();
             foreach (string nameValuePair in nameValueVec)
             {
-                string[] elements = nameValuePair.Split('=');
+                string[] elements = nameValuePair.Split(new[] { '=' }, 2);
                 if (elements != null && elements.Length > 1)
                 {
                     namedProperties[elements[0]] = elements[1];
