@@ -70,6 +70,16 @@ namespace ProcessViz.Tests.Solrelio
         }
 
         [Fact]
+        public void AnIdentityWrittenAsTextAndSplitBackKeepsAnEqualsSignInAValue()
+        {
+            DeviceIdentity identity = new DeviceIdentity { DeviceTag = "FT=101", Address = 5 };
+            string text = DeviceIdentity.ToString(identity);
+
+            Assert.Equal("FT=101", DeviceIdentity.Split(text).DeviceTag);
+            Assert.Equal("FT=101", NamedProperties.Split(text)["DEVICE_TAG"]);
+        }
+
+        [Fact]
         public void ConnectionProgressIsInTheLanguageOfTheApplication()
         {
             using (DeviceSession session = new DeviceSession())
