@@ -230,6 +230,35 @@ namespace ProcessViz.Tests.Solrelio
         }
 
         [Fact]
+        public void TransferStartedAgainCopiesEveryItemAgain()
+        {
+            using (DeviceSession session = new DeviceSession())
+            {
+                session.Connect(DeviceSession.Memory1, DeviceSession.Memory2);
+                IDevice source = session.Connections.GetDevice("Memory1");
+                IDevice destination = session.Connections.GetDevice("Memory2");
+                DeviceDataTransfer transfer = new DeviceDataTransfer(new DeviceItems { Device = source }, new DeviceItems { Device = destination });
+                transfer.SetCollection(new ItemValueCollection { new ItemValue(new ItemIdentifier("Setpoint")), new ItemValue(new ItemIdentifier("Tag")) });
+                List<string> statuses = new List<string>();
+                transfer.DataTransferStatus += status => statuses.Add(status.ItemName);
+                using (AutoResetEvent done = new AutoResetEvent(false))
+                {
+                    transfer.DataTransferCompleted += args => done.Set();
+                    transfer.Start();
+                    Assert.True(done.WaitOne(TimeSpan.FromSeconds(30)));
+                    source.Write("Tag", "TT-303");
+                    transfer.Start();
+                    Assert.True(done.WaitOne(TimeSpan.FromSeconds(30)));
+                }
+
+                Assert.Equal(new[] { "Setpoint", "Tag", "Setpoint", "Tag" }, statuses);
+                object tag;
+                destination.Read("Tag", out tag);
+                Assert.Equal("TT-303", tag);
+            }
+        }
+
+        [Fact]
         public void FeaturesOfTheFeatureSectionAnswerNamesAndExpressions()
         {
             using (DeviceSession session = DeviceSession.Started())
