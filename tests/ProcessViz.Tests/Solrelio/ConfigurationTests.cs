@@ -97,6 +97,14 @@ namespace ProcessViz.Tests.Solrelio
         }
 
         [Fact]
+        public void TheChildrenOfASkippedTagAreSkippedWithIt()
+        {
+            var section = Parse("<variable name='a'/><unknown name='u'><variable name='c'/></unknown><variable name='d'/>");
+            Assert.Equal(new[] { "a", "d" }, Names(section));
+            Assert.Empty(Names(section.GetElement("a")));
+        }
+
+        [Fact]
         public void AnElementAddedAgainReplacesTheOldOneAndKeepsItsChildren()
         {
             var section = Parse("<group name='g' label='first'><variable name='k'/></group><variable name='m'/><group name='g' label='second'/>");
