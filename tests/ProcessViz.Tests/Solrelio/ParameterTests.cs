@@ -30,6 +30,16 @@ namespace ProcessViz.Tests.Solrelio
         }
 
         [Fact]
+        public void Int16UnpackReadsTheFirstTwoBytesAndLeavesTheBufferAsItWas()
+        {
+            var parameter = new Parameter { DataType = "Int16", Length = 2 };
+            var bytes = new byte[] { 1, 2, 3 };
+            parameter.Unpack(bytes);
+            Assert.Equal((short)258, parameter.Value);
+            Assert.Equal(new byte[] { 1, 2, 3 }, bytes);
+        }
+
+        [Fact]
         public void AnUnknownDataTypeIsRefused()
         {
             var parameter = new Parameter { DataType = "Int8", Length = 1, Value = 1 };
@@ -64,6 +74,7 @@ namespace ProcessViz.Tests.Solrelio
         [InlineData("A Or B And C", "Or A And B C", "C B A")]
         [InlineData("A And B Or C", "Or And A B C", "C B A")]
         [InlineData("A Or Not B And C", "Or A And Not B C", "C B A")]
+        [InlineData("A Or B And C And D", "Or A And And B C D", "D C B A")]
         [InlineData("Not(A Or B) And C", "And Not Or A B C", "C B A")]
         public void ExpressionParserGivesThePrefixFormAndTheFeatures(string expression, string prefix, string features)
         {
