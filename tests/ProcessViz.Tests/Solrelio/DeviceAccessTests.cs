@@ -326,6 +326,28 @@ namespace ProcessViz.Tests.Solrelio
         }
 
         [Fact]
+        public void EnumerationDataItemSelectsTheItemThatTheDeviceReports()
+        {
+            using (DeviceSession session = DeviceSession.Started())
+            {
+                IDevice device = session.Device;
+                EnumerationDefinition steps = new EnumerationDefinition { Name = "Steps" };
+                steps.AddElement(new EnumItemDefinition { Name = "Low", Value = "1.2", Label = "Low" });
+                steps.AddElement(new EnumItemDefinition { Name = "High", Value = "1.4", Label = "High" });
+                EnumDataItem setpoint = new EnumDataItem(device.GetVariableDefinition("Setpoint"), device, device.ResourceProvider);
+                setpoint.AttachEnumeration(steps);
+
+                // both values round to 1: the device's own value still picks its item
+                device.Write("Setpoint", 1.4f);
+                object value;
+                device.Read("Setpoint", out value);
+                setpoint.SetDeviceValue(new ItemValueResult("Setpoint") { Value = value });
+                Assert.Equal("High", setpoint.GetCurrentDataItem().Name);
+                Assert.Equal(1.4f, setpoint.Value);
+            }
+        }
+
+        [Fact]
         public void ChannelAnswersQueriesAndKeepsTheLatestTrafficInItsLog()
         {
             using (DeviceSession session = new DeviceSession())
