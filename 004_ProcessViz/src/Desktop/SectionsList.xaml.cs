@@ -69,7 +69,7 @@ namespace ProcessViz.Desktop
                 Tuple<DateTime, DateTime> SectionDate = item.Value;
                 this.SectionsListBox.Items.Add(new MyItem() { FileAndSection = Filename, DateTimeMinAndMax = SectionDate });
             }
-            this.Unloaded -= this.SectionsListControl_Loaded;
+            this.Loaded -= this.SectionsListControl_Loaded;
         }
 
         private void Close_Click(object sender, RoutedEventArgs e)
