@@ -681,7 +681,7 @@ namespace ProcessViz.Desktop
                     {
                         Process5700DataFiles(filePath, false);
                     }
-                    else if (filePath.EndsWith(".dvp"))
+                    else if (filePath.EndsWith(".dvp", StringComparison.OrdinalIgnoreCase))
                     {
                         OpenProject(filePath);
                     }
