@@ -3532,9 +3532,10 @@ namespace ProcessViz.Desktop
                                                 double dateDiff = (fastTime - _PreviousDateTime).TotalSeconds / 5;
                                                 for (int k = 0; k < 4; k++)
                                                 {
-                                                    DateTime diffDateTime = _PreviousDateTime.AddSeconds(dateDiff);
+                                                    DateTime diffDateTime = _PreviousDateTime.AddSeconds(dateDiff * (k + 1));
                                                     dataSeries.Append(diffDateTime, double.Parse("NaN", System.Globalization.CultureInfo.InvariantCulture)); // to implement gap
                                                 }
+                                                dataSeries.Append(fastTime, _UnitBasedConversion.ConvertOlderToNewerUnitValue(variable, value));
                                             }
                                             else
                                             {
@@ -3569,9 +3570,10 @@ namespace ProcessViz.Desktop
                                                     double dateDiff = (fastTime - _PreviousDateTime).TotalSeconds / 5;
                                                     for (int k = 0; k < 4; k++)
                                                     {
-                                                        DateTime diffDateTime = _PreviousDateTime.AddSeconds(dateDiff);
+                                                        DateTime diffDateTime = _PreviousDateTime.AddSeconds(dateDiff * (k + 1));
                                                         dataSeries.Append(diffDateTime, double.Parse("NaN", System.Globalization.CultureInfo.InvariantCulture)); // to implement gap
                                                     }
+                                                    dataSeries.Append(fastTime, _UnitBasedConversion.ConvertOlderToNewerUnitValue(variable, value));
                                                 }
                                             }
                                             else
@@ -3607,9 +3609,10 @@ namespace ProcessViz.Desktop
                                                     double dateDiff = (fastTime - _PreviousDateTime).TotalSeconds / 5;
                                                     for (int k = 0; k < 4; k++)
                                                     {
-                                                        DateTime diffDateTime = _PreviousDateTime.AddSeconds(dateDiff);
+                                                        DateTime diffDateTime = _PreviousDateTime.AddSeconds(dateDiff * (k + 1));
                                                         dataSeries.Append(diffDateTime, double.Parse("NaN", System.Globalization.CultureInfo.InvariantCulture)); // to implement gap
                                                     }
+                                                    dataSeries.Append(fastTime, _UnitBasedConversion.ConvertOlderToNewerUnitValue(variable, value));
                                                 }
 
                                             }
@@ -3638,9 +3641,10 @@ namespace ProcessViz.Desktop
                                                     double dateDiff = (fastTime - _PreviousDateTime).TotalSeconds / 5;
                                                     for (int k = 0; k < 4; k++)
                                                     {
-                                                        DateTime diffDateTime = _PreviousDateTime.AddSeconds(dateDiff);
+                                                        DateTime diffDateTime = _PreviousDateTime.AddSeconds(dateDiff * (k + 1));
                                                         dataSeries.Append(diffDateTime, double.Parse("NaN", System.Globalization.CultureInfo.InvariantCulture)); // to implement gap
                                                     }
+                                                    dataSeries.Append(fastTime, _UnitBasedConversion.ConvertOlderToNewerUnitValue(variable, value));
                                                 }
                                             }
                                             else
