@@ -351,11 +351,10 @@ namespace ProcessViz.Desktop
                                 var ticks = (currentDate - _PreviusSlowDateTime).TotalSeconds/10;
                                 for (int l = 0; l < 9; l++)
                                 {
-                                    var dt = _PreviusSlowDateTime.AddSeconds(ticks);
+                                    var dt = _PreviusSlowDateTime.AddSeconds(ticks * (l + 1));
                                     DataVizDataSet.Instance.DataSetCollection[variable].Append(dt, double.Parse("NaN", CultureInfo.InvariantCulture));
                                 }
                             }
-                            else
                             {
                                 if (!string.IsNullOrEmpty(value))
                                 {
@@ -506,9 +505,11 @@ namespace ProcessViz.Desktop
                                     var ticks = (currentDate - _PreviousTotalizerDateTime).TotalSeconds / 5;
                                     for (int l = 0; l < 4; l++)
                                     {
-                                        var dt = _PreviousTotalizerDateTime.AddSeconds(ticks);
+                                        var dt = _PreviousTotalizerDateTime.AddSeconds(ticks * (l + 1));
                                         DataVizDataSet.Instance.DataSetCollection[variable].Append(dt, double.Parse("NaN", CultureInfo.InvariantCulture));
                                     }
+                                    if (!string.IsNullOrEmpty(value))
+                                        AddValueToDataseries(currentDate, variable, value);
                                 }
                                 else
                                 {
@@ -719,9 +720,11 @@ namespace ProcessViz.Desktop
                                     var ticks = (currentDate - _PreviousFastDateTime).TotalSeconds/5;
                                     for (int l = 0; l < 4; l++)
                                     {
-                                        var dt = _PreviousFastDateTime.AddSeconds(ticks);
+                                        var dt = _PreviousFastDateTime.AddSeconds(ticks * (l + 1));
                                         DataVizDataSet.Instance.DataSetCollection[variable].Append(dt, double.Parse("NaN", CultureInfo.InvariantCulture));
                                     }
+                                    if (!string.IsNullOrEmpty(value))
+                                        AddValueToDataseries(currentDate, variable, value);
                                 }
                                 else
                                 {
