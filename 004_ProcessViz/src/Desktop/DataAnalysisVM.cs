@@ -2487,11 +2487,11 @@ namespace ProcessViz.Desktop
                                 double difference = (dt - _PreviousFastDateTime).TotalSeconds / 5;
                                 for (int a = 0; a < 4; a++)
                                 {
-                                    DateTime dt1 = _PreviousFastDateTime.AddSeconds(difference);
+                                    DateTime dt1 = _PreviousFastDateTime.AddSeconds(difference * (a + 1));
                                     DataVizDataSet.Instance.DataSetCollection[plt.VariableName].Append(dt1, double.Parse("NaN", CultureInfo.InvariantCulture));
                                 }
                             }
-                            else if (_UnitChange.Contains(variableNameUnit))
+                            if (_UnitChange.Contains(variableNameUnit))
                             {
                                 DataVizDataSet.Instance.DataSetCollection[plt.VariableName].Append(dt, _UnitBasedConversion.ConvertOlderToNewerUnitValue(plt.VariableName, variableValue));
                             }
@@ -2554,7 +2554,7 @@ namespace ProcessViz.Desktop
                                     double difference = (dt - _PreviousFastDateTime).TotalSeconds / 5;
                                     for (int a = 0; a < 4; a++)
                                     {
-                                        DateTime dt1 = _PreviousFastDateTime.AddSeconds(difference);
+                                        DateTime dt1 = _PreviousFastDateTime.AddSeconds(difference * (a + 1));
                                         DataVizDataSet.Instance.DataSetCollection[plt.VariableName].Append(dt1, double.Parse("NaN", CultureInfo.InvariantCulture));
                                     }
                                 }
@@ -2567,11 +2567,10 @@ namespace ProcessViz.Desktop
                                     double difference = (dt - _PreviousFastDateTime).TotalSeconds / 5;
                                     for (int a = 0; a < 4; a++)
                                     {
-                                        DateTime dt1 = _PreviousFastDateTime.AddSeconds(difference);
+                                        DateTime dt1 = _PreviousFastDateTime.AddSeconds(difference * (a + 1));
                                         DataVizDataSet.Instance.DataSetCollection[plt.VariableName].Append(dt1, double.Parse("NaN", CultureInfo.InvariantCulture));
                                     }
                                 }
-                                else
                                 {
                                     if (_UnitChange.Count == 0 && DocumentModel._UnitChangeForSections.Count > 0)
                                     {
@@ -2654,7 +2653,7 @@ namespace ProcessViz.Desktop
                                     }
 
                                 }
-                                else if (_UnitChange.Contains(variableNameUnit))
+                                if (_UnitChange.Contains(variableNameUnit))
                                 {
                                     DataVizDataSet.Instance.DataSetCollection[plt.VariableName].Append(dt, _UnitBasedConversion.ConvertOlderToNewerUnitValue(plt.VariableName, variableValue));
                                 }
