@@ -27,7 +27,7 @@ namespace SOLRELIO.UI
         {
             if (disposable)
             {
-                Items.Clear();
+                Clear();
             }
         }
 
