@@ -521,7 +521,7 @@ namespace SOLRELIO.Data
 					}
 				}
 
-				Items.Clear();
+				Clear();
 			}
 		}
 	}
