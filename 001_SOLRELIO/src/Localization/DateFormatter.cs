@@ -30,7 +30,7 @@ namespace SOLRELIO.Localization
                 }
 
                 TimeSpan elapsed = TimeSpan.FromSeconds(Convert.ToDouble(value));
-                if (Convert.ToInt32(value) == 0)
+                if (Convert.ToInt64(value) == 0)
                 {
                     return "None";
                 }
