@@ -27,6 +27,7 @@ namespace ProcessViz.Tests.Solrelio
         [InlineData("FloatFormatter", "abc", "0.00", "abc")]
         [InlineData("IntFormatter", 42, "000", "042")]
         [InlineData("IntFormatter", "x", "0", "x")]
+        [InlineData("IntFormatter", 3000000000u, "#,0", "3,000,000,000")]
         [InlineData("HexaFormatter", 255, null, "0xFF")]
         [InlineData("DateFormatter", 86400 + 3661, "{0:yyyy-MM-dd HH:mm:ss}", "1996-01-02 01:01:01")]
         [InlineData("DateFormatter", 0, "{0:yyyy}", "None")]
@@ -38,6 +39,7 @@ namespace ProcessViz.Tests.Solrelio
         [InlineData("TwoDecimalSoftwareVersionFormatter", 15, null, "1.5")]
         [InlineData("RetryTimeFormatter", 32000, null, "1")]
         [InlineData("MicroSecFormatter", 0.5, "0", "500000")]
+        [InlineData("MicroSecFormatter", "n/a", "0", null)]
         [InlineData("BurstTriggerUpdateRateFormatter", 32000, null, "1.000")]
         public void FormatterGivesTheDisplayText(string name, object value, string formatString, string expected)
         {
