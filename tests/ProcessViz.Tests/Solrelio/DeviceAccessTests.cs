@@ -80,6 +80,45 @@ namespace ProcessViz.Tests.Solrelio
         }
 
         [Fact]
+        public void StoppingWhileConnectingDisconnectsTheDevicesAlreadyConnected()
+        {
+            using (DeviceSession session = new DeviceSession())
+            {
+                DeviceConnector connector = new DeviceConnector(session.Container);
+                int connecting = 0;
+                DeviceConnectionEventArgs completed = null;
+                // the user stops while the second device connects
+                connector.ConnectionInProgress += (sender, args) => { if (args.Status == "Connecting to the device..." && ++connecting == 2) connector.StopDeviceConnection(); };
+                connector.ConnectionCompleted += (sender, args) => completed = args;
+                SynchronizationContext context = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(new InlineContext());
+                try
+                {
+                    connector.ConnectDevice("localhost", new List<string> { DeviceSession.Memory1 + ";PORT=9", DeviceSession.Memory2 + ";PORT=9" });
+                }
+                finally
+                {
+                    SynchronizationContext.SetSynchronizationContext(context);
+                }
+
+                DeviceSession.WaitFor(() => completed != null);
+                Assert.True(completed.IsConnectionCancelled);
+                Assert.DoesNotContain(ObjectRegistry.GetAll<IChannel>(), channel => channel.Name == "Memory:9");
+            }
+        }
+
+        /// <summary>
+        /// Runs what the connector's worker posts at once, on the worker's thread, so that the stop comes at a known step.
+        /// </summary>
+        private sealed class InlineContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback callback, object state)
+            {
+                callback(state);
+            }
+        }
+
+        [Fact]
         public void ConnectionProgressIsInTheLanguageOfTheApplication()
         {
             using (DeviceSession session = new DeviceSession())
