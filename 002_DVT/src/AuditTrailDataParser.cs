@@ -161,6 +161,7 @@ namespace DVT
 
         private void ProcessAuditTrailFile(string filePath)
         {
+            _Is4200device = false;
             //Detect device identifier
             DetectDeviceID(filePath);
             using (var reader = new StreamReader(filePath, Encoding.Default))
@@ -218,8 +219,8 @@ namespace DVT
             var transaction = DBConnection.BeginTransaction();
             try
             { 
-                SQLiteCommand cmd = new SQLiteCommand("INSERT INTO AuditTrail (DateTime, Address, Name, OldValue, NewValue, Unit, Host, TimeZone, Tag, Status)" +
-                        "VALUES (@DateTime, @Address, @Name, @OldValue, @NewValue, @Unit, @Host, @TimeZone, @Tag, @Status)", DBConnection);
+                using (SQLiteCommand cmd = new SQLiteCommand("INSERT INTO AuditTrail (DateTime, Address, Name, OldValue, NewValue, Unit, Host, TimeZone, Tag, Status)" +
+                        "VALUES (@DateTime, @Address, @Name, @OldValue, @NewValue, @Unit, @Host, @TimeZone, @Tag, @Status)", DBConnection))
                 foreach (var row in AuditDataParserValues)
                 {
                     cmd.Parameters.AddWithValue("@DateTime", row.DataTime);
@@ -421,7 +422,7 @@ namespace DVT
             {
                 var dstTimzoneIndex = line.IndexOf("DST");
                 var zoneIndex = line.IndexOf("Zone") + 5;
-                timezone = line.Substring(zoneIndex, dstTimzoneIndex - zoneIndex).Trim();
+                timezone = dstTimzoneIndex > zoneIndex ? line.Substring(zoneIndex, dstTimzoneIndex - zoneIndex).Trim() : line.Substring(Math.Min(zoneIndex, line.Length)).Trim();
                 return true;
             }
             return false;
@@ -438,8 +439,9 @@ namespace DVT
             }
             else if (line.Length > 12 && line.IndexOf("Tag") != -1)
             {
-                var drevTagIndex = line.IndexOf("Tag");
-                tag = line.Substring(4, drevTagIndex - 4).Trim();
+                var tagIndex = line.IndexOf("Tag") + 4;
+                var drevTagIndex = line.IndexOf("Drev");
+                tag = drevTagIndex > tagIndex ? line.Substring(tagIndex, drevTagIndex - tagIndex).Trim() : line.Substring(Math.Min(tagIndex, line.Length)).Trim();
                 return true;
             }
             return false;
@@ -458,7 +460,7 @@ namespace DVT
             {
                 _Is4200device = true;
                 var deviceTagIndex = line.IndexOf("Tag");
-                uid = line.Substring(4, deviceTagIndex - 4).Trim();
+                uid = deviceTagIndex > 4 ? line.Substring(4, deviceTagIndex - 4).Trim() : line.Substring(4).Trim();
                 return true;
             }
             return false;
@@ -472,7 +474,8 @@ namespace DVT
         DateTime ConvertToDateTime(string value)
         {
             DateTime outValue;
-            DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out outValue);
+            if (!DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out outValue))
+                throw new FormatException("Invalid date value: " + value);
 
             return outValue;
         }
