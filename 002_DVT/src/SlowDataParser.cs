@@ -313,9 +313,9 @@ namespace DVT
                 var date = ConvertToDateTime(dateTime);
                 // An unparsed date gives 0001-01-01, so the difference is -62135596800 seconds.
                 var dtms = (date - new DateTime(1970, 1, 1)).TotalSeconds;
-                // The double goes through its string form into a long; for example 1600000000
-                // gives 1600000000, and a string that is not a whole number leaves seconds at 0.
-                long.TryParse(Convert.ToString(dtms), out long seconds);
+                // Whole seconds go through their string form into a long; for example
+                // 1600000000.5 gives 1600000000.
+                long.TryParse(Convert.ToString((long)dtms), out long seconds);
                 return seconds;
             }
             catch (Exception ex)
@@ -693,9 +693,8 @@ namespace DVT
                                             }
                                             else if (DocumentModel.ParserLoadedFileCount > 1)
                                             {
-                                                // Later files assign the same list instance rather
-                                                // than a copy, and the list is not cleared here.
-                                                oldVariablesRowList = ListOfHeaderVariables;
+                                                oldVariablesRowList = new List<string>(ListOfHeaderVariables);
+                                                ListOfHeaderVariables.Clear();
                                             }
                                         }
                                     }
@@ -727,9 +726,10 @@ namespace DVT
             }
             catch (Exception ex)
             {
-                // Only the message is logged, and nothing is rethrown, so Run still raises the
-                // completion event.
+                // Only the message is logged and the file flagged, and nothing is rethrown, so Run
+                // still raises the completion event.
                 log.Error("SlowDataParser: Processing files failed. " + ex.Message);
+                IsErrorInFile = true;
             }
         }
 
