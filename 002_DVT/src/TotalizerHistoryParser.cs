@@ -176,10 +176,9 @@ namespace DVT
                 }
                 DateTime date = ConvertToDateTime(dateTime);
                 long sqliteTime;
-                // Counts seconds since 1970-01-01 with no time zone adjustment, so "2020-01-01
-                // 00:00:00" gives 1577836800; a value with a fractional second does not parse as
-                // long and yields 0.
-                long.TryParse(Convert.ToString(date.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out sqliteTime);
+                // Counts whole seconds since 1970-01-01 with no time zone adjustment, so
+                // "2020-01-01 00:00:00" gives 1577836800.
+                long.TryParse(Convert.ToString((long)date.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out sqliteTime);
                 return sqliteTime;
             }
             catch (Exception error)
