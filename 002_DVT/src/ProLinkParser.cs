@@ -599,7 +599,7 @@ namespace DVT {
                 foreach (int i in this._ColumnIndex.Keys) {
                     if (this._ColumnIndex[i] == "DateTime") {
                         long dateTimeValue = 0;
-                        long.TryParse(Convert.ToString(_DateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out dateTimeValue);
+                        long.TryParse(Convert.ToString((long)_DateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out dateTimeValue);
                         UnitsValues[this._ColumnIndex[i]] = Convert.ToString(dateTimeValue);
                     } else {
                         UnitsValues[this._ColumnIndex[i]] = parts[i];
@@ -658,7 +658,7 @@ namespace DVT {
                 if (!String.IsNullOrEmpty(Description)) {
                     if (this._ColumnIndex[0] == "DateTime") {
                         long UnixTimestamp = 0;
-                        long.TryParse(Convert.ToString(_DateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out UnixTimestamp);
+                        long.TryParse(Convert.ToString((long)_DateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out UnixTimestamp);
                         this.prolinkNote = new Tuple<long?, string>(UnixTimestamp, Description);
                     }
                     this._UserNoteList.Add(this.prolinkNote);
