@@ -342,7 +342,7 @@ namespace DVT
                         if (parts[index].Length > 17)
                         {
                             long unixTime; 
-                            long.TryParse(Convert.ToString(_DateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out unixTime);
+                            long.TryParse(Convert.ToString((long)_DateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out unixTime);
                             keys_Values["DateTime"] = unixTime.ToString();
 
                         }
@@ -390,7 +390,7 @@ namespace DVT
                     DateTime.TryParse(parts[0], CultureInfo.InvariantCulture, DateTimeStyles.None, out dateTime);
 
                     long dateTimeInSec;
-                    long.TryParse(Convert.ToString(dateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out dateTimeInSec);
+                    long.TryParse(Convert.ToString((long)dateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out dateTimeInSec);
                     prolinkNote = new Tuple<long?, string>(dateTimeInSec, noteDesc);
                 }
                 _UserNoteList.Add(prolinkNote);
