@@ -306,6 +306,7 @@ namespace DVT.Parser
             catch (Exception ex)
             {
                 log.Error("HistLogFileParser "+ ex.Message);
+                IsErrorInFile = true;
             }
         }
 
@@ -533,7 +534,7 @@ namespace DVT.Parser
                     if (_ColumnIndex[colIndex] == "DateTime")
                     {
                         long dateTimeAsLong;
-                        long.TryParse(Convert.ToString(_DateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out dateTimeAsLong);
+                        long.TryParse(Convert.ToString((long)_DateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out dateTimeAsLong);
                         dataValues["DateTime"] = dateTimeAsLong.ToString();
                     }
                     else
