@@ -310,6 +310,7 @@ namespace DVT.Parser
             catch (Exception E)
             {
                 log.Error("ProLinkDataLogTrendParser : ProcessFile : Exception Occured " + E);
+                IsErrorInFile = true;
             }
         }
 
@@ -443,7 +444,7 @@ namespace DVT.Parser
                 DateTime result = ConvertToDateTime(dateTime);
 
                 long sqliteDateTime;
-                long.TryParse(Convert.ToString(result.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out sqliteDateTime);
+                long.TryParse(Convert.ToString((long)result.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out sqliteDateTime);
                 return (sqliteDateTime);
             }
             catch (Exception E)
