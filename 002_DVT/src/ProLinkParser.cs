@@ -672,8 +672,7 @@ namespace DVT {
         private void InsertIntoUserNoteList() {
             using (SQLiteTransaction Transaction = this.DBConnection.BeginTransaction()) {
                 try {
-                    SQLiteCommand cmd = new SQLiteCommand("INSERT INTO UserNoteTable (DateTime,NoteDescription) VALUES (@DateTime, @NoteDescription)", DBConnection);
-
+                    using (SQLiteCommand cmd = new SQLiteCommand("INSERT INTO UserNoteTable (DateTime,NoteDescription) VALUES (@DateTime, @NoteDescription)", DBConnection))
                     foreach (var value in this._UserNoteList) {
                         cmd.Parameters.AddWithValue("@DateTime", value.Item1);
                         cmd.Parameters.AddWithValue("@NoteDescription", value.Item2);
