@@ -427,7 +427,7 @@ namespace DVT
         {
             using (SQLiteTransaction tr = this.DBConnection.BeginTransaction())
             {
-                SQLiteCommand cmd = new SQLiteCommand("INSERT INTO UserNoteTable (DateTime,NoteDescription) VALUES (@DateTime, @NoteDescription)", this.DBConnection);
+                using (SQLiteCommand cmd = new SQLiteCommand("INSERT INTO UserNoteTable (DateTime,NoteDescription) VALUES (@DateTime, @NoteDescription)", this.DBConnection))
                 foreach (var item in _UserNoteList)
                 {
                     cmd.Parameters.AddWithValue("@DateTime", (object)item.Item1);
