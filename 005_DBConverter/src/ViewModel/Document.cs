@@ -506,6 +506,7 @@ namespace DBConverter.ViewModel
             set
             {
                 _DateTimeMin = value;
+                _SummaryGraphGap = 0;
                 OnPropertyChanged("DateTimeMin");
             }
         }
@@ -522,6 +523,7 @@ namespace DBConverter.ViewModel
             set
             {
                 _DateTimeMax = value;
+                _SummaryGraphGap = 0;
                 OnPropertyChanged("DateTimeMax");
             }
         }
@@ -534,8 +536,8 @@ namespace DBConverter.ViewModel
             // Computed lazily as 0.008 of the span from DateTimeMin to DateTimeMax in ticks, with
             // 0 marking a gap that has not been computed yet. A one-hour span is 36,000,000,000
             // ticks, which gives 288,000,000 ticks (28.8 seconds). Once the gap is nonzero it is
-            // kept even if the dates change later. A zero span leaves it at 0, so it is recomputed
-            // on every read.
+            // kept until DateTimeMin or DateTimeMax is set. A zero span leaves it at 0, so it is
+            // recomputed on every read.
             get
             {
                 if (_SummaryGraphGap == 0)
@@ -850,8 +852,8 @@ namespace DBConverter.ViewModel
                 // and multiphase, which start false in a new document. IsTotHistDataChecked and
                 // the EnableDisable flags are left as they are.
                 IsSlowDataChecked = IsFastDataChecked = IsAlertChecked = IsChangeLogChecked = IsFlowRangeChecked = IsMultiphaseChecked = true;
-                // The dates go back to default(DateTime), but the cached SummaryGraphGap value is
-                // not cleared here.
+                // The dates go back to default(DateTime), and setting them clears the cached
+                // SummaryGraphGap.
                 DateTimeMax = default(DateTime);
                 DateTimeMin = default(DateTime);
                 VisibleRangeMin = default(DateTime);
