@@ -1183,6 +1183,7 @@ namespace DVT
             set
             {
                 _DateTimeMin = value;
+                _SummaryGraphGap = 0;
                 OnPropertyChanged("DateTimeMin");
             }
         }
@@ -1193,6 +1194,7 @@ namespace DVT
             set
             {
                 _DateTimeMax = value;
+                _SummaryGraphGap = 0;
                 OnPropertyChanged("DateTimeMax");
             }
         }
@@ -1203,8 +1205,8 @@ namespace DVT
             {
                 // Computed once as 0.8% of the full time span in ticks and then cached. A one-hour
                 // span of 36,000,000,000 ticks gives 288,000,000 ticks, which is 28.8 seconds.
-                // Later changes to DateTimeMin or DateTimeMax do not refresh the cache; only a
-                // zero result, as when both are equal, is computed again on the next read.
+                // Setting DateTimeMin or DateTimeMax clears the cache, and a zero result, as when
+                // both are equal, is computed again on the next read.
                 if (_SummaryGraphGap == 0)
                 {
                     _SummaryGraphGap = (DateTimeMax.Ticks - DateTimeMin.Ticks) * 0.008;
