@@ -166,6 +166,18 @@ namespace ProcessViz.Tests.DBConverterParts
         }
 
         [Fact]
+        public void ProjectWhoseFastRowsAllLackADateStillConverts()
+        {
+            // Rows at default(DateTime) are left out of the ranges; with none left, the ranges are skipped.
+            var document = new Dbc.ViewModel.Document { Worksheet = new Dbc.Worksheet() };
+            var path = WriteOldProject(document, Table("FastData", new[] { "Flow" }, new object[] { default(DateTime), 1.5 }));
+
+            new Dbc.FileToDbConverter().DeserializeDocument(path);
+
+            Assert.Single(Query(path, "SELECT DocumentModel FROM Document"));
+        }
+
+        [Fact]
         public void DataTableConverterWritesAndReadsDataTableExt()
         {
             var table = new Dbc.DataTableExt("FastData") { DeviceID = "D1", SensorModel = "SX100", SensorSerialNumber = "S42" };
