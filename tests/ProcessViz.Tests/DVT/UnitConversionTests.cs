@@ -31,6 +31,8 @@ namespace ProcessViz.Tests.DVTParts
                 using (var conversion = new UnitBasedValueConversion(container, run.Document))
                 {
                     Assert.Equal(998, conversion.ConvertOlderToNewerUnitValue("Density", 0.998), 3);
+                    // Temperature's unit (address 41) never changed there, whatever was converted before it.
+                    Assert.Equal(21.4, conversion.ConvertOlderToNewerUnitValue("Temperature", 21.4));
                     Assert.Equal(5.5, conversion.ConvertOlderToNewerUnitValue("DriveGain", 5.5));
                 }
             }
