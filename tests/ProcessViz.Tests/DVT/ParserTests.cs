@@ -100,15 +100,15 @@ namespace ProcessViz.Tests.DVTParts
                 var insert = run.Insert("FastData");
                 run.Run(new ProLinkParser { BulkInsert = insert, ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, "prolink_old.csv", "prolink_new.csv");
 
-                // The new layout's Temp column cannot be named and is left out; its rows stay. Its status
-                // text is no note, though an old-layout file came first.
-                var rows = run.Rows("SELECT CAST(DateTime AS INTEGER), MassFlowRate, Density FROM FastData ORDER BY DateTime");
+                // The new layout's unmapped Temp column, shorter than a unit suffix, keeps its own name. Its
+                // status text is no note, though an old-layout file came first.
+                var rows = run.Rows("SELECT CAST(DateTime AS INTEGER), MassFlowRate, Density, Temp FROM FastData ORDER BY DateTime");
                 Assert.Equal(new[]
                 {
-                    new[] { Seconds(2023, 3, 3, 10, 0, 0), "1.5", "0.998" },
-                    new[] { Seconds(2023, 3, 3, 10, 0, 1), "1.6", "0.997" },
-                    new[] { Seconds(2023, 3, 3, 11, 0, 0), "2.1", "0.995" },
-                    new[] { Seconds(2023, 3, 3, 11, 0, 1), "2.2", "0.994" },
+                    new[] { Seconds(2023, 3, 3, 10, 0, 0), "1.5", "0.998", "21.4" },
+                    new[] { Seconds(2023, 3, 3, 10, 0, 1), "1.6", "0.997", "21.5" },
+                    new[] { Seconds(2023, 3, 3, 11, 0, 0), "2.1", "0.995", null },
+                    new[] { Seconds(2023, 3, 3, 11, 0, 1), "2.2", "0.994", null },
                 }, rows);
                 Assert.Equal(new[]
                 {
