@@ -477,7 +477,7 @@ namespace DVT {
                         if (this.ProlinkVariableMapping.MappingDictonary.ContainsKey(HeaderPartList[rowItrLen])) {
                             variableCode = this.ProlinkVariableMapping.MappingDictonary[HeaderPartList[rowItrLen]];
                         } else {
-                            string temp = HeaderPartList[rowItrLen].Remove(HeaderPartList[rowItrLen].Length - 6, 6);
+                            string temp = HeaderPartList[rowItrLen].Length >= 6 ? HeaderPartList[rowItrLen].Remove(HeaderPartList[rowItrLen].Length - 6, 6) : HeaderPartList[rowItrLen];
                             if (this.ProlinkVariableMapping.MappingDictonary.ContainsKey(temp)) {
                                 variableCode = this.ProlinkVariableMapping.MappingDictonary[temp];
                             } else {
@@ -599,7 +599,7 @@ namespace DVT {
                 foreach (int i in this._ColumnIndex.Keys) {
                     if (this._ColumnIndex[i] == "DateTime") {
                         long dateTimeValue = 0;
-                        long.TryParse(Convert.ToString(_DateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out dateTimeValue);
+                        long.TryParse(Convert.ToString((long)_DateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out dateTimeValue);
                         UnitsValues[this._ColumnIndex[i]] = Convert.ToString(dateTimeValue);
                     } else {
                         UnitsValues[this._ColumnIndex[i]] = parts[i];
@@ -658,7 +658,7 @@ namespace DVT {
                 if (!String.IsNullOrEmpty(Description)) {
                     if (this._ColumnIndex[0] == "DateTime") {
                         long UnixTimestamp = 0;
-                        long.TryParse(Convert.ToString(_DateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out UnixTimestamp);
+                        long.TryParse(Convert.ToString((long)_DateTime.Subtract(new DateTime(1970, 1, 1)).TotalSeconds), out UnixTimestamp);
                         this.prolinkNote = new Tuple<long?, string>(UnixTimestamp, Description);
                     }
                     this._UserNoteList.Add(this.prolinkNote);
@@ -672,8 +672,7 @@ namespace DVT {
         private void InsertIntoUserNoteList() {
             using (SQLiteTransaction Transaction = this.DBConnection.BeginTransaction()) {
                 try {
-                    SQLiteCommand cmd = new SQLiteCommand("INSERT INTO UserNoteTable (DateTime,NoteDescription) VALUES (@DateTime, @NoteDescription)", DBConnection);
-
+                    using (SQLiteCommand cmd = new SQLiteCommand("INSERT INTO UserNoteTable (DateTime,NoteDescription) VALUES (@DateTime, @NoteDescription)", DBConnection))
                     foreach (var value in this._UserNoteList) {
                         cmd.Parameters.AddWithValue("@DateTime", value.Item1);
                         cmd.Parameters.AddWithValue("@NoteDescription", value.Item2);

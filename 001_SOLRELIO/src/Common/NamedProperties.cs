@@ -46,7 +46,7 @@ namespace SOLRELIO.Common
             NamedProperties namedProperties = new NamedProperties();
             foreach (string nameValuePair in nameValueVec)
             {
-                string[] elements = nameValuePair.Split('=');
+                string[] elements = nameValuePair.Split(new[] { '=' }, 2);
                 if (elements != null && elements.Length > 1)
                 {
                     namedProperties[elements[0]] = elements[1];
@@ -66,6 +66,10 @@ namespace SOLRELIO.Common
         /// </returns>
         public override string ToString()
         {
+            if (Count == 0)
+            {
+                return string.Empty;
+            }
             return NamedProperties.ToString(this);
         }
 
@@ -326,6 +330,10 @@ namespace SOLRELIO.Common
             if (string.IsNullOrEmpty(value) || value == "0")
             {
                 return false;
+            }
+            if (value == "1")
+            {
+                return true;
             }
             bool result = false;
             bool.TryParse(value, out result);

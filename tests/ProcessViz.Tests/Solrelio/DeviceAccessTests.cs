@@ -70,6 +70,55 @@ namespace ProcessViz.Tests.Solrelio
         }
 
         [Fact]
+        public void AnIdentityWrittenAsTextAndSplitBackKeepsAnEqualsSignInAValue()
+        {
+            DeviceIdentity identity = new DeviceIdentity { DeviceTag = "FT=101", Address = 5 };
+            string text = DeviceIdentity.ToString(identity);
+
+            Assert.Equal("FT=101", DeviceIdentity.Split(text).DeviceTag);
+            Assert.Equal("FT=101", NamedProperties.Split(text)["DEVICE_TAG"]);
+        }
+
+        [Fact]
+        public void StoppingWhileConnectingDisconnectsTheDevicesAlreadyConnected()
+        {
+            using (DeviceSession session = new DeviceSession())
+            {
+                DeviceConnector connector = new DeviceConnector(session.Container);
+                int connecting = 0;
+                DeviceConnectionEventArgs completed = null;
+                // the user stops while the second device connects
+                connector.ConnectionInProgress += (sender, args) => { if (args.Status == "Connecting to the device..." && ++connecting == 2) connector.StopDeviceConnection(); };
+                connector.ConnectionCompleted += (sender, args) => completed = args;
+                SynchronizationContext context = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(new InlineContext());
+                try
+                {
+                    connector.ConnectDevice("localhost", new List<string> { DeviceSession.Memory1 + ";PORT=9", DeviceSession.Memory2 + ";PORT=9" });
+                }
+                finally
+                {
+                    SynchronizationContext.SetSynchronizationContext(context);
+                }
+
+                DeviceSession.WaitFor(() => completed != null);
+                Assert.True(completed.IsConnectionCancelled);
+                Assert.DoesNotContain(ObjectRegistry.GetAll<IChannel>(), channel => channel.Name == "Memory:9");
+            }
+        }
+
+        /// <summary>
+        /// Runs what the connector's worker posts at once, on the worker's thread, so that the stop comes at a known step.
+        /// </summary>
+        private sealed class InlineContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback callback, object state)
+            {
+                callback(state);
+            }
+        }
+
+        [Fact]
         public void ConnectionProgressIsInTheLanguageOfTheApplication()
         {
             using (DeviceSession session = new DeviceSession())
@@ -220,6 +269,35 @@ namespace ProcessViz.Tests.Solrelio
         }
 
         [Fact]
+        public void TransferStartedAgainCopiesEveryItemAgain()
+        {
+            using (DeviceSession session = new DeviceSession())
+            {
+                session.Connect(DeviceSession.Memory1, DeviceSession.Memory2);
+                IDevice source = session.Connections.GetDevice("Memory1");
+                IDevice destination = session.Connections.GetDevice("Memory2");
+                DeviceDataTransfer transfer = new DeviceDataTransfer(new DeviceItems { Device = source }, new DeviceItems { Device = destination });
+                transfer.SetCollection(new ItemValueCollection { new ItemValue(new ItemIdentifier("Setpoint")), new ItemValue(new ItemIdentifier("Tag")) });
+                List<string> statuses = new List<string>();
+                transfer.DataTransferStatus += status => statuses.Add(status.ItemName);
+                using (AutoResetEvent done = new AutoResetEvent(false))
+                {
+                    transfer.DataTransferCompleted += args => done.Set();
+                    transfer.Start();
+                    Assert.True(done.WaitOne(TimeSpan.FromSeconds(30)));
+                    source.Write("Tag", "TT-303");
+                    transfer.Start();
+                    Assert.True(done.WaitOne(TimeSpan.FromSeconds(30)));
+                }
+
+                Assert.Equal(new[] { "Setpoint", "Tag", "Setpoint", "Tag" }, statuses);
+                object tag;
+                destination.Read("Tag", out tag);
+                Assert.Equal("TT-303", tag);
+            }
+        }
+
+        [Fact]
         public void FeaturesOfTheFeatureSectionAnswerNamesAndExpressions()
         {
             using (DeviceSession session = DeviceSession.Started())
@@ -283,6 +361,28 @@ namespace ProcessViz.Tests.Solrelio
                 Assert.Equal(11, device.ReadValue<int>("Count"));
                 Assert.Equal(23.5f, device.ReadValue<float>("Setpoint"));
                 widget.Dispose();
+            }
+        }
+
+        [Fact]
+        public void EnumerationDataItemSelectsTheItemThatTheDeviceReports()
+        {
+            using (DeviceSession session = DeviceSession.Started())
+            {
+                IDevice device = session.Device;
+                EnumerationDefinition steps = new EnumerationDefinition { Name = "Steps" };
+                steps.AddElement(new EnumItemDefinition { Name = "Low", Value = "1.2", Label = "Low" });
+                steps.AddElement(new EnumItemDefinition { Name = "High", Value = "1.4", Label = "High" });
+                EnumDataItem setpoint = new EnumDataItem(device.GetVariableDefinition("Setpoint"), device, device.ResourceProvider);
+                setpoint.AttachEnumeration(steps);
+
+                // both values round to 1: the device's own value still picks its item
+                device.Write("Setpoint", 1.4f);
+                object value;
+                device.Read("Setpoint", out value);
+                setpoint.SetDeviceValue(new ItemValueResult("Setpoint") { Value = value });
+                Assert.Equal("High", setpoint.GetCurrentDataItem().Name);
+                Assert.Equal(1.4f, setpoint.Value);
             }
         }
 
