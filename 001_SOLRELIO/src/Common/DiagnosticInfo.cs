@@ -188,11 +188,6 @@ namespace SOLRELIO.Common
         {
             Guard.StringNotNullOrEmpty(format, "format");
 
-            if (format == null)
-            {
-                throw new FormatException("Invalid format string");
-            }
-
             return string.Format("{0}:{1}", this.AdditionalInfo, this.InnerDiagnosticInfo);
         }
         #endregion

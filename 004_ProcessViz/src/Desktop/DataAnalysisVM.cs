@@ -2571,6 +2571,7 @@ namespace ProcessViz.Desktop
                                         DataVizDataSet.Instance.DataSetCollection[plt.VariableName].Append(dt1, double.Parse("NaN", CultureInfo.InvariantCulture));
                                     }
                                 }
+                                // the row's own value, after the gap markers if there was a gap
                                 {
                                     if (_UnitChange.Count == 0 && DocumentModel._UnitChangeForSections.Count > 0)
                                     {

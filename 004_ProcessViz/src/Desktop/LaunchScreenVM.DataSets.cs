@@ -355,6 +355,7 @@ namespace ProcessViz.Desktop
                                     DataVizDataSet.Instance.DataSetCollection[variable].Append(dt, double.Parse("NaN", CultureInfo.InvariantCulture));
                                 }
                             }
+                            // the row's own value, after the gap markers if there was a gap
                             {
                                 if (!string.IsNullOrEmpty(value))
                                 {
