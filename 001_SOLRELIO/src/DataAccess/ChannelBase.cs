@@ -76,7 +76,7 @@ namespace SOLRELIO.DataAccess
 
         /// <summary>
         /// The lock covers reading or replacing the heap reference; AddRequest, GetNextRequest,
-        /// CancelRequests and Stop hold it too while they use the heap.
+        /// CancelRequests, Stop and DisposeRequestQueue hold it too while they use the heap.
         /// </summary>
         protected IPriorityQueue<Prio<IChannelQuery>> RequestQueue
         {
@@ -646,25 +646,28 @@ namespace SOLRELIO.DataAccess
             }
 
             //relase all other pending request if any
-            if (this.RequestQueue != null)
+            lock (this._RequestQueueLock)
             {
-                while (this.RequestQueue.Count > 0)
+                if (this.RequestQueue != null)
                 {
-                    // Drains the heap from the top, failing each queued result the same way Stop
-                    // does.
-                    Prio<IChannelQuery> request = this.RequestQueue.DeleteMin();
-                    if (request != null && request.data != null)
+                    while (this.RequestQueue.Count > 0)
                     {
-                        AsyncQueryResult result = request.data.AsyncResult as AsyncQueryResult;
-                        result.IsCompleted = true;
-                        result.Response.StatusCode = StatusCode.Bad;
-                        result.Response.Data = null;
+                        // Drains the heap from the top, failing each queued result the same way
+                        // Stop does.
+                        Prio<IChannelQuery> request = this.RequestQueue.DeleteMin();
+                        if (request != null && request.data != null)
+                        {
+                            AsyncQueryResult result = request.data.AsyncResult as AsyncQueryResult;
+                            result.IsCompleted = true;
+                            result.Response.StatusCode = StatusCode.Bad;
+                            result.Response.Data = null;
+                        }
                     }
-                }
 
-                // The heap reference is left null, so the queuing methods can't be used after
-                // disposal.
-                this.RequestQueue = null;
+                    // The heap reference is left null, so the queuing methods can't be used after
+                    // disposal.
+                    this.RequestQueue = null;
+                }
             }
         }
 

@@ -294,18 +294,21 @@ namespace SOLRELIO.Network
             }
 
             // cancel all requests in queue
-            while (RequestQueue.Count > 0)
+            lock (_RequestQueueLock)
             {
-                Prio<Request> curentPriority = RequestQueue.DeleteMin();
-
-                if (curentPriority != null && curentPriority.data != null)
+                while (RequestQueue.Count > 0)
                 {
-                    DeviceReadWriteAsyncResult result = curentPriority.data.AsyncResult;
+                    Prio<Request> curentPriority = RequestQueue.DeleteMin();
 
-                    if (result != null)
+                    if (curentPriority != null && curentPriority.data != null)
                     {
-                        result.IsCompleted = true;
-                        result.CancelRequest = true;
+                        DeviceReadWriteAsyncResult result = curentPriority.data.AsyncResult;
+
+                        if (result != null)
+                        {
+                            result.IsCompleted = true;
+                            result.CancelRequest = true;
+                        }
                     }
                 }
             }
@@ -771,19 +774,22 @@ namespace SOLRELIO.Network
                 CurrentRequest = null;
             }
 
-            if (RequestQueue != null)
+            lock (_RequestQueueLock)
             {
-                while (RequestQueue.Count > 0)
+                if (RequestQueue != null)
                 {
-                    Prio<Request> curentPriority = RequestQueue.DeleteMin();
-
-                    if (curentPriority != null && curentPriority.data != null)
+                    while (RequestQueue.Count > 0)
                     {
-                        curentPriority.data.Dispose();
-                    }
-                }
+                        Prio<Request> curentPriority = RequestQueue.DeleteMin();
 
-                RequestQueue = null;
+                        if (curentPriority != null && curentPriority.data != null)
+                        {
+                            curentPriority.data.Dispose();
+                        }
+                    }
+
+                    RequestQueue = null;
+                }
             }
         }
         #endregion
