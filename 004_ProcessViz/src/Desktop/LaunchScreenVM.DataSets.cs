@@ -491,7 +491,7 @@ namespace ProcessViz.Desktop
                                 _PreviousTotalizerDateTime = currentDate;
                                 continue;
                             }
-                            foreach (var variable in new string[] { "MassFlowRate", "Temperature", "Density", "DriveGain" })
+                            foreach (var variable in queryVariable)
                             {
                                 var value = nameValues.Get(variable);
 

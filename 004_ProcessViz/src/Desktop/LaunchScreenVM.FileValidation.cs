@@ -760,7 +760,7 @@ namespace ProcessViz.Desktop
             var fun = new Func<bool>(() =>
             {
                 IsProcessing = true;
-                string[] dataSetName = { "MassFlowRateAvg", "TemperatureAvg", "DensityAvg", "DriveGainAvg", "MassFlowRate", "Temperature", "Density", "DriveGain", "FlowRangeValue", "MultiphaseflowValue" };
+                string[] dataSetName = { "MassFlowRateAvg", "TemperatureAvg", "DensityAvg", "DriveGainAvg", "MassFlowRate", "Temperature", "Density", "DriveGain", "FlowRangeValue", "MultiphaseflowValue", "MassFwdTotalTotHist", "VolFwdTotalTotHist" };
                 //To Preset a empty Dataset if the value is not calculated
 
                 foreach (var name in dataSetName)
