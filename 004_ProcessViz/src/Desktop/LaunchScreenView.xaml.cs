@@ -186,7 +186,7 @@ namespace ProcessViz.Desktop
             contextmenu.StaysOpen = true;
         }
 
-        private void CommandBinding_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        private void CommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             if (Clipboard.GetDataObject().GetFormats().Contains("FileGroupDescriptor"))
             {
