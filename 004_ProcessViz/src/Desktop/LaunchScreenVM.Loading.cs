@@ -241,7 +241,8 @@ namespace ProcessViz.Desktop
                         var mostRecentDTOfEachFile = inner.Value.Max();
                         if (_MaxDateTimeForEachDeviceID.ContainsKey(outer.Key))
                         {
-                            _MaxDateTimeForEachDeviceID[outer.Key] = mostRecentDTOfEachFile;
+                            if (mostRecentDTOfEachFile > _MaxDateTimeForEachDeviceID[outer.Key])
+                                _MaxDateTimeForEachDeviceID[outer.Key] = mostRecentDTOfEachFile;
                         }
                         else
                         {
