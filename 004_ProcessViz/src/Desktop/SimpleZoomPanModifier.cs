@@ -68,10 +68,9 @@ namespace ProcessViz.Desktop
             if (!IsPointWithinBounds(e.MousePoint, XAxis) && !clickedYAxis)
             {
                 base.OnModifierMouseUp(e);
-                
-                ViewModel._lastPoint = null;
             }
 
+            ViewModel._lastPoint = null;
             SetCursor(System.Windows.Input.Cursors.Arrow);
         }
     }
