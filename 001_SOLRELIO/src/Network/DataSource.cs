@@ -170,7 +170,7 @@ namespace SOLRELIO.Network
             // hash up the device base on the identity
             if (Identity != null)
             {
-                if (DeviceDefinition == null)
+                if (DeviceDefinition == null && SOLRELIOApplication != null)
                 {
                     // look up the device definition in the registry
                     DeviceRegistry registry = SOLRELIOApplication.Container.Resolve<DeviceRegistry>();

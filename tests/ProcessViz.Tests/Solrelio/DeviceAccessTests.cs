@@ -70,6 +70,15 @@ namespace ProcessViz.Tests.Solrelio
         }
 
         [Fact]
+        public void DataSourceWithoutAnApplicationAnswersThatNoDeviceIsDefined()
+        {
+            using (StandInDevice.MemoryDataSource dataSource = new StandInDevice.MemoryDataSource(NamedProperties.Split(DeviceSession.Memory1), null) { Identity = DeviceIdentity.Split(DeviceSession.Memory1) })
+            {
+                Assert.False(StatusCode.IsGood(dataSource.Open().StatusCode));
+            }
+        }
+
+        [Fact]
         public void AnIdentityWrittenAsTextAndSplitBackKeepsAnEqualsSignInAValue()
         {
             DeviceIdentity identity = new DeviceIdentity { DeviceTag = "FT=101", Address = 5 };
