@@ -278,9 +278,7 @@ namespace SOLRELIO.Core
                             i++;
                             count++;
                         }
-                        // Int32 is stored as a uint as well, so code unboxing Value needs uint,
-                        // not int.
-                        Value = number;
+                        Value = (int)number;
                         break;
                     }
 

@@ -15,7 +15,8 @@ namespace ProcessViz.Tests.Solrelio
         [InlineData("Float", 4, 1.5f, "3FC00000", 1.5f)]
         [InlineData("Int16", 2, 258, "0102", (short)258)]
         [InlineData("Int24", 3, 0x123456, "123456", 0x123456u)]
-        [InlineData("Int32", 4, 0x01020304, "01020304", 0x01020304u)]
+        [InlineData("Int32", 4, 0x01020304, "01020304", 0x01020304)]
+        [InlineData("Int32", 4, -2, "FFFFFFFE", -2)]
         [InlineData("Packed", 3, "ab", "042820", "AB")]
         [InlineData("String", 4, "Hi", "48690000", "Hi")]
         [InlineData("Date", 3, "2024-03-05", "05037C", "2024-03-05")]
@@ -27,6 +28,7 @@ namespace ProcessViz.Tests.Solrelio
 
             parameter.Unpack(Convert.FromHexString(bytes));
             Assert.Equal(unpacked, parameter.Value is DateTime date ? date.ToString("yyyy-MM-dd") : parameter.Value);
+            Assert.Equal(bytes, Convert.ToHexString(parameter.Pack()));
         }
 
         [Fact]
