@@ -97,13 +97,9 @@ namespace SOLRELIO.Data
           string displayText = string.Empty;
           if (!string.IsNullOrEmpty(useItemDef.SpecialEnumName))
           {
-            ItemCollection itemCollection = new ItemCollection();
-            itemCollection.Add(new Item(useItemDef.SpecialEnumName));
-            _Device.ReadAsync(new OperationContext(), itemCollection, readResponse =>
-            {
-              object obj = readResponse.ResultCollection[useItemDef.SpecialEnumName].Value;
-              displayText = obj.ToString();
-            });
+            object obj;
+            _Device.Read(useItemDef.SpecialEnumName, out obj);
+            displayText = System.Convert.ToString(obj);
           }
           else
           {

@@ -396,6 +396,20 @@ namespace ProcessViz.Tests.Solrelio
         }
 
         [Fact]
+        public void SpecialEnumerationItemShowsTheTextThatTheDeviceHolds()
+        {
+            using (DeviceSession session = DeviceSession.Started())
+            {
+                IDevice device = session.Device;
+                EnumerationDefinition tags = new EnumerationDefinition { Name = "Tags" };
+                tags.AddElement(new EnumItemDefinition { Name = "Own", Value = "1", SpecialEnumName = "Tag", PrefixLabel = "Tag" });
+                BindableSpecialEnumVariable count = new BindableSpecialEnumVariable(device.GetVariableDefinition("Count"), device, device.ResourceProvider);
+                count.AttachEnumeration(tags);
+                Assert.Equal("Tag TT-101", count.Enumeration.Single().Text);
+            }
+        }
+
+        [Fact]
         public void ChannelAnswersQueriesAndKeepsTheLatestTrafficInItsLog()
         {
             using (DeviceSession session = new DeviceSession())
