@@ -118,9 +118,9 @@ namespace SOLRELIO.Data
         [XmlAttribute("stopBits")]
         public string StopBit { get; set; }
 
-        [XmlAttribute("dataBits")]
         private string _DataBit = "8";
 
+        [XmlAttribute("dataBits")]
         public string DataBits
         {
             get

@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using SOLRELIO.Common;
 using SOLRELIO.Configuration;
+using SOLRELIO.Data;
 using Xunit;
 
 namespace ProcessViz.Tests.Solrelio
@@ -119,6 +121,15 @@ namespace ProcessViz.Tests.Solrelio
         {
             var section = Parse("<group name='o' orderByIndex='true'><variable name='p' elementIndex='2'/><variable name='q' elementIndex='1'/></group>");
             Assert.Equal(new[] { "q", "p" }, Names(section.GetElement("o")));
+        }
+
+        [Fact]
+        public void PreferencesReadTheDataBitsOfAModbusSetting()
+        {
+            var serializer = new XmlSerializer(typeof(Preference));
+            var preference = (Preference)serializer.Deserialize(new StringReader(
+                "<Preferences><CommunicationSetting><ModbusSettings><ModbusSetting id='m1' dataBits='7'/></ModbusSettings></CommunicationSetting></Preferences>"));
+            Assert.Equal("7", preference.CommunicationSetting.ModbusSettings.Single().DataBits);
         }
 
         [Fact]
