@@ -420,7 +420,7 @@ namespace SOLRELIO.Common
         public GroupLayoutDefinition()
             : base()
         {
-            TypeOf = "DPIBorder";
+            TypeOf = "GroupLayout";
         }
         #endregion methods
     }
@@ -432,7 +432,7 @@ namespace SOLRELIO.Common
         public BorderLayoutDefinition()
             : base()
         {
-            TypeOf = "GroupLayout";
+            TypeOf = "DPIBorder";
         }
         #endregion methods
     }
