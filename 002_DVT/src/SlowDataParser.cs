@@ -558,7 +558,7 @@ namespace DVT
 
                                 // Using StreamReader to read the second line in the file, to confirm if it's in CSV format.
                                 // Switch to the second row and read the columns to build data types.
-                                var secondRow = sr.ReadLine().Split(',');
+                                var secondRow = (sr.ReadLine() ?? string.Empty).Split(',');
 
 
                                 // Collect MetaData information

@@ -295,7 +295,7 @@ namespace DVT
                         }
                         // The line after a header is consumed here as the metadata and units row,
                         // so it is never treated as data.
-                        string[] secondRow = reader.ReadLine().Split(new char[] { ',' });
+                        string[] secondRow = (reader.ReadLine() ?? string.Empty).Split(new char[] { ',' });
                         try
                         {
                             CollectMetaDataInformation(secondRow);
@@ -325,7 +325,7 @@ namespace DVT
                         {
                             BulkInsert.DeviceID = tagvalue[2];
                         }
-                        string[] secondRow = reader.ReadLine().Split(new char[] { ',' });
+                        string[] secondRow = (reader.ReadLine() ?? string.Empty).Split(new char[] { ',' });
                         try
                         {
                             CollectMetaDataInformation(secondRow);

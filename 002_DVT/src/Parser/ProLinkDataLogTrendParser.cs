@@ -254,7 +254,7 @@ namespace DVT.Parser
                                 WritetoCSVFile(fileParts.ToList());
 
                                 CollectMetaDataInformation(fileParts[0]);
-                                string[] unitsRow = reader.ReadLine().Replace("\"", String.Empty).Trim().Split(new[] { separator });
+                                string[] unitsRow = (reader.ReadLine() ?? String.Empty).Replace("\"", String.Empty).Trim().Split(new[] { separator });
                                 rowCounts++;
 
                                 // Parse Columns and Units

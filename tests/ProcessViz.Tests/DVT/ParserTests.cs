@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using DVT;
 using DVT.Parser;
@@ -89,6 +90,32 @@ namespace ProcessViz.Tests.DVTParts
                 Assert.Equal(new[] { Seconds(2023, 3, 2, 0, 0, 0), "1200.5", "1202.1" }, rows[2]);
                 Assert.Equal("l", insert.UnitLabelMapping["VolFwdTotalTotHist"]);
                 Assert.Equal(new[] { "meter2TotHist.csv" }, insert.InvalidDatesInFiles.Keys);
+            }
+        }
+
+        [Fact]
+        public void ParsersKeepTheRowsOfAFileThatEndsOnAHeaderLine()
+        {
+            using (var run = new ParserRun())
+            {
+                // each file ends on a header line with no units line after it
+                Func<string, string, string, string> file = (name, header, units) =>
+                {
+                    var path = Path.Combine(run.Folder, name);
+                    File.WriteAllText(path, header + "\r\n" + units + ",kg/s\r\n01/MAR/2023 10:00:00,1.60\r\n" + header + "\r\n");
+                    return path;
+                };
+                var mapping = Mapping("5700LabelMapping.xml");
+                var zone = "DST OFF UTC+01:00 SM:SX100 SN:14123456";
+                run.Run(new TotalizerHistoryParser { BulkInsert = run.Insert("TotalizerData"), IsVaildTotalizerData = true, Gen5VariableMapping = mapping, DocumentModel = run.Document },
+                    file("meter3TotHist.csv", "F TAG:FT-101 UID:0A1B2C SW:0300,Mass Fwd Total", zone), "meter1TotHist.csv");
+                run.Run(new SlowDataParser { BulkInsert = run.Insert("SlowData"), Gen5VariableMapping = mapping, DocumentModel = run.Document },
+                    file("slow3.csv", "S TAG:FT-101 UID:0A1B2C SW:0300,Mass Flow Rate", zone));
+                run.Run(new ProLinkDataLogTrendParser { BulkInsert = run.Insert("FastData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document },
+                    file("trend3.csv", "TAG: FT-401 UID:00EF56 SW:0600,Mass Flow Rate", "DateTime"));
+
+                Assert.Equal(new[] { "3", "1", "1" }, new[] { "TotalizerData", "SlowData", "FastData" }
+                    .Select(table => run.Rows("SELECT COUNT(*) FROM " + table)[0][0]));
             }
         }
 
