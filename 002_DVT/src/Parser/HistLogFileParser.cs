@@ -197,11 +197,11 @@ namespace DVT.Parser
                                 WritetoCSVFile(parts);
                                 if (!parts[0].Contains("DST") || !parts[0].Contains("SM") || !parts[0].Contains("SSN")) // metadata is spread over the following fields
                                 {
-                                    int splitIdxStart = parts.FindIndex(s => s.Contains("DST"));
-                                    int splitIdxEnd = parts.FindIndex(s => s.Contains("SSN"));
-                                    string metaData = string.Join(" ", parts.GetRange(splitIdxStart, splitIdxEnd + 1));
+                                    int splitIdxStart = parts.FindIndex(s => s.StartsWith("TAG:"));
+                                    int splitIdxEnd = Math.Max(splitIdxStart, parts.FindIndex(s => s.Contains("SSN")));
+                                    string metaData = string.Join(" ", parts.GetRange(splitIdxStart, splitIdxEnd - splitIdxStart + 1));
                                     parts[0] = metaData;
-                                    parts.RemoveRange(splitIdxStart + 1, splitIdxEnd);
+                                    parts.RemoveRange(splitIdxStart + 1, splitIdxEnd - splitIdxStart);
                                 }
                                 CollectMetaDataInformation(parts[0]);
                                 rowCount++;

@@ -192,6 +192,24 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void HistLogFileParserReadsATagLineWithoutSerialOrSpreadOverFields()
+        {
+            using (var run = new ParserRun())
+            {
+                var insert = run.Insert("ProLinkData");
+                var rows = "\r\nDateTime\tFlow Range Value\tMultiphase flow Value\r\n03/03/2023 10:00:00\t2\t0\r\n";
+                var bare = Path.Combine(run.Folder, "hist3.csv");
+                var spread = Path.Combine(run.Folder, "hist4.csv");
+                File.WriteAllText(bare, "TAG: FT-301 UID:00CD34 SW:0500" + rows);
+                File.WriteAllText(spread, "TAG: FT-302 UID:00CD35 SW:0500 Model: 1700\tDST: UTC+01:00\tSM: SX100\tSSN: 14123456 TSN: 9001" + rows);
+                run.Run(new HistLogFileParser { BulkInsert = insert, ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, bare, spread);
+
+                Assert.Equal(2, run.Rows("SELECT CAST(DateTime AS INTEGER) FROM ProLinkData").Count);
+                Assert.Equal("00CD35", insert.DeviceID);
+            }
+        }
+
+        [Fact]
         public void TrendParserWritesTrendExportToFastData()
         {
             using (var run = new ParserRun())
