@@ -247,7 +247,7 @@ namespace DVT.Parser
                         }
 
                         // Meta Information
-                        if (fileParts.Length > 1 && fileParts.Length < 7)
+                        if (fileParts.Length > 1)
                         {
                             if (fileParts.Length > 1 && fileParts[0].Trim().Contains(MetadataConstants.TAG))
                             {

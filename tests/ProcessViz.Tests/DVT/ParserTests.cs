@@ -232,6 +232,19 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void TrendParserReadsSixVariables()
+        {
+            using (var run = new ParserRun())
+            {
+                var trend = Path.Combine(run.Folder, "trend3.csv");
+                File.WriteAllText(trend, "TAG: FT-401 UID:00EF56 SW:0600,Mass Flow Rate,Density,V3,V4,V5,V6\r\nDateTime,kg/s,g/cm3,a,b,c,d\r\n03/03/2023 10:00:00,1.5,0.998,3,4,5,6\r\n");
+                run.Run(new ProLinkDataLogTrendParser { BulkInsert = run.Insert("FastData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, trend);
+
+                Assert.Equal(new[] { new[] { Seconds(2023, 3, 3, 10, 0, 0), "1.5", "6" } }, run.Rows("SELECT CAST(DateTime AS INTEGER), MassFlowRate, V6 FROM FastData"));
+            }
+        }
+
+        [Fact]
         public void AuditTrailParserWritesEachFixedWidthEntryOnce()
         {
             using (var run = new ParserRun())
