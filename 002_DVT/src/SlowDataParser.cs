@@ -663,18 +663,19 @@ namespace DVT
                                         dateTimeList.Clear();
                                     }
 
-                                    var minDateTime = dateTimeList.First();
-                                    var maxDateTime = dateTimeList.Last();
+                                    var minDateTime = dateTimeList.FirstOrDefault();
+                                    var maxDateTime = dateTimeList.LastOrDefault();
 
                                     if (sr.Peek() == -1)
                                     {
 
                                         // Only the final slow-data file records its last section's
-                                        // range here; earlier files instead hand their header set
-                                        // to the next file.
+                                        // range here, unless such a line stored this section's range
+                                        // above; earlier files instead hand their header set to the
+                                        // next file.
                                         if(DocumentModel.LoadedCountSlowData == DocumentModel.SlowDataFileCount) // Calclate dateTime for last section only
                                         {
-                                            if (!DocumentModel.FastDataParserAccess)
+                                            if (!DocumentModel.FastDataParserAccess && !DocumentModel.SectionNameAndDateTimeTuple.ContainsKey(sectionName))
                                                 DocumentModel.SectionNameAndDateTimeTuple.Add(sectionName, new Tuple<DateTime, DateTime>(dateTimeList.Min(), dateTimeList.Max()));
                                         }
                                         else

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using DVT;
 using Xunit;
 using static ProcessViz.Tests.DVTParts.ParserRun;
@@ -53,6 +54,27 @@ namespace ProcessViz.Tests.DVTParts
                 Assert.Equal(withSlowFile ? sectionTwo : new DateTime[0], run.Document._KeyValuePairs["SlowData"]);
                 Assert.Equal(withSlowFile ? 3 : 0, run.Rows("SELECT CAST(DateTime AS INTEGER) FROM SlowData").Count);
                 Assert.Empty(run.Document._KeyValuePairs["TotalizerData"]);
+            }
+        }
+
+        [Fact]
+        public void ALineStartingWithFInASecondSlowFileOfTheSameNameKeepsItsRows()
+        {
+            using (var run = new ParserRun())
+            {
+                var heading = "S TAG:FT-101 UID:0A1B2C SW:0300,Mass Flow Rate\r\nDST OFF UTC+01:00 SM:SX100 SN:14123456,kg/s Avg\r\n";
+                var first = Path.Combine(run.Folder, "a", "slow.csv");
+                var second = Path.Combine(run.Folder, "b", "slow.csv");
+                Directory.CreateDirectory(Path.GetDirectoryName(first));
+                Directory.CreateDirectory(Path.GetDirectoryName(second));
+                File.WriteAllText(first, heading + "01/MAR/2023 10:00:00,1.60\r\n");
+                File.WriteAllText(second, heading + "01/MAR/2023 11:00:00,1.70\r\nF\r\n01/MAR/2023 11:00:01,1.80\r\n");
+                run.Document.CountOfFilesLoaded = 2;
+                run.Document.SlowDataFileCount = 2;
+                run.Document.SlowDataParserAccess = true;
+                run.Run(new SlowDataParser { BulkInsert = run.Insert("SlowData"), Gen5VariableMapping = Mapping("5700LabelMapping.xml"), DocumentModel = run.Document }, first, second);
+
+                Assert.Equal(3, run.Rows("SELECT CAST(DateTime AS INTEGER) FROM SlowData").Count);
             }
         }
 
