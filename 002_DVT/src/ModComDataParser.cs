@@ -259,6 +259,7 @@ namespace DVT
                 }
                 _ValuesList = null; //to free the memory
                 _ColumnIndex = null;
+                logDataBuilder.Clear();
             }
         }
 

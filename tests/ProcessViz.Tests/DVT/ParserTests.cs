@@ -170,6 +170,22 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void ModComDataParserWritesEachFilesOwnLinesToItsRecalcFile()
+        {
+            using (var run = new ParserRun())
+            {
+                run.Document.IsFileFromExcel = run.Document.IsCalcMissingSecModCom = run.Document.CalcMissingSecFile = true;
+                run.Document.FileTextFormat = "yyyy-MM-dd HH:mm:ss";
+                run.Document.SaveDirPath = Directory.CreateDirectory(Path.Combine(run.Folder, "out")).FullName;
+                run.Run(new ModComDataParser { BulkInsert = run.Insert("FastData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, "modcom1.csv", "modcom2.csv");
+
+                string recalc = File.ReadAllText(run.Document.SaveDirPath + @"\modcom2_recalc.csv");
+                Assert.Contains("2023-03-02 10:00:00", recalc);
+                Assert.DoesNotContain("2023-03-01", recalc);
+            }
+        }
+
+        [Fact]
         public void HistLogFileParserWritesFlowRangeAndMultiphaseValues()
         {
             using (var run = new ParserRun())
