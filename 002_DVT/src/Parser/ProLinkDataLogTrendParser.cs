@@ -247,14 +247,14 @@ namespace DVT.Parser
                         }
 
                         // Meta Information
-                        if (fileParts.Length > 1 && fileParts.Length < 7)
+                        if (fileParts.Length > 1)
                         {
                             if (fileParts.Length > 1 && fileParts[0].Trim().Contains(MetadataConstants.TAG))
                             {
                                 WritetoCSVFile(fileParts.ToList());
 
                                 CollectMetaDataInformation(fileParts[0]);
-                                string[] unitsRow = reader.ReadLine().Replace("\"", String.Empty).Trim().Split(new[] { separator });
+                                string[] unitsRow = (reader.ReadLine() ?? String.Empty).Replace("\"", String.Empty).Trim().Split(new[] { separator });
                                 rowCounts++;
 
                                 // Parse Columns and Units

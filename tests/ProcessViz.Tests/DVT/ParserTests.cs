@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using DVT;
 using DVT.Parser;
@@ -93,6 +94,32 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void ParsersKeepTheRowsOfAFileThatEndsOnAHeaderLine()
+        {
+            using (var run = new ParserRun())
+            {
+                // each file ends on a header line with no units line after it
+                Func<string, string, string, string> file = (name, header, units) =>
+                {
+                    var path = Path.Combine(run.Folder, name);
+                    File.WriteAllText(path, header + "\r\n" + units + ",kg/s\r\n01/MAR/2023 10:00:00,1.60\r\n" + header + "\r\n");
+                    return path;
+                };
+                var mapping = Mapping("5700LabelMapping.xml");
+                var zone = "DST OFF UTC+01:00 SM:SX100 SN:14123456";
+                run.Run(new TotalizerHistoryParser { BulkInsert = run.Insert("TotalizerData"), IsVaildTotalizerData = true, Gen5VariableMapping = mapping, DocumentModel = run.Document },
+                    file("meter3TotHist.csv", "F TAG:FT-101 UID:0A1B2C SW:0300,Mass Fwd Total", zone), "meter1TotHist.csv");
+                run.Run(new SlowDataParser { BulkInsert = run.Insert("SlowData"), Gen5VariableMapping = mapping, DocumentModel = run.Document },
+                    file("slow3.csv", "S TAG:FT-101 UID:0A1B2C SW:0300,Mass Flow Rate", zone));
+                run.Run(new ProLinkDataLogTrendParser { BulkInsert = run.Insert("FastData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document },
+                    file("trend3.csv", "TAG: FT-401 UID:00EF56 SW:0600,Mass Flow Rate", "DateTime"));
+
+                Assert.Equal(new[] { "3", "1", "1" }, new[] { "TotalizerData", "SlowData", "FastData" }
+                    .Select(table => run.Rows("SELECT COUNT(*) FROM " + table)[0][0]));
+            }
+        }
+
+        [Fact]
         public void ProLinkParserReadsNewAndOldLayoutsAndNotes()
         {
             using (var run = new ParserRun())
@@ -143,6 +170,22 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void ModComDataParserWritesEachFilesOwnLinesToItsRecalcFile()
+        {
+            using (var run = new ParserRun())
+            {
+                run.Document.IsFileFromExcel = run.Document.IsCalcMissingSecModCom = run.Document.CalcMissingSecFile = true;
+                run.Document.FileTextFormat = "yyyy-MM-dd HH:mm:ss";
+                run.Document.SaveDirPath = Directory.CreateDirectory(Path.Combine(run.Folder, "out")).FullName;
+                run.Run(new ModComDataParser { BulkInsert = run.Insert("FastData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, "modcom1.csv", "modcom2.csv");
+
+                string recalc = File.ReadAllText(run.Document.SaveDirPath + @"\modcom2_recalc.csv");
+                Assert.Contains("2023-03-02 10:00:00", recalc);
+                Assert.DoesNotContain("2023-03-01", recalc);
+            }
+        }
+
+        [Fact]
         public void HistLogFileParserWritesFlowRangeAndMultiphaseValues()
         {
             using (var run = new ParserRun())
@@ -165,6 +208,24 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void HistLogFileParserReadsATagLineWithoutSerialOrSpreadOverFields()
+        {
+            using (var run = new ParserRun())
+            {
+                var insert = run.Insert("ProLinkData");
+                var rows = "\r\nDateTime\tFlow Range Value\tMultiphase flow Value\r\n03/03/2023 10:00:00\t2\t0\r\n";
+                var bare = Path.Combine(run.Folder, "hist3.csv");
+                var spread = Path.Combine(run.Folder, "hist4.csv");
+                File.WriteAllText(bare, "TAG: FT-301 UID:00CD34 SW:0500" + rows);
+                File.WriteAllText(spread, "TAG: FT-302 UID:00CD35 SW:0500 Model: 1700\tDST: UTC+01:00\tSM: SX100\tSSN: 14123456 TSN: 9001" + rows);
+                run.Run(new HistLogFileParser { BulkInsert = insert, ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, bare, spread);
+
+                Assert.Equal(2, run.Rows("SELECT CAST(DateTime AS INTEGER) FROM ProLinkData").Count);
+                Assert.Equal("00CD35", insert.DeviceID);
+            }
+        }
+
+        [Fact]
         public void TrendParserWritesTrendExportToFastData()
         {
             using (var run = new ParserRun())
@@ -183,6 +244,19 @@ namespace ProcessViz.Tests.DVTParts
                 Assert.Equal("g/cm3", insert.UnitLabelMapping["Density"]);
                 Assert.Equal("00EF56", insert.DeviceID);
                 Assert.Equal(new[] { "trend2.csv" }, insert.InvalidDatesInFiles.Keys);
+            }
+        }
+
+        [Fact]
+        public void TrendParserReadsSixVariables()
+        {
+            using (var run = new ParserRun())
+            {
+                var trend = Path.Combine(run.Folder, "trend3.csv");
+                File.WriteAllText(trend, "TAG: FT-401 UID:00EF56 SW:0600,Mass Flow Rate,Density,V3,V4,V5,V6\r\nDateTime,kg/s,g/cm3,a,b,c,d\r\n03/03/2023 10:00:00,1.5,0.998,3,4,5,6\r\n");
+                run.Run(new ProLinkDataLogTrendParser { BulkInsert = run.Insert("FastData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, trend);
+
+                Assert.Equal(new[] { new[] { Seconds(2023, 3, 3, 10, 0, 0), "1.5", "6" } }, run.Rows("SELECT CAST(DateTime AS INTEGER), MassFlowRate, V6 FROM FastData"));
             }
         }
 

@@ -70,6 +70,15 @@ namespace ProcessViz.Tests.Solrelio
         }
 
         [Fact]
+        public void DataSourceWithoutAnApplicationAnswersThatNoDeviceIsDefined()
+        {
+            using (StandInDevice.MemoryDataSource dataSource = new StandInDevice.MemoryDataSource(NamedProperties.Split(DeviceSession.Memory1), null) { Identity = DeviceIdentity.Split(DeviceSession.Memory1) })
+            {
+                Assert.False(StatusCode.IsGood(dataSource.Open().StatusCode));
+            }
+        }
+
+        [Fact]
         public void AnIdentityWrittenAsTextAndSplitBackKeepsAnEqualsSignInAValue()
         {
             DeviceIdentity identity = new DeviceIdentity { DeviceTag = "FT=101", Address = 5 };
@@ -383,6 +392,20 @@ namespace ProcessViz.Tests.Solrelio
                 setpoint.SetDeviceValue(new ItemValueResult("Setpoint") { Value = value });
                 Assert.Equal("High", setpoint.GetCurrentDataItem().Name);
                 Assert.Equal(1.4f, setpoint.Value);
+            }
+        }
+
+        [Fact]
+        public void SpecialEnumerationItemShowsTheTextThatTheDeviceHolds()
+        {
+            using (DeviceSession session = DeviceSession.Started())
+            {
+                IDevice device = session.Device;
+                EnumerationDefinition tags = new EnumerationDefinition { Name = "Tags" };
+                tags.AddElement(new EnumItemDefinition { Name = "Own", Value = "1", SpecialEnumName = "Tag", PrefixLabel = "Tag" });
+                BindableSpecialEnumVariable count = new BindableSpecialEnumVariable(device.GetVariableDefinition("Count"), device, device.ResourceProvider);
+                count.AttachEnumeration(tags);
+                Assert.Equal("Tag TT-101", count.Enumeration.Single().Text);
             }
         }
 
