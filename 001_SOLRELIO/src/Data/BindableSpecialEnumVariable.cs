@@ -15,25 +15,9 @@ namespace SOLRELIO.Data
     public override void RefreshEnumItems()
     {
       object rememberableItemValue = null;
-      bool rememberableItemRead = false;
-      bool enumItemsRefreshed = false;
-      object rememberSync = new object();
       if (_EnumerationDefinition != null && !string.IsNullOrEmpty(_EnumerationDefinition.RememberableItem))
       {
-        ItemCollection itemCollection = new ItemCollection();
-        itemCollection.Add(new Item(_EnumerationDefinition.RememberableItem));
-        _Device.ReadAsync(new OperationContext(), itemCollection, readResponse =>
-        {
-          object value = readResponse.ResultCollection[_EnumerationDefinition.RememberableItem].Value;
-          lock (rememberSync)
-          {
-            rememberableItemValue = value;
-            rememberableItemRead = true;
-            if (!enumItemsRefreshed)
-              return;
-          }
-          WriteRememberableItem(value);
-        });
+        _Device.Read(_EnumerationDefinition.RememberableItem, out rememberableItemValue);
       }
 
       if (_EnumerationDefinition != null)
@@ -122,24 +106,12 @@ namespace SOLRELIO.Data
 
       if (_EnumerationDefinition != null && !string.IsNullOrEmpty(_EnumerationDefinition.RememberableItem))
       {
-        bool readDone;
-        lock (rememberSync)
+        ItemValueCollection itemValuecollection = new ItemValueCollection();
+        itemValuecollection.Add(new ItemValue(_EnumerationDefinition.RememberableItem, rememberableItemValue));
+        _Device.WriteAsync(new OperationContext(), itemValuecollection, writeResponse =>
         {
-          enumItemsRefreshed = true;
-          readDone = rememberableItemRead;
-        }
-        if (readDone)
-          WriteRememberableItem(rememberableItemValue);
+        });
       }
-    }
-
-    private void WriteRememberableItem(object value)
-    {
-      ItemValueCollection itemValuecollection = new ItemValueCollection();
-      itemValuecollection.Add(new ItemValue(_EnumerationDefinition.RememberableItem, value));
-      _Device.WriteAsync(new OperationContext(), itemValuecollection, writeResponse =>
-      {
-      });
     }
   }
 }
