@@ -939,6 +939,7 @@ namespace SOLRELIO.Client
             }
             catch (Exception ex)
             {
+                status = StatusCode.Bad;
                 Log.Error("Error _DataSource.Read " + itemsToRead.ToString(), ex);
             }
 

@@ -178,6 +178,10 @@ namespace ProcessViz.Tests.Solrelio
                 Assert.Equal(22.75f, device.ReadValue<float>("Setpoint"));
                 Assert.False(StatusCode.IsGood(device.Write("Setpoint", "warm")));
                 Assert.False(StatusCode.IsGood(device.Read("Pressure", out value)));
+                // the data source throws on an item without a name
+                ItemValueResultCollection values;
+                DiagnosticInfoCollection diagnostics;
+                Assert.False(StatusCode.IsGood(device.Read(new OperationContext(), new ItemCollection { new Item() }, out values, out diagnostics)));
 
                 ItemValueCollection toWrite = new ItemValueCollection { new ItemValue(new ItemIdentifier("Count")) { Value = 7 } };
                 WriteResponse written = null;
