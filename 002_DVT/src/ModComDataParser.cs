@@ -173,6 +173,7 @@ namespace DVT
                         catch (Exception Ex)
                         {
                             log.Debug(Ex);
+                            continue;
                         }
 
                         if (rows.Contains("TimeStamp"))

@@ -186,6 +186,19 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void ModComDataParserSkipsAMalformedLine()
+        {
+            using (var run = new ParserRun())
+            {
+                var modcom = Path.Combine(run.Folder, "modcom3.csv");
+                File.WriteAllText(modcom, "TimeStamp\tmS\tElapsed Time (sec)\tMass Flow Rate\tDensity\r\n2023-03-01 10:00:00\t0\t0\t\"1.5\"x\t0.998\r\n2023-03-01 10:00:01\t500\t1\t1.6\t0.997\r\n");
+                run.Run(new ModComDataParser { BulkInsert = run.Insert("FastData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, modcom);
+
+                Assert.Equal(new[] { new[] { Seconds(2023, 3, 1, 10, 0, 1), "1.6" } }, run.Rows("SELECT CAST(DateTime AS INTEGER), MassFlowRate FROM FastData"));
+            }
+        }
+
+        [Fact]
         public void HistLogFileParserWritesFlowRangeAndMultiphaseValues()
         {
             using (var run = new ParserRun())
