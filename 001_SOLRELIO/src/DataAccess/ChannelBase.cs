@@ -388,11 +388,22 @@ namespace SOLRELIO.DataAccess
                 Thread.Sleep(10);
             }
 
-            // Expiry is only logged: the query stays queued, and the method returns whatever
-            // result.Response holds at that point.
+            // On expiry the query is taken out of the queue and its result is failed with Bad and
+            // null data, as CancelRequests does.
             if (timer.IsExpired)
             {
                 Log.Error("Time expired while waiting");
+                lock (this._RequestQueueLock)
+                {
+                    Prio<IChannelQuery> queued = this.RequestQueue.FirstOrDefault(R => R.data == query);
+                    if (queued != null)
+                    {
+                        this.RequestQueue.Delete(queued.Handle);
+                    }
+                }
+                result.IsCompleted = true;
+                result.Response.StatusCode = StatusCode.Bad;
+                result.Response.Data = null;
             }
 
             return result.Response;

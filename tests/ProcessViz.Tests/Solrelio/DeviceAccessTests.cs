@@ -449,6 +449,15 @@ namespace ProcessViz.Tests.Solrelio
                     }
                 });
                 DeviceSession.WaitFor(() => sent.All(result => result.IsCompleted));
+
+                // a stopped channel doesn't answer: the wait ends Bad after its 20 seconds, and the
+                // query is not sent when the channel starts again
+                channel.Stop();
+                Thread.Sleep(100);
+                Assert.False(StatusCode.IsGood(channel.ExecuteQuerySync(new ChannelQuery { Data = new byte[] { 5, 0, 0, 0 }, Context = new OperationContext() }).StatusCode));
+                channel.Start();
+                channel.ExecuteQuerySync(new ChannelQuery { Data = new byte[] { 5, 0, 0, 1 }, Context = new OperationContext { Priority = 3 } });
+                Assert.Equal(new byte[] { 5, 0, 0, 1 }, (byte[])channel.GetChannelTrafficData(0, 1000, 5).Single().RequestData.Data);
             }
         }
     }
