@@ -240,7 +240,8 @@ namespace DVT
             }
             catch (Exception ex)
             {
-                log.Debug("AuditTrailDataParser : InsertIntoAuditTrailTable " + ex.Message);
+                log.Error("AuditTrailDataParser : InsertIntoAuditTrailTable " + ex.Message);
+                IsErrorInFile = true;
             }
             finally
             {

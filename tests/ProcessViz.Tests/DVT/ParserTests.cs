@@ -308,6 +308,19 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void AuditTrailParserFlagsAFileWhoseRowsCannotBeStored()
+        {
+            using (var run = new ParserRun())
+            {
+                run.Rows("DROP TABLE AuditTrail");
+                var audit = new AuditTrailDataParser();
+                run.Run(audit, "audit1.txt");
+
+                Assert.True(audit.IsErrorInFile);
+            }
+        }
+
+        [Fact]
         public void Gen5ParsersShareTheConnectionAtTheSameTime()
         {
             using (var run = new ParserRun())
