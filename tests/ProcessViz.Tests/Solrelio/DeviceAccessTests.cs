@@ -70,6 +70,20 @@ namespace ProcessViz.Tests.Solrelio
         }
 
         [Fact]
+        public void DeviceThatFailsToSetUpIsNotHandedOut()
+        {
+            using (DeviceSession session = new DeviceSession())
+            using (StandInDevice.MemoryDataSource dataSource = new StandInDevice.MemoryDataSource(NamedProperties.Split(DeviceSession.Memory2), session) { Identity = DeviceIdentity.Split(DeviceSession.Memory2) })
+            {
+                // a definition whose device entry names no configuration file
+                DeviceDefinition definition = new DeviceDefinition();
+                definition.AddElement(new ClientDeviceDefinition { Name = "ClientDevice", Type = "SOLRELIO.Client.ClientFdaDevice, SOLRELIO" });
+                ConnectionService connections = (ConnectionService)session.Connections;
+                Assert.Null(connections.SetupClientDevice(dataSource, definition));
+            }
+        }
+
+        [Fact]
         public void DataSourceWithoutAnApplicationAnswersThatNoDeviceIsDefined()
         {
             using (StandInDevice.MemoryDataSource dataSource = new StandInDevice.MemoryDataSource(NamedProperties.Split(DeviceSession.Memory1), null) { Identity = DeviceIdentity.Split(DeviceSession.Memory1) })
