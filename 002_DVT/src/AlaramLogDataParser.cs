@@ -225,7 +225,8 @@ namespace DVT
             }
             catch (Exception ex)
             {
-                log.Debug("AlarmLogDataParser : InsertIntoAlaramLogTable " + ex.Message);
+                log.Error("AlarmLogDataParser : InsertIntoAlaramLogTable " + ex.Message);
+                IsErrorInFile = true;
             }
             finally
             {

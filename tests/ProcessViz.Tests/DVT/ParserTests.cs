@@ -308,15 +308,18 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
-        public void AuditTrailParserFlagsAFileWhoseRowsCannotBeStored()
+        public void AuditAndAlarmParsersFlagAFileWhoseRowsCannotBeStored()
         {
             using (var run = new ParserRun())
             {
                 run.Rows("DROP TABLE AuditTrail");
+                run.Rows("DROP TABLE AlarmLog");
                 var audit = new AuditTrailDataParser();
+                var alarm = new AlaramLogDataParser();
                 run.Run(audit, "audit1.txt");
+                run.Run(alarm, "alarm1.txt");
 
-                Assert.True(audit.IsErrorInFile);
+                Assert.Equal(new[] { true, true }, new[] { audit.IsErrorInFile, alarm.IsErrorInFile });
             }
         }
 
