@@ -80,6 +80,8 @@ namespace ProcessViz.Tests.Solrelio
                 definition.AddElement(new ClientDeviceDefinition { Name = "ClientDevice", Type = "SOLRELIO.Client.ClientFdaDevice, SOLRELIO" });
                 ConnectionService connections = (ConnectionService)session.Connections;
                 Assert.Null(connections.SetupClientDevice(dataSource, definition));
+                definition.AddElement(new UIDeviceDefinition { Name = "UIDevice", Type = "SOLRELIO.Client.ClientFdaDevice, SOLRELIO" });
+                Assert.Null(connections.SetupUIDevice(dataSource, definition));
             }
         }
 
