@@ -22,6 +22,7 @@ namespace DBConverter
         public void DeserializeDocument(string filePath)
         {
             int tableCount = 5;
+            _DocumentModel = null;
             List<DataTable> datasets = new List<DataTable>();
             Task taskUnZip = Task.Run(() =>
             {

@@ -178,6 +178,19 @@ namespace ProcessViz.Tests.DBConverterParts
         }
 
         [Fact]
+        public void SecondFileThatFailsToLoadIsLeftAsItIs()
+        {
+            var converter = new Dbc.FileToDbConverter();
+            converter.DeserializeDocument(WriteOldProject(new Dbc.ViewModel.Document { Worksheet = new Dbc.Worksheet() }));
+            var broken = Path.Combine(_Dir, "broken.dvp");
+            File.WriteAllText(broken, "not a project");
+
+            converter.DeserializeDocument(broken);
+
+            Assert.Equal("not a project", File.ReadAllText(broken));
+        }
+
+        [Fact]
         public void DataTableConverterWritesAndReadsDataTableExt()
         {
             var table = new Dbc.DataTableExt("FastData") { DeviceID = "D1", SensorModel = "SX100", SensorSerialNumber = "S42" };
