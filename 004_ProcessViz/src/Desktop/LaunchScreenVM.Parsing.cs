@@ -180,7 +180,7 @@ namespace ProcessViz.Desktop
             {
                 if (initialDir != _Document.SaveDirPath)
                 {
-                    if (Directory.Exists(_Document.NewRecalcDirectory))
+                    if (Directory.Exists(_Document.NewRecalcDirectory) && !Directory.EnumerateFileSystemEntries(_Document.NewRecalcDirectory).Any())
                         Directory.Delete(_Document.NewRecalcDirectory);
 
                     if (Directory.Exists(_Document.SaveDirPath))
@@ -204,7 +204,7 @@ namespace ProcessViz.Desktop
                     foreach (var path in allfiles)
                     {
                         var destPath = path.Replace(Path.GetDirectoryName(path), initialDir);
-                        File.Copy(path, destPath);
+                        File.Copy(path, destPath, true);
                     }
                 }
 
