@@ -116,8 +116,7 @@ namespace ProcessViz.Desktop
             catch (Exception ex)
             {
                 log.Error("SectionsList.xaml.cs : TrimDBFunction " + ex.Message);
-                sqlConn.Close();
-                sqlConn.Dispose();
+                sqlConn?.Dispose();
             }
         }
         private void UpdateDocumentToDB(DVT.Document newUpdatedDocument, SQLiteConnection sqlConn)
