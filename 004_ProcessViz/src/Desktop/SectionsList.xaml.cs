@@ -201,7 +201,7 @@ namespace ProcessViz.Desktop
                     this.TrimDBFunction(date1, date2, newUpdatedDocument);
                     if (!PackUtil.InstanceRestriction("Section"))
                     {                       
-                        while (dreply == "" || dreply == null)
+                        while ((dreply == "" || dreply == null) && !process.HasExited)
                         {
                             PipeClient.Send(dbpath, "LaunchDataVizFromProLinkPipe", 10_000, out dreply, false);
                         }
