@@ -2465,7 +2465,7 @@ namespace ProcessViz.Desktop
                         {
                             double variableValue = 0;
                             DateTime dt = DocumentModel.MeasurementVariable.Contains("mS") ? Convert.ToDateTime(dbReader["DateTime"].ToString() + "." + dbReader["mS"].ToString()) : Convert.ToDateTime(dbReader["DateTime"].ToString());
-                            string variableStringValue = dbReader[plt.VariableName] as string;
+                            string variableStringValue = Convert.ToString(dbReader[plt.VariableName]);
                             CheckValueISStringOrNan(variableStringValue, plt.VariableName);
                             string variableNameUnit = plt.VariableName.EndsWith("Avg") ? plt.VariableName.Split(new[] { "Avg" }, StringSplitOptions.RemoveEmptyEntries)[0] : plt.VariableName;
 
