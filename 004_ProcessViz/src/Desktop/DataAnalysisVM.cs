@@ -2324,7 +2324,7 @@ namespace ProcessViz.Desktop
                     SetYAxesRangeForAddedVariable(pltData.VariableName);
                 }
 
-                if (DocumentModel.Is5700File || DocumentModel.IsValidProlinkFile || DocumentModel.IsValidProLinkFlowHistoryFile || DocumentModel.IsValidTrendFile)
+                if ((DocumentModel.Is5700File || DocumentModel.IsValidProlinkFile || DocumentModel.IsValidProLinkFlowHistoryFile || DocumentModel.IsValidTrendFile) && !(IsProLinkDataAvailable && pltData.VariableName.EndsWith("Value")))
                 {
                     _IsChartAddedContinuous = false;
                     Add5700Variable(pltData);
