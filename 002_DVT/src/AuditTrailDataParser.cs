@@ -401,7 +401,7 @@ namespace DVT
             status = "";
             if (IsValidDateTime(line.Trim(),out dateTime))
             {
-                status = reader.ReadLine().Trim();
+                status = reader.ReadLine()?.Trim();
                 return true;
             }
             return false;

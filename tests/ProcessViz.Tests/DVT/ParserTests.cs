@@ -291,6 +291,19 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void AuditTrailParserKeepsTheRowsOfAFileCutAfterAStatusDate()
+        {
+            using (var run = new ParserRun())
+            {
+                var audit = Path.Combine(run.Folder, "audit3.txt");
+                File.WriteAllLines(audit, File.ReadAllLines(Path.Combine(DataFolder, "audit2.txt")).Take(7).Concat(new[] { "=====", "01/MAR/2023 09:59:00" }));
+                run.Run(new AuditTrailDataParser(), audit);
+
+                Assert.Equal(new[] { new[] { "41" } }, run.Rows("SELECT Address FROM AuditTrail"));
+            }
+        }
+
+        [Fact]
         public void AlarmLogParserWritesEachFixedWidthEntryOnce()
         {
             using (var run = new ParserRun())
