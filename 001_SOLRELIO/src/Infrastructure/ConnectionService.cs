@@ -322,6 +322,7 @@ namespace SOLRELIO.Infrastructure
             catch(Exception ex)
             {
                 status = StatusCode.Bad;
+                device = null;
                 // Log the Actual exception in the Error log File
                 Log.Error("Error while creating Device object", ex);
                 DiagnosticInfo statusMessage = new DiagnosticInfo();
