@@ -480,8 +480,7 @@ namespace DVT
                                     DocumentModel.SectionNameAndDateTimeTuple.Add(sectionName, new Tuple<DateTime, DateTime>(dateTimeList.Min(), dateTimeList.Max()));
                                 dateTimeList.Clear();
 
-                                if (sectionCount > 1)
-                                    section++;
+                                section++;
 
                             }
                             // From here on, lines are no longer skipped by the heading gate below.

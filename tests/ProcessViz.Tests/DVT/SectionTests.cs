@@ -79,6 +79,29 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void ALastSlowFileWithOtherColumnsRecordsItsOwnSection()
+        {
+            using (var run = new ParserRun())
+            {
+                var zone = "DST OFF UTC+01:00 SM:SX100 SN:14123456";
+                var first = Path.Combine(run.Folder, "slowA.csv");
+                var second = Path.Combine(run.Folder, "slowB.csv");
+                File.WriteAllText(first, "S TAG:FT-101 UID:0A1B2C SW:0300,Mass Flow Rate\r\n" + zone + ",kg/s Avg\r\n01/MAR/2023 10:00:00,1.60\r\n");
+                File.WriteAllText(second, "S TAG:FT-101 UID:0A1B2C SW:0300,Mass Flow Rate,Density\r\n" + zone + ",kg/s Avg,g/cm3 Avg\r\n01/MAR/2023 11:00:00,1.70,0.99\r\n01/MAR/2023 11:00:01,1.80,0.98\r\n");
+                run.Document.CountOfFilesLoaded = 2;
+                run.Document.SlowDataFileCount = 2;
+                run.Document.SlowDataParserAccess = true;
+                run.Run(new SlowDataParser { BulkInsert = run.Insert("SlowData"), Gen5VariableMapping = Mapping("5700LabelMapping.xml"), DocumentModel = run.Document }, first, second);
+
+                // the first file's range is closed at the second file's differing heading
+                var sections = run.Document.SectionNameAndDateTimeTuple;
+                Assert.Equal(new[] { "slowB_Section_1", "slowB_Section_2" }, sections.Keys);
+                Assert.Equal(Tuple.Create(new DateTime(2023, 3, 1, 11, 0, 0), new DateTime(2023, 3, 1, 11, 0, 1)), sections["slowB_Section_2"]);
+                Assert.Equal(3, run.Rows("SELECT CAST(DateTime AS INTEGER) FROM SlowData").Count);
+            }
+        }
+
+        [Fact]
         public void ASlowFileAloneRecordsItsTwoSectionsFromTheirValidRows()
         {
             using (var run = new ParserRun())
