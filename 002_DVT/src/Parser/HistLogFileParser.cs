@@ -143,6 +143,8 @@ namespace DVT.Parser
             FileStream fstream = null;
             _ColumnHeadders = new List<string>();
             _IsProLinkIIILogFile = _Is5700HistLogFile = false;
+            _ValuesList = new List<Dictionary<string, string>>();
+            logDataBuilder.Clear();
             try
             {
                 fstream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
@@ -305,7 +307,7 @@ namespace DVT.Parser
 
             catch (Exception ex)
             {
-                log.Error("HistLogFileParser "+ ex.Message);
+                log.Error("HistLogFileParser "+ ex);
                 IsErrorInFile = true;
             }
         }

@@ -221,6 +221,7 @@ namespace DVT.Parser
                 char separator = Convert.ToChar(columnSeparator[0]);
                 _ValuesList = new List<Dictionary<string, string>>();
                 _ColumnIndex = new Dictionary<int, string>();
+                logDataBuilder.Clear();
 
                 fileStreamReadingContent = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 

@@ -239,6 +239,29 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void HistAndTrendParsersKeepAFailedFilesLinesOutOfTheNextFile()
+        {
+            using (var run = new ParserRun())
+            {
+                // each first file ends on a cut line, which fails that file
+                var hist = Path.Combine(run.Folder, "hist5.csv");
+                var trend = Path.Combine(run.Folder, "trend5.csv");
+                File.WriteAllText(hist, "Date\tTime\tFlow Range Value\tFlow Range\tMultiphase flow Value\r\n05/05/2023\t10:00:00\t4\tHigh\t1\r\n05/05/2023\r\n");
+                File.WriteAllText(trend, "TAG: FT-401 UID:00EF56 SW:0600,Mass Flow Rate,Density\r\nDateTime,kg/s,g/cm3\r\n05/05/2023 10:00:00,1.5,0.998\r\n05/05/2023 10:00:01,1.6\r\n");
+                var histParser = new HistLogFileParser { BulkInsert = run.Insert("ProLinkData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document };
+                run.Run(histParser, hist, "hist1.csv");
+                run.Document.IsFileFromExcel = run.Document.CalcMissingSecFile = true;
+                run.Document.SaveDirPath = Directory.CreateDirectory(Path.Combine(run.Folder, "out")).FullName;
+                var trendParser = new ProLinkDataLogTrendParser { BulkInsert = run.Insert("FastData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document };
+                run.Run(trendParser, trend, "trend1.csv");
+
+                Assert.True(histParser.IsErrorInFile && trendParser.IsErrorInFile);
+                Assert.Equal(new[] { Seconds(2023, 3, 3, 10, 0, 0), Seconds(2023, 3, 3, 11, 0, 0) }, run.Rows("SELECT CAST(DateTime AS INTEGER) FROM ProLinkData ORDER BY DateTime").Select(row => row[0]));
+                Assert.DoesNotContain("05/05/2023", File.ReadAllText(run.Document.SaveDirPath + @"\trend1_recalc.csv"));
+            }
+        }
+
+        [Fact]
         public void TrendParserWritesTrendExportToFastData()
         {
             using (var run = new ParserRun())
