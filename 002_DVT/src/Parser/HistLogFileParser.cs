@@ -143,6 +143,7 @@ namespace DVT.Parser
             FileStream fstream = null;
             _ColumnHeadders = new List<string>();
             _IsProLinkIIILogFile = _Is5700HistLogFile = false;
+            _DateTimePattern = string.Empty;
             _ValuesList = new List<Dictionary<string, string>>();
             logDataBuilder.Clear();
             try

@@ -239,6 +239,20 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void HistLogFileParserReadsEachFilesOwnDateFormat()
+        {
+            using (var run = new ParserRun())
+            {
+                var iso = Path.Combine(run.Folder, "hist6.csv");
+                File.WriteAllText(iso, "DateTime\tFlow Range Value\tMultiphase flow Value\r\n2023-03-02 10:00:00\t1\t0\r\n");
+                run.Run(new HistLogFileParser { BulkInsert = run.Insert("ProLinkData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, iso, "hist1.csv");
+
+                Assert.Equal(new[] { Seconds(2023, 3, 2, 10, 0, 0), Seconds(2023, 3, 3, 10, 0, 0), Seconds(2023, 3, 3, 11, 0, 0) },
+                    run.Rows("SELECT CAST(DateTime AS INTEGER) FROM ProLinkData ORDER BY DateTime").Select(row => row[0]));
+            }
+        }
+
+        [Fact]
         public void HistAndTrendParsersKeepAFailedFilesLinesOutOfTheNextFile()
         {
             using (var run = new ParserRun())
