@@ -1886,7 +1886,7 @@ namespace DVT
                 GetTheDateTimeFormats();
             }
             DateTime val;
-            foreach (var d in _DateTimeFormats)
+            foreach (var d in _DateTimeFormats ?? new string[0])
             {
                 // Patterns are tried in configuration order and the first exact match wins. A date
                 // whose day and month are both 12 or less parses under both dd/MM and MM/dd

@@ -242,7 +242,7 @@ namespace DVT
         private void GetOrUpdatePattern(string dateTime)
         {
             DateTime result;
-            foreach (string pattern in _DateTimeFormats)
+            foreach (string pattern in _DateTimeFormats ?? new string[0])
             {
                 if (DateTime.TryParseExact(dateTime, pattern, CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
                 {

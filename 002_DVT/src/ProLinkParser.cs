@@ -785,7 +785,7 @@ namespace DVT {
         /// <param name="dateTime">Date time.</param>
         private void GetOrUpdatePattern(String dateTime) {
             DateTime parseDateTime;
-            foreach (String pattern in this._DateTimeFormats) {
+            foreach (String pattern in this._DateTimeFormats ?? new String[0]) {
                 if (DateTime.TryParseExact(dateTime, pattern, CultureInfo.InvariantCulture, DateTimeStyles.None, out parseDateTime)) {
                     this._DateTimePattern = pattern;
                     if (string.IsNullOrEmpty(this.DocumentModel.FileTextFormat)) {

@@ -334,7 +334,7 @@ namespace DVT
         {
             // The first format that matches exactly wins. If none matches, the pattern stays empty
             // and the next row tries the list again.
-            foreach (var format in _DateTimeFormats)
+            foreach (var format in _DateTimeFormats ?? new string[0])
             {
                 if (DateTime.TryParseExact(dateTime, format, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dt))
                 {

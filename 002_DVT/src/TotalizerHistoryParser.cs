@@ -183,8 +183,7 @@ namespace DVT
             }
             catch (Exception error)
             {
-                // Any exception here, including a null format list during detection, ends up as a
-                // stored timestamp of 0.
+                // Any exception here ends up as a stored timestamp of 0.
                 log.Error("TotalizerHistoryParser :: DateTimeSQLite : Exception Occured" + error.Message);
                 return 0;
             }
@@ -195,7 +194,7 @@ namespace DVT
             DateTime date;
             // The first configured format that matches exactly becomes the pattern; if none match,
             // the pattern stays empty and ConvertToDateTime falls back to a general parse.
-            foreach (var pattern in _DateTimeFormats)
+            foreach (var pattern in _DateTimeFormats ?? new string[0])
             {
                 if(DateTime.TryParseExact(dateTime, pattern, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.None, out date))
                 {

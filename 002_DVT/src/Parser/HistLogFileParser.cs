@@ -624,7 +624,7 @@ namespace DVT.Parser
         private void GetOrUpdatePattern(string dateTime)
         {
             DateTime dummyDT;
-            foreach (string dtf in _DateTimeFormats)
+            foreach (string dtf in _DateTimeFormats ?? new string[0])
             {
                 if (DateTime.TryParseExact(dateTime, dtf, CultureInfo.InvariantCulture, DateTimeStyles.None, out dummyDT))
                 {

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Specialized;
+using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using DVT;
 using DVT.Parser;
 using Xunit;
@@ -90,6 +93,50 @@ namespace ProcessViz.Tests.DVTParts
                 Assert.Equal(new[] { Seconds(2023, 3, 2, 0, 0, 0), "1200.5", "1202.1" }, rows[2]);
                 Assert.Equal("l", insert.UnitLabelMapping["VolFwdTotalTotHist"]);
                 Assert.Equal(new[] { "meter2TotHist.csv" }, insert.InvalidDatesInFiles.Keys);
+            }
+        }
+
+        [Fact]
+        public void ParsersAndDocumentReadDatesWithoutTheDateFormatSetting()
+        {
+            // the setting taken out of the program's config for this test alone
+            var settings = ConfigurationManager.AppSettings;
+            var collection = typeof(NameObjectCollectionBase);
+            var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            var formats = collection.GetMethod("BaseGet", flags, new[] { typeof(string) }).Invoke(settings, new object[] { "ProLinkDateTimeFormat" });
+            collection.GetProperty("IsReadOnly", flags).SetValue(settings, false);
+            collection.GetMethod("BaseRemove", flags).Invoke(settings, new object[] { "ProLinkDateTimeFormat" });
+            try
+            {
+                using (var run = new ParserRun())
+                {
+                    var gen5 = Mapping("5700LabelMapping.xml");
+                    var proLink = Mapping("ProLinkVariableMapping.xml");
+                    run.Run(new TotalizerHistoryParser { BulkInsert = run.Insert("TotalizerData"), IsVaildTotalizerData = true, Gen5VariableMapping = gen5, DocumentModel = run.Document }, "meter1TotHist.csv");
+                    run.Run(new SlowDataParser { BulkInsert = run.Insert("SlowData"), Gen5VariableMapping = gen5, DocumentModel = run.Document }, "slow1.csv");
+                    run.Run(new FastDataParser { BulkInsert = run.Insert("FastData"), Gen5VariableMapping = gen5, DocumentModel = run.Document }, "fast1.csv");
+                    run.Run(new HistLogFileParser { BulkInsert = run.Insert("ProLinkData"), ProlinkVariableMapping = proLink, DocumentModel = run.Document }, "hist1.csv");
+                    run.Run(new ProLinkParser { BulkInsert = run.Insert("FastData"), ProlinkVariableMapping = proLink, DocumentModel = run.Document }, "prolink_old.csv");
+
+                    // each table's first time and row count; FastData holds the fast and the ProLink rows
+                    Assert.Equal(new[]
+                    {
+                        new[] { Seconds(2023, 3, 1, 0, 0, 0), "2" },
+                        new[] { Seconds(2023, 3, 1, 10, 0, 0), "2" },
+                        new[] { Seconds(2023, 3, 3, 10, 0, 0), "2" },
+                        new[] { Seconds(2023, 3, 1, 10, 0, 0), "7" },
+                    }, new[] { "TotalizerData", "SlowData", "ProLinkData", "FastData" }
+                        .Select(table => run.Rows("SELECT MIN(CAST(DateTime AS INTEGER)), COUNT(*) FROM " + table)[0]));
+                    Assert.Equal(Seconds(2023, 3, 3, 11, 0, 1), run.Rows("SELECT MAX(CAST(DateTime AS INTEGER)) FROM FastData")[0][0]);
+                    // the document, finding no format to try, leaves its pattern unset
+                    run.Document.GetOrUpdatePattern("01/MAR/2023 10:00:00");
+                    Assert.True(string.IsNullOrEmpty(run.Document.DateTimePattern));
+                }
+            }
+            finally
+            {
+                collection.GetMethod("BaseAdd", flags).Invoke(settings, new object[] { "ProLinkDateTimeFormat", formats });
+                collection.GetProperty("IsReadOnly", flags).SetValue(settings, true);
             }
         }
 
