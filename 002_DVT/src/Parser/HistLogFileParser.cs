@@ -280,7 +280,7 @@ namespace DVT.Parser
                              RecalcFilePath = DocumentModel.SaveDirPath + "\\" +Path.GetFileNameWithoutExtension(filePath) + "_recalc.csv";
                         }
 
-                        if (EstimatedSeconds.Count > 0)
+                        if (null != EstimatedSeconds && EstimatedSeconds.Count > 0)
                         {
                             if (!string.IsNullOrEmpty(DocumentModel.NewRecalcDirectory))
                             {

@@ -304,15 +304,16 @@ namespace ProcessViz.Tests.DVTParts
         {
             using (var run = new ParserRun())
             {
-                // each first file ends on a cut line, which fails that file
+                // each first file ends on a cut line, which fails that file; the others have no
+                // seconds to add, though another file's were recalculated
+                run.Document.IsFileFromExcel = run.Document.CalcMissingSecFile = true;
+                run.Document.SaveDirPath = Directory.CreateDirectory(Path.Combine(run.Folder, "out")).FullName;
                 var hist = Path.Combine(run.Folder, "hist5.csv");
                 var trend = Path.Combine(run.Folder, "trend5.csv");
                 File.WriteAllText(hist, "Date\tTime\tFlow Range Value\tFlow Range\tMultiphase flow Value\r\n05/05/2023\t10:00:00\t4\tHigh\t1\r\n05/05/2023\r\n");
                 File.WriteAllText(trend, "TAG: FT-401 UID:00EF56 SW:0600,Mass Flow Rate,Density\r\nDateTime,kg/s,g/cm3\r\n05/05/2023 10:00:00,1.5,0.998\r\n05/05/2023 10:00:01,1.6\r\n");
                 var histParser = new HistLogFileParser { BulkInsert = run.Insert("ProLinkData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document };
                 run.Run(histParser, hist, "hist1.csv");
-                run.Document.IsFileFromExcel = run.Document.CalcMissingSecFile = true;
-                run.Document.SaveDirPath = Directory.CreateDirectory(Path.Combine(run.Folder, "out")).FullName;
                 var trendParser = new ProLinkDataLogTrendParser { BulkInsert = run.Insert("FastData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document };
                 run.Run(trendParser, trend, "trend1.csv");
 
