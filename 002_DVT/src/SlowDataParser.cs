@@ -470,11 +470,11 @@ namespace DVT
                         {
                             sectionCount++;
 
-                            // Closes the previous section when a second heading appears, or when
-                            // this file's headers differ from the saved list of the previous file.
-                            // The range is stored under the current name before section is
-                            // incremented.
-                            if (sectionCount > 1 || (oldVariablesRowList.SequenceEqual(ListOfHeaderVariables) == false && oldVariablesRowList.Count != 0))
+                            // Closes the previous section, if it has dated rows, when a second
+                            // heading appears, or when this file's headers differ from the saved
+                            // list of the previous file. The range is stored under the current
+                            // name before section is incremented.
+                            if ((sectionCount > 1 || (oldVariablesRowList.SequenceEqual(ListOfHeaderVariables) == false && oldVariablesRowList.Count != 0)) && dateTimeList.Count > 0)
                             {
                                 if (!DocumentModel.FastDataParserAccess)
                                     DocumentModel.SectionNameAndDateTimeTuple.Add(sectionName, new Tuple<DateTime, DateTime>(dateTimeList.Min(), dateTimeList.Max()));

@@ -102,6 +102,24 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void ASlowSectionWithoutRowsLeavesTheFileItsRows()
+        {
+            using (var run = new ParserRun())
+            {
+                var heading = "S TAG:FT-101 UID:0A1B2C SW:0300,Mass Flow Rate\r\nDST OFF UTC+01:00 SM:SX100 SN:14123456,kg/s Avg\r\n";
+                var slow = Path.Combine(run.Folder, "slowC.csv");
+                File.WriteAllText(slow, heading + heading + "01/MAR/2023 10:00:00,1.60\r\n01/MAR/2023 10:00:01,1.70\r\n");
+                run.Document.CountOfFilesLoaded = 1;
+                run.Document.SlowDataFileCount = 1;
+                run.Document.SlowDataParserAccess = true;
+                run.Run(new SlowDataParser { BulkInsert = run.Insert("SlowData"), Gen5VariableMapping = Mapping("5700LabelMapping.xml"), DocumentModel = run.Document }, slow);
+
+                Assert.Equal(2, run.Rows("SELECT CAST(DateTime AS INTEGER) FROM SlowData").Count);
+                Assert.Equal(Tuple.Create(new DateTime(2023, 3, 1, 10, 0, 0), new DateTime(2023, 3, 1, 10, 0, 1)), run.Document.SectionNameAndDateTimeTuple["slowC_Section_1"]);
+            }
+        }
+
+        [Fact]
         public void ASlowFileAloneRecordsItsTwoSectionsFromTheirValidRows()
         {
             using (var run = new ParserRun())
