@@ -380,7 +380,8 @@ namespace DVT
             }
             catch (Exception error)
             {
-                log.Debug(error);
+                log.Error("TotalizerHistoryParser : ProcessFile " + error.Message);
+                IsErrorInFile = true;
             }
             
             _ValuesList = null;

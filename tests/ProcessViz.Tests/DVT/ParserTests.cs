@@ -412,12 +412,15 @@ namespace ProcessViz.Tests.DVTParts
             {
                 run.Rows("DROP TABLE AuditTrail");
                 run.Rows("DROP TABLE AlarmLog");
+                run.Rows("CREATE TRIGGER NoTotals BEFORE INSERT ON TotalizerData BEGIN SELECT RAISE(ABORT, 'locked'); END");
                 var audit = new AuditTrailDataParser();
                 var alarm = new AlaramLogDataParser();
+                var totalizer = new TotalizerHistoryParser { BulkInsert = run.Insert("TotalizerData"), IsVaildTotalizerData = true, Gen5VariableMapping = Mapping("5700LabelMapping.xml"), DocumentModel = run.Document };
                 run.Run(audit, "audit1.txt");
                 run.Run(alarm, "alarm1.txt");
+                run.Run(totalizer, "meter1TotHist.csv");
 
-                Assert.Equal(new[] { true, true }, new[] { audit.IsErrorInFile, alarm.IsErrorInFile });
+                Assert.Equal(new[] { true, true, true }, new[] { audit.IsErrorInFile, alarm.IsErrorInFile, totalizer.IsErrorInFile });
             }
         }
 
