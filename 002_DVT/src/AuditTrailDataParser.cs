@@ -240,7 +240,8 @@ namespace DVT
             }
             catch (Exception ex)
             {
-                log.Debug("AuditTrailDataParser : InsertIntoAuditTrailTable " + ex.Message);
+                log.Error("AuditTrailDataParser : InsertIntoAuditTrailTable " + ex.Message);
+                IsErrorInFile = true;
             }
             finally
             {
@@ -400,7 +401,7 @@ namespace DVT
             status = "";
             if (IsValidDateTime(line.Trim(),out dateTime))
             {
-                status = reader.ReadLine().Trim();
+                status = reader.ReadLine()?.Trim();
                 return true;
             }
             return false;

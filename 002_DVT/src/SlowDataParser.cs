@@ -334,7 +334,7 @@ namespace DVT
         {
             // The first format that matches exactly wins. If none matches, the pattern stays empty
             // and the next row tries the list again.
-            foreach (var format in _DateTimeFormats)
+            foreach (var format in _DateTimeFormats ?? new string[0])
             {
                 if (DateTime.TryParseExact(dateTime, format, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dt))
                 {
@@ -470,18 +470,17 @@ namespace DVT
                         {
                             sectionCount++;
 
-                            // Closes the previous section when a second heading appears, or when
-                            // this file's headers differ from the saved list of the previous file.
-                            // The range is stored under the current name before section is
-                            // incremented.
-                            if (sectionCount > 1 || (oldVariablesRowList.SequenceEqual(ListOfHeaderVariables) == false && oldVariablesRowList.Count != 0))
+                            // Closes the previous section, if it has dated rows, when a second
+                            // heading appears, or when this file's headers differ from the saved
+                            // list of the previous file. The range is stored under the current
+                            // name before section is incremented.
+                            if ((sectionCount > 1 || (oldVariablesRowList.SequenceEqual(ListOfHeaderVariables) == false && oldVariablesRowList.Count != 0)) && dateTimeList.Count > 0)
                             {
                                 if (!DocumentModel.FastDataParserAccess)
                                     DocumentModel.SectionNameAndDateTimeTuple.Add(sectionName, new Tuple<DateTime, DateTime>(dateTimeList.Min(), dateTimeList.Max()));
                                 dateTimeList.Clear();
 
-                                if (sectionCount > 1)
-                                    section++;
+                                section++;
 
                             }
                             // From here on, lines are no longer skipped by the heading gate below.

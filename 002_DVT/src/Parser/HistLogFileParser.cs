@@ -143,6 +143,9 @@ namespace DVT.Parser
             FileStream fstream = null;
             _ColumnHeadders = new List<string>();
             _IsProLinkIIILogFile = _Is5700HistLogFile = false;
+            _DateTimePattern = string.Empty;
+            _ValuesList = new List<Dictionary<string, string>>();
+            logDataBuilder.Clear();
             try
             {
                 fstream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
@@ -277,7 +280,7 @@ namespace DVT.Parser
                              RecalcFilePath = DocumentModel.SaveDirPath + "\\" +Path.GetFileNameWithoutExtension(filePath) + "_recalc.csv";
                         }
 
-                        if (EstimatedSeconds.Count > 0)
+                        if (null != EstimatedSeconds && EstimatedSeconds.Count > 0)
                         {
                             if (!string.IsNullOrEmpty(DocumentModel.NewRecalcDirectory))
                             {
@@ -305,7 +308,7 @@ namespace DVT.Parser
 
             catch (Exception ex)
             {
-                log.Error("HistLogFileParser "+ ex.Message);
+                log.Error("HistLogFileParser "+ ex);
                 IsErrorInFile = true;
             }
         }
@@ -621,7 +624,7 @@ namespace DVT.Parser
         private void GetOrUpdatePattern(string dateTime)
         {
             DateTime dummyDT;
-            foreach (string dtf in _DateTimeFormats)
+            foreach (string dtf in _DateTimeFormats ?? new string[0])
             {
                 if (DateTime.TryParseExact(dateTime, dtf, CultureInfo.InvariantCulture, DateTimeStyles.None, out dummyDT))
                 {

@@ -116,8 +116,7 @@ namespace ProcessViz.Desktop
             catch (Exception ex)
             {
                 log.Error("SectionsList.xaml.cs : TrimDBFunction " + ex.Message);
-                sqlConn.Close();
-                sqlConn.Dispose();
+                sqlConn?.Dispose();
             }
         }
         private void UpdateDocumentToDB(DVT.Document newUpdatedDocument, SQLiteConnection sqlConn)
@@ -202,7 +201,7 @@ namespace ProcessViz.Desktop
                     this.TrimDBFunction(date1, date2, newUpdatedDocument);
                     if (!PackUtil.InstanceRestriction("Section"))
                     {                       
-                        while (dreply == "" || dreply == null)
+                        while ((dreply == "" || dreply == null) && !process.HasExited)
                         {
                             PipeClient.Send(dbpath, "LaunchDataVizFromProLinkPipe", 10_000, out dreply, false);
                         }

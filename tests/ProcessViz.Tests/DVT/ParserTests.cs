@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Specialized;
+using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using DVT;
 using DVT.Parser;
 using Xunit;
@@ -90,6 +93,50 @@ namespace ProcessViz.Tests.DVTParts
                 Assert.Equal(new[] { Seconds(2023, 3, 2, 0, 0, 0), "1200.5", "1202.1" }, rows[2]);
                 Assert.Equal("l", insert.UnitLabelMapping["VolFwdTotalTotHist"]);
                 Assert.Equal(new[] { "meter2TotHist.csv" }, insert.InvalidDatesInFiles.Keys);
+            }
+        }
+
+        [Fact]
+        public void ParsersAndDocumentReadDatesWithoutTheDateFormatSetting()
+        {
+            // the setting taken out of the program's config for this test alone
+            var settings = ConfigurationManager.AppSettings;
+            var collection = typeof(NameObjectCollectionBase);
+            var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            var formats = collection.GetMethod("BaseGet", flags, new[] { typeof(string) }).Invoke(settings, new object[] { "ProLinkDateTimeFormat" });
+            collection.GetProperty("IsReadOnly", flags).SetValue(settings, false);
+            collection.GetMethod("BaseRemove", flags).Invoke(settings, new object[] { "ProLinkDateTimeFormat" });
+            try
+            {
+                using (var run = new ParserRun())
+                {
+                    var gen5 = Mapping("5700LabelMapping.xml");
+                    var proLink = Mapping("ProLinkVariableMapping.xml");
+                    run.Run(new TotalizerHistoryParser { BulkInsert = run.Insert("TotalizerData"), IsVaildTotalizerData = true, Gen5VariableMapping = gen5, DocumentModel = run.Document }, "meter1TotHist.csv");
+                    run.Run(new SlowDataParser { BulkInsert = run.Insert("SlowData"), Gen5VariableMapping = gen5, DocumentModel = run.Document }, "slow1.csv");
+                    run.Run(new FastDataParser { BulkInsert = run.Insert("FastData"), Gen5VariableMapping = gen5, DocumentModel = run.Document }, "fast1.csv");
+                    run.Run(new HistLogFileParser { BulkInsert = run.Insert("ProLinkData"), ProlinkVariableMapping = proLink, DocumentModel = run.Document }, "hist1.csv");
+                    run.Run(new ProLinkParser { BulkInsert = run.Insert("FastData"), ProlinkVariableMapping = proLink, DocumentModel = run.Document }, "prolink_old.csv");
+
+                    // each table's first time and row count; FastData holds the fast and the ProLink rows
+                    Assert.Equal(new[]
+                    {
+                        new[] { Seconds(2023, 3, 1, 0, 0, 0), "2" },
+                        new[] { Seconds(2023, 3, 1, 10, 0, 0), "2" },
+                        new[] { Seconds(2023, 3, 3, 10, 0, 0), "2" },
+                        new[] { Seconds(2023, 3, 1, 10, 0, 0), "7" },
+                    }, new[] { "TotalizerData", "SlowData", "ProLinkData", "FastData" }
+                        .Select(table => run.Rows("SELECT MIN(CAST(DateTime AS INTEGER)), COUNT(*) FROM " + table)[0]));
+                    Assert.Equal(Seconds(2023, 3, 3, 11, 0, 1), run.Rows("SELECT MAX(CAST(DateTime AS INTEGER)) FROM FastData")[0][0]);
+                    // the document, finding no format to try, leaves its pattern unset
+                    run.Document.GetOrUpdatePattern("01/MAR/2023 10:00:00");
+                    Assert.True(string.IsNullOrEmpty(run.Document.DateTimePattern));
+                }
+            }
+            finally
+            {
+                collection.GetMethod("BaseAdd", flags).Invoke(settings, new object[] { "ProLinkDateTimeFormat", formats });
+                collection.GetProperty("IsReadOnly", flags).SetValue(settings, true);
             }
         }
 
@@ -186,6 +233,19 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void ModComDataParserSkipsAMalformedLine()
+        {
+            using (var run = new ParserRun())
+            {
+                var modcom = Path.Combine(run.Folder, "modcom3.csv");
+                File.WriteAllText(modcom, "TimeStamp\tmS\tElapsed Time (sec)\tMass Flow Rate\tDensity\r\n2023-03-01 10:00:00\t0\t0\t\"1.5\"x\t0.998\r\n2023-03-01 10:00:01\t500\t1\t1.6\t0.997\r\n");
+                run.Run(new ModComDataParser { BulkInsert = run.Insert("FastData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, modcom);
+
+                Assert.Equal(new[] { new[] { Seconds(2023, 3, 1, 10, 0, 1), "1.6" } }, run.Rows("SELECT CAST(DateTime AS INTEGER), MassFlowRate FROM FastData"));
+            }
+        }
+
+        [Fact]
         public void HistLogFileParserWritesFlowRangeAndMultiphaseValues()
         {
             using (var run = new ParserRun())
@@ -222,6 +282,44 @@ namespace ProcessViz.Tests.DVTParts
 
                 Assert.Equal(2, run.Rows("SELECT CAST(DateTime AS INTEGER) FROM ProLinkData").Count);
                 Assert.Equal("00CD35", insert.DeviceID);
+            }
+        }
+
+        [Fact]
+        public void HistLogFileParserReadsEachFilesOwnDateFormat()
+        {
+            using (var run = new ParserRun())
+            {
+                var iso = Path.Combine(run.Folder, "hist6.csv");
+                File.WriteAllText(iso, "DateTime\tFlow Range Value\tMultiphase flow Value\r\n2023-03-02 10:00:00\t1\t0\r\n");
+                run.Run(new HistLogFileParser { BulkInsert = run.Insert("ProLinkData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document }, iso, "hist1.csv");
+
+                Assert.Equal(new[] { Seconds(2023, 3, 2, 10, 0, 0), Seconds(2023, 3, 3, 10, 0, 0), Seconds(2023, 3, 3, 11, 0, 0) },
+                    run.Rows("SELECT CAST(DateTime AS INTEGER) FROM ProLinkData ORDER BY DateTime").Select(row => row[0]));
+            }
+        }
+
+        [Fact]
+        public void HistAndTrendParsersKeepAFailedFilesLinesOutOfTheNextFile()
+        {
+            using (var run = new ParserRun())
+            {
+                // each first file ends on a cut line, which fails that file; the others have no
+                // seconds to add, though another file's were recalculated
+                run.Document.IsFileFromExcel = run.Document.CalcMissingSecFile = true;
+                run.Document.SaveDirPath = Directory.CreateDirectory(Path.Combine(run.Folder, "out")).FullName;
+                var hist = Path.Combine(run.Folder, "hist5.csv");
+                var trend = Path.Combine(run.Folder, "trend5.csv");
+                File.WriteAllText(hist, "Date\tTime\tFlow Range Value\tFlow Range\tMultiphase flow Value\r\n05/05/2023\t10:00:00\t4\tHigh\t1\r\n05/05/2023\r\n");
+                File.WriteAllText(trend, "TAG: FT-401 UID:00EF56 SW:0600,Mass Flow Rate,Density\r\nDateTime,kg/s,g/cm3\r\n05/05/2023 10:00:00,1.5,0.998\r\n05/05/2023 10:00:01,1.6\r\n");
+                var histParser = new HistLogFileParser { BulkInsert = run.Insert("ProLinkData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document };
+                run.Run(histParser, hist, "hist1.csv");
+                var trendParser = new ProLinkDataLogTrendParser { BulkInsert = run.Insert("FastData"), ProlinkVariableMapping = Mapping("ProLinkVariableMapping.xml"), DocumentModel = run.Document };
+                run.Run(trendParser, trend, "trend1.csv");
+
+                Assert.True(histParser.IsErrorInFile && trendParser.IsErrorInFile);
+                Assert.Equal(new[] { Seconds(2023, 3, 3, 10, 0, 0), Seconds(2023, 3, 3, 11, 0, 0) }, run.Rows("SELECT CAST(DateTime AS INTEGER) FROM ProLinkData ORDER BY DateTime").Select(row => row[0]));
+                Assert.DoesNotContain("05/05/2023", File.ReadAllText(run.Document.SaveDirPath + @"\trend1_recalc.csv"));
             }
         }
 
@@ -278,6 +376,19 @@ namespace ProcessViz.Tests.DVTParts
         }
 
         [Fact]
+        public void AuditTrailParserKeepsTheRowsOfAFileCutAfterAStatusDate()
+        {
+            using (var run = new ParserRun())
+            {
+                var audit = Path.Combine(run.Folder, "audit3.txt");
+                File.WriteAllLines(audit, File.ReadAllLines(Path.Combine(DataFolder, "audit2.txt")).Take(7).Concat(new[] { "=====", "01/MAR/2023 09:59:00" }));
+                run.Run(new AuditTrailDataParser(), audit);
+
+                Assert.Equal(new[] { new[] { "41" } }, run.Rows("SELECT Address FROM AuditTrail"));
+            }
+        }
+
+        [Fact]
         public void AlarmLogParserWritesEachFixedWidthEntryOnce()
         {
             using (var run = new ParserRun())
@@ -291,6 +402,25 @@ namespace ProcessViz.Tests.DVTParts
                     new[] { Seconds(2023, 3, 1, 10, 2, 0), "Sensor Failure", "F", "Inactive", "FT-101" },
                     new[] { Seconds(2023, 3, 2, 10, 0, 0), "Drive Over-Range", "M", "Active", "FT-101" },
                 }, run.Rows("SELECT DateTime, Name, Category, Action, Tag FROM AlarmLog ORDER BY CAST(DateTime AS INTEGER)"));
+            }
+        }
+
+        [Fact]
+        public void AuditAndAlarmParsersFlagAFileWhoseRowsCannotBeStored()
+        {
+            using (var run = new ParserRun())
+            {
+                run.Rows("DROP TABLE AuditTrail");
+                run.Rows("DROP TABLE AlarmLog");
+                run.Rows("CREATE TRIGGER NoTotals BEFORE INSERT ON TotalizerData BEGIN SELECT RAISE(ABORT, 'locked'); END");
+                var audit = new AuditTrailDataParser();
+                var alarm = new AlaramLogDataParser();
+                var totalizer = new TotalizerHistoryParser { BulkInsert = run.Insert("TotalizerData"), IsVaildTotalizerData = true, Gen5VariableMapping = Mapping("5700LabelMapping.xml"), DocumentModel = run.Document };
+                run.Run(audit, "audit1.txt");
+                run.Run(alarm, "alarm1.txt");
+                run.Run(totalizer, "meter1TotHist.csv");
+
+                Assert.Equal(new[] { true, true, true }, new[] { audit.IsErrorInFile, alarm.IsErrorInFile, totalizer.IsErrorInFile });
             }
         }
 

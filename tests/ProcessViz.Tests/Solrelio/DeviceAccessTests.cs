@@ -70,6 +70,22 @@ namespace ProcessViz.Tests.Solrelio
         }
 
         [Fact]
+        public void DeviceThatFailsToSetUpIsNotHandedOut()
+        {
+            using (DeviceSession session = new DeviceSession())
+            using (StandInDevice.MemoryDataSource dataSource = new StandInDevice.MemoryDataSource(NamedProperties.Split(DeviceSession.Memory2), session) { Identity = DeviceIdentity.Split(DeviceSession.Memory2) })
+            {
+                // a definition whose device entry names no configuration file
+                DeviceDefinition definition = new DeviceDefinition();
+                definition.AddElement(new ClientDeviceDefinition { Name = "ClientDevice", Type = "SOLRELIO.Client.ClientFdaDevice, SOLRELIO" });
+                ConnectionService connections = (ConnectionService)session.Connections;
+                Assert.Null(connections.SetupClientDevice(dataSource, definition));
+                definition.AddElement(new UIDeviceDefinition { Name = "UIDevice", Type = "SOLRELIO.Client.ClientFdaDevice, SOLRELIO" });
+                Assert.Null(connections.SetupUIDevice(dataSource, definition));
+            }
+        }
+
+        [Fact]
         public void DataSourceWithoutAnApplicationAnswersThatNoDeviceIsDefined()
         {
             using (StandInDevice.MemoryDataSource dataSource = new StandInDevice.MemoryDataSource(NamedProperties.Split(DeviceSession.Memory1), null) { Identity = DeviceIdentity.Split(DeviceSession.Memory1) })
@@ -178,6 +194,10 @@ namespace ProcessViz.Tests.Solrelio
                 Assert.Equal(22.75f, device.ReadValue<float>("Setpoint"));
                 Assert.False(StatusCode.IsGood(device.Write("Setpoint", "warm")));
                 Assert.False(StatusCode.IsGood(device.Read("Pressure", out value)));
+                // the data source throws on an item without a name
+                ItemValueResultCollection values;
+                DiagnosticInfoCollection diagnostics;
+                Assert.False(StatusCode.IsGood(device.Read(new OperationContext(), new ItemCollection { new Item() }, out values, out diagnostics)));
 
                 ItemValueCollection toWrite = new ItemValueCollection { new ItemValue(new ItemIdentifier("Count")) { Value = 7 } };
                 WriteResponse written = null;
@@ -445,6 +465,15 @@ namespace ProcessViz.Tests.Solrelio
                     }
                 });
                 DeviceSession.WaitFor(() => sent.All(result => result.IsCompleted));
+
+                // a stopped channel doesn't answer: the wait ends Bad after its 20 seconds, and the
+                // query is not sent when the channel starts again
+                channel.Stop();
+                Thread.Sleep(100);
+                Assert.False(StatusCode.IsGood(channel.ExecuteQuerySync(new ChannelQuery { Data = new byte[] { 5, 0, 0, 0 }, Context = new OperationContext() }).StatusCode));
+                channel.Start();
+                channel.ExecuteQuerySync(new ChannelQuery { Data = new byte[] { 5, 0, 0, 1 }, Context = new OperationContext { Priority = 3 } });
+                Assert.Equal(new byte[] { 5, 0, 0, 1 }, (byte[])channel.GetChannelTrafficData(0, 1000, 5).Single().RequestData.Data);
             }
         }
     }
